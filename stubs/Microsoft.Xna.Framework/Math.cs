@@ -87,6 +87,10 @@ namespace Microsoft.Xna.Framework
         public Vector4(Vector3 v, float w) : this(v.X, v.Y, v.Z, w) { }
         public static Vector4 Zero => new Vector4();
         public static Vector4 operator *(Vector4 a, float s) => new Vector4(a.X * s, a.Y * s, a.Z * s, a.W * s);
+        public static bool operator ==(Vector4 a, Vector4 b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W;
+        public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
+        public override bool Equals(object obj) => obj is Vector4 v && this == v;
+        public override int GetHashCode() => new Vector3(X, Y, Z).GetHashCode() * 397 ^ W.GetHashCode();
     }
 
     public struct Quaternion

@@ -1,0 +1,189 @@
+// Stands in for XNA 4.0 graphics (Microsoft.Xna.Framework.Graphics): plain objects with no GPU or device
+// behind them. Textures keep their size and data, effects their parameter values.
+using System;
+using System.Collections.Generic;
+
+namespace Microsoft.Xna.Framework.Graphics
+{
+    public enum SurfaceFormat { Color, Single }
+    public enum DepthFormat { None, Depth24 }
+    public enum RenderTargetUsage { DiscardContents, PreserveContents }
+    [Flags]
+    public enum ClearOptions { Target = 1, DepthBuffer = 2 }
+    public enum PrimitiveType { TriangleList, TriangleStrip }
+    public enum BufferUsage { None, WriteOnly }
+    public enum TextureAddressMode { Wrap, Clamp }
+    public enum TextureFilter { Linear }
+
+    public class GraphicsDevice
+    {
+        // No adapter or window: the stand-in device is created bare.
+        public GraphicsDevice() { SamplerStates = new SamplerStateCollection(); }
+        public RasterizerState RasterizerState { get; set; }
+        public DepthStencilState DepthStencilState { get; set; }
+        public SamplerStateCollection SamplerStates { get; private set; }
+        public IndexBuffer Indices { get; set; }
+        public void SetVertexBuffer(VertexBuffer vertexBuffer) { }
+        public void SetRenderTarget(RenderTarget2D renderTarget) { }
+        public void Clear(ClearOptions options, Color color, float depth, int stencil) { }
+        public void DrawPrimitives(PrimitiveType primitiveType, int startVertex, int primitiveCount) { }
+    }
+
+    public class SamplerStateCollection
+    {
+        readonly SamplerState[] states = new SamplerState[16];
+        public SamplerState this[int index]
+        {
+            get { return states[index]; }
+            set { states[index] = value; }
+        }
+    }
+
+    public class SamplerState
+    {
+        public TextureAddressMode AddressU { get; set; }
+        public TextureAddressMode AddressV { get; set; }
+        public TextureAddressMode AddressW { get; set; }
+        public TextureFilter Filter { get; set; }
+        public int MaxAnisotropy { get; set; }
+        public float MipMapLevelOfDetailBias { get; set; }
+    }
+
+    public class RasterizerState
+    {
+        public static readonly RasterizerState CullNone = new RasterizerState();
+        public static readonly RasterizerState CullClockwise = new RasterizerState();
+        public static readonly RasterizerState CullCounterClockwise = new RasterizerState();
+    }
+
+    public class DepthStencilState
+    {
+        public static readonly DepthStencilState None = new DepthStencilState();
+        public static readonly DepthStencilState Default = new DepthStencilState();
+    }
+
+    public class Texture2D
+    {
+        Array data;
+        public Texture2D(GraphicsDevice graphicsDevice, int width, int height) { GraphicsDevice = graphicsDevice; Width = width; Height = height; }
+        public GraphicsDevice GraphicsDevice { get; private set; }
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+        public void SetData<T>(T[] data) where T : struct { this.data = (T[])data.Clone(); }
+        public void GetData<T>(T[] data) where T : struct { if (this.data != null) Array.Copy(this.data, data, Math.Min(data.Length, this.data.Length)); }
+    }
+
+    public class RenderTarget2D : Texture2D
+    {
+        public RenderTarget2D(GraphicsDevice graphicsDevice, int width, int height, bool mipMap, SurfaceFormat preferredFormat,
+            DepthFormat preferredDepthFormat, int preferredMultiSampleCount, RenderTargetUsage usage)
+            : base(graphicsDevice, width, height) { }
+    }
+
+    public class IndexBuffer
+    {
+    }
+
+    public class VertexBuffer
+    {
+        Array data;
+        public VertexBuffer(GraphicsDevice graphicsDevice, Type vertexType, int vertexCount, BufferUsage usage) { VertexCount = vertexCount; }
+        public int VertexCount { get; private set; }
+        public void SetData<T>(T[] data) where T : struct { this.data = (T[])data.Clone(); }
+    }
+
+    public struct VertexPositionTexture
+    {
+        public Vector3 Position;
+        public Vector2 TextureCoordinate;
+        public VertexPositionTexture(Vector3 position, Vector2 textureCoordinate) { Position = position; TextureCoordinate = textureCoordinate; }
+    }
+
+    // Without compiled effect code, parameters and techniques come into being when first named.
+    public class Effect
+    {
+        public Effect(GraphicsDevice graphicsDevice, byte[] effectCode)
+        {
+            GraphicsDevice = graphicsDevice;
+            Parameters = new EffectParameterCollection();
+            Techniques = new EffectTechniqueCollection();
+        }
+        public GraphicsDevice GraphicsDevice { get; private set; }
+        public EffectParameterCollection Parameters { get; private set; }
+        public EffectTechniqueCollection Techniques { get; private set; }
+        public EffectTechnique CurrentTechnique { get; set; }
+    }
+
+    public class EffectParameterCollection
+    {
+        readonly Dictionary<string, EffectParameter> items = new Dictionary<string, EffectParameter>();
+        public EffectParameter this[string name]
+        {
+            get { EffectParameter p; if (!items.TryGetValue(name, out p)) items[name] = p = new EffectParameter(name); return p; }
+        }
+    }
+
+    public class EffectParameter
+    {
+        object value;
+        internal EffectParameter(string name) { Name = name; }
+        public string Name { get; private set; }
+        public void SetValue(float value) { this.value = value; }
+        public void SetValue(Vector2 value) { this.value = value; }
+        public void SetValue(Vector3 value) { this.value = value; }
+        public void SetValue(Vector4 value) { this.value = value; }
+        public void SetValue(Vector4[] value) { this.value = value; }
+        public void SetValue(Matrix value) { this.value = value; }
+        public void SetValue(Texture2D value) { this.value = value; }
+        public float GetValueSingle() => (float)value;
+        public Vector2 GetValueVector2() => (Vector2)value;
+        public Vector3 GetValueVector3() => (Vector3)value;
+        public Vector4 GetValueVector4() => (Vector4)value;
+        public Vector4[] GetValueVector4Array() => (Vector4[])value;
+        public Matrix GetValueMatrix() => (Matrix)value;
+        public Texture2D GetValueTexture2D() => (Texture2D)value;
+    }
+
+    public class EffectTechniqueCollection
+    {
+        readonly Dictionary<string, EffectTechnique> items = new Dictionary<string, EffectTechnique>();
+        public EffectTechnique this[string name]
+        {
+            get { EffectTechnique t; if (!items.TryGetValue(name, out t)) items[name] = t = new EffectTechnique(name); return t; }
+        }
+    }
+
+    public class EffectTechnique
+    {
+        internal EffectTechnique(string name) { Name = name; Passes = new EffectPassCollection(); }
+        public string Name { get; private set; }
+        public EffectPassCollection Passes { get; private set; }
+    }
+
+    // One pass per technique.
+    public class EffectPassCollection
+    {
+        readonly EffectPass[] passes = { new EffectPass() };
+        public EffectPass this[int index] => passes[index];
+    }
+
+    public class EffectPass
+    {
+        public void Apply() { }
+    }
+}
+
+// Named by using directives only; nothing in them is called.
+namespace Microsoft.Xna.Framework.Content
+{
+    internal class ContentManager
+    {
+    }
+}
+
+namespace Microsoft.Xna.Framework.Input
+{
+    internal class Keyboard
+    {
+    }
+}

@@ -5,13 +5,13 @@ using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
-    public enum SurfaceFormat { Color, Single }
+    public enum SurfaceFormat { Single }
     public enum DepthFormat { None, Depth24 }
-    public enum RenderTargetUsage { DiscardContents, PreserveContents }
+    public enum RenderTargetUsage { DiscardContents }
     [Flags]
     public enum ClearOptions { Target = 1, DepthBuffer = 2 }
-    public enum PrimitiveType { TriangleList, TriangleStrip }
-    public enum BufferUsage { None, WriteOnly }
+    public enum PrimitiveType { TriangleStrip }
+    public enum BufferUsage { WriteOnly }
     public enum TextureAddressMode { Wrap, Clamp }
     public enum TextureFilter { Linear }
 

@@ -20,9 +20,9 @@ namespace Norvelin.Simulation {
 					// Checked again under the lock so a second thread cannot add the keys twice;
 					// Hashtable.Add throws on a duplicate key.
 					if (!TableInitialized) {
-						if (((ResourceSet)this).Table == null)
-							((ResourceSet)this).Table = new Hashtable();
-						Hashtable t = ((ResourceSet)this).Table;
+						if ((this).Table == null)
+							(this).Table = new Hashtable();
+						Hashtable t = (this).Table;
 						t.Add("{0} requires and is modified by Shift", "для модификации {0} нужен Shift");
 						t.Add("{0} requires and is modified by Control", "для модификации {0} нужен Control");
 						t.Add("{0} requires and is modified by Alt", "для модификации {0} нужен Alt");

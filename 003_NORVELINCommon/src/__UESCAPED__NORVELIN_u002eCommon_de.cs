@@ -39,6 +39,7 @@ namespace NORVELIN.Common {
             t.Add("psi", "psi");
             t.Add("inHg", "inHg");
             t.Add("kgf/cm²", "kgf/cm²");
+            t.Add("kgf/cm^2", "kgf/cm^2");
             t.Add("kg", "kg");
             t.Add("t", "t");
             t.Add("ltn", "ltn");

@@ -19,6 +19,7 @@ namespace NORVELIN.Formats {
               // Keeps an already assigned table instead of replacing it.
               if (Table == null)
                 Table = new System.Collections.Hashtable();
+              Table.Add("Start time: {0}", "[§ƭářƭ ƭï₥è: {0} !!!]");
               TableInitialized = true;
             }
           }

@@ -20,6 +20,7 @@ namespace NORVELIN.Formats {
                             Table = new global::System.Collections.Hashtable();
                         }
                         global::System.Collections.Hashtable _ = Table;
+                        _.Add("Start time: {0}", "Orario di partenza: {0}");
                         TableInitialized = true;
                     }
                 }

@@ -49,12 +49,12 @@ namespace Norvelin.Formats.Msts
         }
     }
 
-    /// <summary>A point of a path on the track: "TrackPDP ( tileX tileZ x y z junction invalid )".</summary>
+    /// <summary>A point of a path on the track: "TrackPDP ( tileX tileZ x y z kind flag )", kind 2 at a junction.</summary>
     public class TrackPDP
     {
         public int TileX, TileZ;
         public float X, Y, Z;
-        public bool IsJunction, IsInvalid;
+        public bool IsJunction;
 
         internal TrackPDP(STFReader stf)
         {
@@ -65,7 +65,6 @@ namespace Norvelin.Formats.Msts
             Y = stf.ReadFloat(STFReader.UNITS.None, null);
             Z = stf.ReadFloat(STFReader.UNITS.None, null);
             IsJunction = stf.ReadInt(null) == 2;
-            IsInvalid = stf.ReadInt(null) == 1;
             stf.SkipRestOfBlock();
         }
     }

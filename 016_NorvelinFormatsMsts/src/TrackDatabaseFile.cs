@@ -109,7 +109,7 @@ namespace Norvelin.Formats.Msts
         }
     }
 
-    /// <summary>A link to the next node, and the end of that node the link reaches (1 its start, 0 its end).</summary>
+    /// <summary>A link to another node and the direction it is entered in.</summary>
     public class TrPin
     {
         public int Link;
@@ -193,7 +193,7 @@ namespace Norvelin.Formats.Msts
     public class TrVectorSection
     {
         public uint SectionIndex, ShapeIndex, WorldFileUiD;
-        public int WFNameX, WFNameZ, Flag1, Flag2, TileX, TileZ;
+        public int WFNameX, WFNameZ, TileX, TileZ;
         public float X, Y, Z, AX, AY, AZ;
 
         internal TrVectorSection(STFReader stf)
@@ -203,8 +203,8 @@ namespace Norvelin.Formats.Msts
             WFNameX = stf.ReadInt(null);
             WFNameZ = stf.ReadInt(null);
             WorldFileUiD = stf.ReadUInt(null);
-            Flag1 = stf.ReadInt(null);
-            Flag2 = stf.ReadInt(null);
+            stf.ReadString();
+            stf.ReadString();
             stf.ReadString();
             TileX = stf.ReadInt(null);
             TileZ = stf.ReadInt(null);

@@ -51,17 +51,15 @@ namespace Norvelin.Formats.Msts
                             stf.MustMatch("(");
                             shape.ShapeIndex = stf.ReadUInt(null);
                             stf.ParseRestOfBlock(new[] {
-                                new STFReader.TokenProcessor("filename", () => shape.FileName = stf.ReadStringBlock(null)),
                                 new STFReader.TokenProcessor("mainroute", () => shape.MainRoute = stf.ReadUIntBlock(null)),
                                 new STFReader.TokenProcessor("tunnelshape", () => shape.TunnelShape = stf.ReadBoolBlock(true)),
                                 new STFReader.TokenProcessor("sectionidx", () =>
                                 {
                                     stf.MustMatch("(");
                                     var path = new SectionIdx { TrackSections = new uint[stf.ReadUInt(null)] };
-                                    path.X = stf.ReadDouble(null);
-                                    path.Y = stf.ReadDouble(null);
-                                    path.Z = stf.ReadDouble(null);
-                                    path.A = stf.ReadDouble(null);
+                                    // The path's offset and angle in the shape are not kept.
+                                    for (var i = 0; i < 4; i++)
+                                        stf.ReadDouble(null);
                                     for (var i = 0; i < path.TrackSections.Length; i++)
                                         path.TrackSections[i] = stf.ReadUInt(null);
                                     stf.SkipRestOfBlock();
@@ -167,17 +165,15 @@ namespace Norvelin.Formats.Msts
     public class TrackShape
     {
         public uint ShapeIndex;
-        public string FileName;
         /// <summary>The path a train takes through the shape by default; int.MaxValue when the file names none.</summary>
         public uint MainRoute = int.MaxValue;
         public bool TunnelShape;
-        /// <summary>The shape's paths, each a run of sections from an offset and angle.</summary>
+        /// <summary>The shape's paths, each a run of sections.</summary>
         public SectionIdx[] SectionIdxs = new SectionIdx[0];
     }
 
     public class SectionIdx
     {
-        public double X, Y, Z, A;
         public uint[] TrackSections;
     }
 }

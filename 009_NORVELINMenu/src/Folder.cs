@@ -1,0 +1,15 @@
+namespace NORVELIN.Menu
+{
+    /// <summary>An install folder, holding ROUTES and TRAINS.</summary>
+    public class Folder
+    {
+        public readonly string Name;
+        public readonly string Path;
+
+        public Folder(string name, string path)
+        {
+            Name = name;
+            Path = path;
+        }
+    }
+}

@@ -1,0 +1,3 @@
+SIMISA@@@@@@@@@@JINX0P0t______
+
+TrackPath ( Name ( Broken ) TrPathNodes ( 0 ) )

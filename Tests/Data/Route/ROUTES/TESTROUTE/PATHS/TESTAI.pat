@@ -1,0 +1,17 @@
+SIMISA@@@@@@@@@@JINX0P0t______
+
+TrackPDPs (
+	TrackPDP ( -1 2 0 0 0 1 1 )
+	TrackPDP ( -1 2 13.1 0 211.6 1 1 )
+)
+TrackPath (
+	TrPathName ( TESTAI )
+	Name ( "To the yard" )
+	TrPathStart ( "End A" )
+	TrPathEnd ( Yard )
+	TrPathFlags ( 00000020 )
+	TrPathNodes ( 2
+		TrPathNode ( 00000000 1 4294967295 0 )
+		TrPathNode ( 00000000 4294967295 4294967295 1 )
+	)
+)

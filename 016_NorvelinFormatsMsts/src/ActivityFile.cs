@@ -19,8 +19,8 @@ namespace Norvelin.Formats.Msts
     public enum NORVELINActSoundFileTypes { None, Everywhere, Cab, Pass, Ground, Location }
 
     /// <summary>
-    /// An activity (.act): Tr_Activity ( Tr_Activity_Header (...) Tr_Activity_File (...) ). The
-    /// Open Rails additions and those of the activity editor carry the prefix ORTS in the file.
+    /// An activity (.act): Tr_Activity ( Tr_Activity_Header (...) Tr_Activity_File (...) ). Tokens
+    /// beyond the original format, the activity editor's among them, carry the prefix ORTS.
     /// </summary>
     public class ActivityFile
     {

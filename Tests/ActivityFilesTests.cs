@@ -11,8 +11,8 @@ namespace Tests
     /// <summary>Activity, service, traffic, consist, shape and sound files in the install folder Data/Route.</summary>
     public class ActivityFilesTests
     {
-        static readonly string Install = Path.Combine(Path.GetDirectoryName(typeof(ActivityFilesTests).Assembly.Location), "Data", "Route");
-        static readonly string Route = Path.Combine(Install, "ROUTES", "TESTROUTE");
+        static readonly string Install = RouteFilesTests.Install;
+        static readonly string Route = RouteFilesTests.RouteDir;
         static readonly string Car = Path.Combine(Install, "TRAINS", "TRAINSET", "TESTCAR");
 
         static string J(params object[] values)

@@ -209,9 +209,8 @@ namespace Norvelin.Simulation
 
             while (true)
             {
-                // Anything not yet travelled means the traveller did not reach the end of its section.
-                if (traveller.MoveInSection(float.MaxValue) > 0.001f)
-                    break;
+                // The traveller runs to the end of its section.
+                traveller.MoveInSection(float.MaxValue);
                 var index = traveller.TrackVectorSectionIndex;
                 // The last section has no following joint to check.
                 if (index >= vectors.Length - 1)

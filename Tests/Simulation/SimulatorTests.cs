@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Norvelin.Simulation;
+using Norvelin.Simulation.Physics;
+using Norvelin.Simulation.RollingStocks;
+using Norvelin.Simulation.TALTAVAN;
+using NORVELIN.Common;
+using NORVELIN.Settings;
+using Xunit;
+
+namespace Tests.Simulation
+{
+    /// <summary>The simulator stand-in on the test activity, and the 010 parts it runs.</summary>
+    public class SimulatorTests
+    {
+        static readonly string Activity = Path.Combine(RouteFilesTests.RouteDir, "ACTIVITIES", "TESTACT.act");
+
+        static float Gap(Train train, float x, float z)
+        {
+            return WorldLocation.GetDistance2D(train.FrontTDBTraveller.WorldLocation, new WorldLocation(-1, 2, x, 0, z)).Length();
+        }
+
+        [Fact]
+        public void TrainsRunAlongTheirPathsToTheirEnds()
+        {
+            var simulator = new Simulator(new UserSettings(new List<string>()), Activity, false);
+            simulator.SetActivity(Activity);
+            simulator.Start(new CancellationTokenSource(null).Token);
+            var player = simulator.OriginalPlayerTrain;
+            Assert.Equal(8 * 3600 + 15 * 60 + 30, simulator.ClockTime);
+            simulator.Update(1);
+            // The front starts a train's length (38 m) down the path and runs at the consist's 33.3 m/s.
+            Assert.Equal(0, Gap(player, 0, 71.3f), 1);
+            Assert.Empty(simulator.AI.AITrains);
+            // The AI train enters at 30000 s, 270 s in; both trains stop with their fronts at the ends of their paths.
+            simulator.Update(300);
+            var ai = Assert.Single(simulator.AI.AITrains);
+            Assert.Equal(0, Gap(player, 21.488f, 265.609f), 1);
+            Assert.InRange(Gap(ai, 13.1f, 211.6f), 0, 2);
+            Assert.Equal(0, player.SpeedMpS + ai.SpeedMpS);
+        }
+
+        [Fact]
+        public void DiagnosticBufferKeepsEntriesOnlyWithBothLoggingSettingsOn()
+        {
+            var settings = new UserSettings(new List<string>()) { Logging = true, ANDiagnosticLogging = false };
+            var train = new Train { Simulator = new Simulator(settings, Activity, false) };
+            AIRuntimeDiagnosticBuffer.Write(train, "AI-WP-EVENT", "off", "x");
+            Assert.Empty(AIRuntimeDiagnosticBuffer.Drain());
+            settings.ANDiagnosticLogging = true;
+            AIRuntimeDiagnosticBuffer.Write(train, "AI-WP-EVENT", "on", "a", "b");
+            var entry = Assert.Single(AIRuntimeDiagnosticBuffer.Drain());
+            Assert.Equal("AI-WP-EVENT|on|a|b", string.Join("|", new[] { entry.Category, entry.Title }.Concat(entry.Details)));
+            Assert.Empty(AIRuntimeDiagnosticBuffer.Drain());
+        }
+
+        [Fact]
+        public void PowerSupplyStationSumsItsConsumersOnEveryTenthUpdate()
+        {
+            var station = new PowerSupplyStation();
+            station.Consuptors.Add(new MSTSElectricLocomotive { Amps = 120 });
+            station.Consuptors.Add(new MSTSElectricLocomotive { Amps = 80.5f });
+            for (var i = 0; i < 9; i++)
+                station.Update();
+            Assert.Equal(0, station.TotalAmps);
+            station.Update();
+            Assert.Equal(200.5f, station.TotalAmps);
+        }
+    }
+}

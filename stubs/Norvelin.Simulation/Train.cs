@@ -1,0 +1,143 @@
+// Stands in for the trains of the simulator core (Physics.Train, AIs.AITrain, AIs.AI): a train keeps
+// its cars on the track behind its front traveller and runs along its path at a constant speed.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Norvelin.Formats.Msts;
+using Norvelin.Simulation.Physics;
+using Norvelin.Simulation.RollingStocks;
+using NORVELIN.Common;
+
+namespace Norvelin.Simulation.Physics
+{
+    public class Train
+    {
+        public enum TRAINTYPE { PLAYER, AI, STATIC, AI_PLAYERDRIVEN }
+
+        public TRAINTYPE TrainType;
+        public Simulator Simulator;
+        public string Name;
+        public int Number;
+        public float SpeedMpS;
+        public List<TrainCar> Cars = new List<TrainCar>();
+        public Traveller FrontTDBTraveller;
+        // The junctions on the way to the end of the path and the routes they are set to.
+        readonly Dictionary<int, int> Junctions = new Dictionary<int, int>();
+        float PathLeftM;
+
+        /// <summary>Puts the rear of the train on the start of its path, facing the path's end.</summary>
+        internal void Place(PathFile path)
+        {
+            var nodes = Simulator.TDB.TrackDB.TrackNodes;
+            var start = path.TrackPDPs[(int)path.TrPathNodes[0].FromPDP];
+            var end = path.TrackPDPs[(int)path.TrPathNodes.First(n => n.NextMainNode == uint.MaxValue).FromPDP];
+            var rear = new Traveller(Simulator.TSectionDat, nodes, start.TileX, start.TileZ, start.X, start.Z);
+            var target = new Traveller(Simulator.TSectionDat, nodes, end.TileX, end.TileZ, end.X, end.Z).TrackNodeIndex;
+            var from = rear.TrackNodeIndex;
+            // The path leaves its first node by the out pin or else by the in pin.
+            if (from != target && !FindRoute(from, 1, target, new HashSet<int>()))
+                FindRoute(from, 0, target, new HashSet<int>());
+            SetJunctions();
+            var length = rear.DistanceTo(end.TileX, end.TileZ, end.X, end.Y, end.Z);
+            if (length < 0)
+            {
+                rear.ReverseDirection();
+                length = rear.DistanceTo(end.TileX, end.TileZ, end.X, end.Y, end.Z);
+            }
+            var trainLength = Cars.Sum(car => car.CarLengthM);
+            FrontTDBTraveller = new Traveller(rear);
+            FrontTDBTraveller.Move(trainLength);
+            PathLeftM = Math.Max(0, length - trainLength);
+            PlaceCars();
+        }
+
+        /// <summary>
+        /// Finds the way from node <paramref name="from"/>, left by its pin <paramref name="pin"/>, to node
+        /// <paramref name="target"/>, and notes the route of each junction it takes facing.
+        /// </summary>
+        bool FindRoute(int from, int pin, int target, HashSet<int> seen)
+        {
+            var next = Simulator.TDB.TrackDB.TrackNodes[from].TrPins[pin].Link;
+            if (next == target)
+                return true;
+            if (!seen.Add(next))
+                return false;
+            var node = Simulator.TDB.TrackDB.TrackNodes[next];
+            var entry = Array.FindIndex(node.TrPins, p => p.Link == from);
+            if (node.TrJunctionNode == null)
+                return node.TrPins.Length == 2 && FindRoute(next, 1 - entry, target, seen);
+            // Entered at an out pin, a junction leads back to its in pin; entered at its in pin, out by a route.
+            if (entry >= node.Inpins)
+                return FindRoute(next, 0, target, seen);
+            for (var i = (int)node.Inpins; i < node.TrPins.Length; i++)
+                if (FindRoute(next, i, target, seen))
+                {
+                    Junctions[next] = i - (int)node.Inpins;
+                    return true;
+                }
+            return false;
+        }
+
+        void SetJunctions()
+        {
+            foreach (var junction in Junctions)
+                Simulator.TDB.TrackDB.TrackNodes[junction.Key].TrJunctionNode.SelectedRoute = junction.Value;
+        }
+
+        /// <summary>Lines the cars up behind the front, each facing the way the train runs.</summary>
+        void PlaceCars()
+        {
+            var traveller = new Traveller(FrontTDBTraveller);
+            traveller.ReverseDirection();
+            foreach (var car in Cars)
+            {
+                var front = traveller.WorldLocation;
+                traveller.Move(car.CarLengthM);
+                var rear = traveller.WorldLocation;
+                var d = WorldLocation.GetDistance2D(rear, front);
+                // XNA axes: Z is negated, and the car's own Z axis points to its front.
+                var matrix = Matrix.CreateRotationY((float)Math.Atan2(d.X, -d.Y));
+                matrix.Translation = new Vector3(rear.Location.X + d.X / 2, (rear.Location.Y + front.Location.Y) / 2, -rear.Location.Z - d.Y / 2);
+                car.WorldPosition = new WorldPosition { TileX = rear.TileX, TileZ = rear.TileZ, XNAMatrix = matrix };
+            }
+        }
+
+        /// <summary>Runs on at the train's speed until its front reaches the end of the path.</summary>
+        internal void Update(float elapsedClockSeconds)
+        {
+            var distance = Math.Min(SpeedMpS * elapsedClockSeconds, PathLeftM);
+            PathLeftM -= distance;
+            if (PathLeftM <= 0)
+                SpeedMpS = 0;
+            SetJunctions();
+            FrontTDBTraveller.Move(distance);
+            PlaceCars();
+            foreach (var car in Cars)
+                car.Update(elapsedClockSeconds);
+        }
+    }
+}
+
+namespace Norvelin.Simulation.AIs
+{
+    public class AITrain : Train
+    {
+        public enum AI_MOVEMENT_STATE { STOPPED, RUNNING }
+
+        /// <summary>Clock time the train's service starts at.</summary>
+        internal double StartTime;
+
+        public AI_MOVEMENT_STATE MovementState { get { return SpeedMpS > 0 ? AI_MOVEMENT_STATE.RUNNING : AI_MOVEMENT_STATE.STOPPED; } }
+
+        /// <summary>Every train of the stand-in drives itself along its path already.</summary>
+        public void SwitchToAutopilotControl()
+        {
+        }
+    }
+
+    public class AI
+    {
+        public List<AITrain> AITrains = new List<AITrain>();
+    }
+}

@@ -119,7 +119,7 @@ namespace Tests
             Assert.Equal(new[] { "To the yard", "End A", "Yard" }, new[] { path.Name, path.Start, path.End });
             Assert.Equal(PathFlags.NotPlayerPath, path.Flags);
             Assert.Equal(new[] { 1u, uint.MaxValue }, path.TrPathNodes.Select(n => n.NextMainNode));
-            Assert.Equal(13.1f, path.TrackPDPs[(int)path.TrPathNodes[1].FromPDP].X);
+            Assert.Equal(10.907f, path.TrackPDPs[(int)path.TrPathNodes[1].FromPDP].X);
         }
 
         [Fact]
@@ -127,8 +127,8 @@ namespace Tests
         {
             var route = NORVELIN.Menu.Route.GetRoutes(new NORVELIN.Menu.Folder("Test", Install)).Single();
             Assert.Equal(new[] { "Test Route", "TESTROUTE" }, new[] { route.Name, route.RouteID });
-            Assert.Equal(new[] { "Main line", "To the yard" }, NORVELIN.Menu.Path.GetPaths(route, false).Select(p => p.Name));
-            Assert.Equal(new[] { "Broken", "Main line", "To the yard" }, NORVELIN.Menu.Path.GetPaths(route, true).Select(p => p.Name));
+            Assert.Equal(new[] { "Blocker", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, false).Select(p => p.Name));
+            Assert.Equal(new[] { "Blocker", "Broken", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, true).Select(p => p.Name));
             Assert.Equal("Testville", NORVELIN.Menu.Path.GetPath(route, "testpath", false).End);
             Assert.Null(NORVELIN.Menu.Path.GetPath(route, "TESTAI", false));
             Assert.False(NORVELIN.Menu.Path.GetPath(route, "TESTAI", true).IsPlayerPath);

@@ -74,6 +74,9 @@ namespace Norvelin.Formats.Msts
     {
         public uint PathFlags, NextMainNode, NextSidingNode, FromPDP;
 
+        /// <summary>A wait point (flag 2) keeps its wait in seconds, or a code, in the upper 16 bits of its flags; -1 elsewhere.</summary>
+        public int WaitTimeS { get { return (PathFlags & 3) == 2 ? (int)(PathFlags >> 16) : -1; } }
+
         internal TrPathNode(STFReader stf)
         {
             stf.MustMatch("(");

@@ -300,7 +300,22 @@ namespace Norvelin.Formats.Msts
         }
     }
 
-    public class SignalItem : TrItem { }
+    public class SignalItem : TrItem
+    {
+        /// <summary>0 when the signal faces trains running along its node in the order of its sections, 1 against.</summary>
+        public uint Direction;
+
+        internal override void AddProcessors(STFReader stf, List<STFReader.TokenProcessor> processors)
+        {
+            processors.Add(new STFReader.TokenProcessor("trsignaltype", () =>
+            {
+                stf.MustMatch("(");
+                stf.ReadHex(null);
+                Direction = stf.ReadUInt(null);
+                stf.SkipRestOfBlock();
+            }));
+        }
+    }
 
     public class LevelCrItem : TrItem { }
 }

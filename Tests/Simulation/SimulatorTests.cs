@@ -37,7 +37,7 @@ namespace Tests.Simulation
             simulator.Update(300);
             var ai = Assert.Single(simulator.AI.AITrains);
             Assert.Equal(0, Gap(player, 21.488f, 265.609f), 1);
-            Assert.InRange(Gap(ai, 13.1f, 211.6f), 0, 2);
+            Assert.Equal(0, Gap(ai, 10.907f, 211.596f), 1);
             Assert.Equal(0, player.SpeedMpS + ai.SpeedMpS);
         }
 

@@ -7,7 +7,7 @@ using NORVELIN.Common;
 
 namespace Norvelin.Simulation.RollingStocks
 {
-    public class TrainCar
+    public partial class TrainCar
     {
         public Train Train;
         public WorldPosition WorldPosition;
@@ -19,7 +19,7 @@ namespace Norvelin.Simulation.RollingStocks
         }
     }
 
-    public class MSTSWagon : TrainCar
+    public partial class MSTSWagon : TrainCar
     {
     }
 

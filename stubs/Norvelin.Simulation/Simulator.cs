@@ -15,7 +15,7 @@ using NORVELIN.Settings;
 
 namespace Norvelin.Simulation
 {
-    public class Simulator
+    public partial class Simulator
     {
         public static Random Random = new Random();
         public UserSettings Settings;
@@ -58,8 +58,9 @@ namespace Norvelin.Simulation
 
         public void Start(CancellationToken cancellation)
         {
+            StartSignals();
             var file = Activity.Tr_Activity.Tr_Activity_File;
-            OriginalPlayerTrain = LoadTrain(file.Player_Service_Definition.Name, new Train { TrainType = Train.TRAINTYPE.PLAYER });
+            OriginalPlayerTrain = LoadTrain(file.Player_Service_Definition.Name, new AITrain { TrainType = Train.TRAINTYPE.PLAYER });
             PlayerLocomotive = OriginalPlayerTrain.Cars.OfType<MSTSLocomotive>().FirstOrDefault();
             Trains.Add(OriginalPlayerTrain);
             if (file.Traffic_Definition != null)
@@ -86,6 +87,7 @@ namespace Norvelin.Simulation
                     PowerSupply.Consuptors.Add(electric);
             }
             train.Place(new PathFile(Path.Combine(RoutePath, "PATHS", srv.PathID + ".pat")));
+            JoinWaypoints(train, srv);
             return train;
         }
 
@@ -94,6 +96,7 @@ namespace Norvelin.Simulation
         {
             string type = null;
             float width = 0, length = 0, force = 0;
+            var capacity = 0;
             using (var stf = new STFReader(path, false))
                 stf.ParseFile(new[] {
                     new STFReader.TokenProcessor("wagon", () => stf.ParseBlock(new[] {
@@ -104,13 +107,15 @@ namespace Norvelin.Simulation
                             stf.ReadFloat(STFReader.UNITS.Distance, null);
                             length = stf.ReadFloat(STFReader.UNITS.Distance, null);
                             stf.SkipRestOfBlock();
-                        }) })),
+                        }),
+                        new STFReader.TokenProcessor("ortspassengercapacity", () => capacity = stf.ReadIntBlock(null)) })),
                     new STFReader.TokenProcessor("engine", () => stf.ParseBlock(new[] {
                         new STFReader.TokenProcessor("type", () => type = stf.ReadStringBlock(null)),
                         new STFReader.TokenProcessor("maxforce", () => force = stf.ReadFloatBlock(STFReader.UNITS.Force, null)) })) });
             var car = type == null ? new MSTSWagon() : type.Equals("Electric", StringComparison.OrdinalIgnoreCase) ? new MSTSElectricLocomotive { MaxForceN = force } : new MSTSLocomotive { MaxForceN = force };
             car.CarWidthM = width;
             car.CarLengthM = length;
+            car.PassengerCapacity = capacity;
             return car;
         }
 
@@ -126,6 +131,7 @@ namespace Norvelin.Simulation
             }
             foreach (var train in Trains)
                 train.Update(elapsedClockSeconds);
+            UpdateWaypoints();
             PowerSupply.Update();
             // Two trains meet while their fronts are within 200 m; a leading locomotive greets with its horn or not, once a meeting.
             foreach (var train in Trains)
@@ -143,9 +149,9 @@ namespace Norvelin.Simulation
             }
         }
 
-        /// <summary>The stand-in holds nothing that needs stopping.</summary>
         public void Stop()
         {
+            RemoveTrains();
         }
     }
 }

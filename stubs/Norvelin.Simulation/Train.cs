@@ -11,7 +11,7 @@ using NORVELIN.Common;
 
 namespace Norvelin.Simulation.Physics
 {
-    public class Train
+    public partial class Train
     {
         public enum TRAINTYPE { PLAYER, AI, STATIC, AI_PLAYERDRIVEN }
 
@@ -50,6 +50,7 @@ namespace Norvelin.Simulation.Physics
             FrontTDBTraveller.Move(trainLength);
             PathLeftM = Math.Max(0, length - trainLength);
             PlaceCars();
+            BuildRoute(path, rear, length, target);
         }
 
         /// <summary>
@@ -103,25 +104,25 @@ namespace Norvelin.Simulation.Physics
             }
         }
 
-        /// <summary>Runs on at the train's speed until its front reaches the end of the path.</summary>
+        /// <summary>Runs on at the train's speed, as far as its signals, the track ahead and its stops let it, until its front reaches the end of the path.</summary>
         internal void Update(float elapsedClockSeconds)
         {
-            var distance = Math.Min(SpeedMpS * elapsedClockSeconds, PathLeftM);
+            var distance = Math.Min(SpeedMpS * elapsedClockSeconds, Math.Min(PathLeftM, Authority()));
             PathLeftM -= distance;
             if (PathLeftM <= 0)
                 SpeedMpS = 0;
-            SetJunctions();
             FrontTDBTraveller.Move(distance);
             PlaceCars();
             foreach (var car in Cars)
                 car.Update(elapsedClockSeconds);
+            Moved(distance);
         }
     }
 }
 
 namespace Norvelin.Simulation.AIs
 {
-    public class AITrain : Train
+    public partial class AITrain : Train
     {
         public enum AI_MOVEMENT_STATE { STOPPED, RUNNING }
 

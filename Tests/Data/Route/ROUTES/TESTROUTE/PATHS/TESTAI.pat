@@ -2,7 +2,7 @@ SIMISA@@@@@@@@@@JINX0P0t______
 
 TrackPDPs (
 	TrackPDP ( -1 2 0 0 0 1 1 )
-	TrackPDP ( -1 2 13.1 0 211.6 1 1 )
+	TrackPDP ( -1 2 10.907 0 211.596 1 1 )
 )
 TrackPath (
 	TrPathName ( TESTAI )

@@ -1,0 +1,284 @@
+// Stands in for the viewer's renderer: the render frame and its items, primitives, materials, the
+// material manager and the shaders. There is no GPU: a frame keeps what was queued in it, drawing
+// hands each item to its material and counts it, and shaders keep the values set into them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Norvelin.Viewer3D.FENLELIX;
+using Norvelin.Viewer3D.Processes;
+
+namespace Norvelin.Viewer3D
+{
+    public enum RenderPrimitiveGroup { World, Lights }
+
+    public class RenderFrame
+    {
+        readonly RenderProcess RenderProcess;
+        public readonly Dictionary<RenderPrimitiveGroup, RenderItemCollection> Items = new Dictionary<RenderPrimitiveGroup, RenderItemCollection>();
+        public Matrix XNAView = Matrix.Identity;
+
+        public RenderFrame(RenderProcess renderProcess)
+        {
+            RenderProcess = renderProcess;
+            foreach (RenderPrimitiveGroup group in Enum.GetValues(typeof(RenderPrimitiveGroup)))
+                Items[group] = new RenderItemCollection();
+        }
+
+        public void Clear()
+        {
+            foreach (var items in Items.Values)
+                items.Clear();
+        }
+
+        public void AddPrimitive(Material material, RenderPrimitive primitive, RenderPrimitiveGroup group, ref Matrix xnaMatrix)
+        {
+            AddPrimitive(material, primitive, group, ref xnaMatrix, ShapeFlags.None, null);
+        }
+
+        public void AddPrimitive(Material material, RenderPrimitive primitive, RenderPrimitiveGroup group, ref Matrix xnaMatrix, ShapeFlags flags, object itemData)
+        {
+            Items[group].Add(new RenderItem(material, primitive, ref xnaMatrix, flags, itemData));
+        }
+
+        /// <summary>Hands each queued item to its material, group by group; gives the number drawn.</summary>
+        public int Draw(GraphicsDevice graphicsDevice)
+        {
+            var count = 0;
+            var projection = Matrix.Identity;
+            foreach (var items in Items.Values)
+                foreach (var byMaterial in items.GroupBy(item => item.Material))
+                {
+                    byMaterial.Key.SetState(graphicsDevice, null);
+                    byMaterial.Key.Render(graphicsDevice, byMaterial, ref XNAView, ref projection);
+                    byMaterial.Key.ResetState(graphicsDevice);
+                    count += byMaterial.Count();
+                }
+            return count;
+        }
+    }
+
+    public class RenderItem
+    {
+        public Material Material;
+        public RenderPrimitive RenderPrimitive;
+        public Matrix XNAMatrix;
+        public ShapeFlags Flags;
+        public object ItemData;
+
+        public RenderItem(Material material, RenderPrimitive renderPrimitive, ref Matrix xnaMatrix, ShapeFlags flags, object itemData)
+        {
+            Material = material;
+            RenderPrimitive = renderPrimitive;
+            XNAMatrix = xnaMatrix;
+            Flags = flags;
+            ItemData = itemData;
+        }
+    }
+
+    public class RenderItemCollection : List<RenderItem>
+    {
+    }
+
+    public abstract class RenderPrimitive
+    {
+        /// <summary>Times drawn.</summary>
+        public int DrawCount;
+
+        public virtual void Draw(GraphicsDevice graphicsDevice)
+        {
+            DrawCount++;
+        }
+    }
+
+    public class ShapePrimitive : RenderPrimitive
+    {
+        public Material Material;
+        public int[] Hierarchy;
+        public int HierarchyIndex;
+        public int PrimitiveCount;
+
+        public ShapePrimitive(Material material, int primitiveCount, int[] hierarchy, int hierarchyIndex)
+        {
+            Material = material;
+            PrimitiveCount = primitiveCount;
+            Hierarchy = hierarchy;
+            HierarchyIndex = hierarchyIndex;
+        }
+    }
+
+    public class ShapePrimitiveInstances : ShapePrimitive
+    {
+        public ShapePrimitiveInstances(Material material, int primitiveCount) : base(material, primitiveCount, null, -1) { }
+    }
+
+    public class TerrainPrimitive : RenderPrimitive
+    {
+        public static IndexBuffer SharedPatchIndexBuffer;
+    }
+
+    public class Material
+    {
+        public readonly Viewer Viewer;
+        readonly string Key;
+        /// <summary>Items rendered, and the frame the material was last marked in.</summary>
+        public int RenderedItems, MarkedFrame = -1;
+
+        public Material(Viewer viewer, string key)
+        {
+            Viewer = viewer;
+            Key = key;
+        }
+
+        public override string ToString()
+        {
+            return string.IsNullOrEmpty(Key) ? GetType().Name : GetType().Name + "(" + Key + ")";
+        }
+
+        public virtual void SetState(GraphicsDevice graphicsDevice, Material previousMaterial) { }
+
+        public virtual void Render(GraphicsDevice graphicsDevice, IEnumerable<RenderItem> renderItems, ref Matrix XNAViewMatrix, ref Matrix XNAProjectionMatrix)
+        {
+            foreach (var item in renderItems)
+            {
+                item.RenderPrimitive.Draw(graphicsDevice);
+                RenderedItems++;
+            }
+        }
+
+        public virtual void ResetState(GraphicsDevice graphicsDevice) { }
+
+        public virtual Texture2D GetShadowTexture() { return null; }
+
+        public virtual bool IsShadowTextureOpaque(Texture2D texture) { return texture == null; }
+
+        public virtual SamplerState GetShadowTextureAddressMode() { return null; }
+
+        public void Mark()
+        {
+            MarkedFrame = Viewer.RenderProcess.FrameCount;
+        }
+    }
+
+    public class SceneryMaterial : Material
+    {
+        public readonly string TexturePath;
+
+        public SceneryMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { TexturePath = texturePath; }
+    }
+
+    public class ForestMaterial : Material
+    {
+        public ForestMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { }
+    }
+
+    public class TerrainMaterial : Material
+    {
+        public TerrainMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { }
+    }
+
+    public class LightGlowMaterial : Material
+    {
+        public LightGlowMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { }
+    }
+
+    /// <summary>Makes each material once per name and texture, and holds the shaders.</summary>
+    public class MaterialManager
+    {
+        readonly Viewer Viewer;
+        readonly Dictionary<string, Material> Materials = new Dictionary<string, Material>(StringComparer.OrdinalIgnoreCase);
+        public readonly SceneryShader SceneryShader;
+        public readonly ShadowMapShader ShadowMapShader;
+        public readonly PrecipitationShader PrecipitationShader;
+        public readonly ParticleEmitterShader ParticleEmitterShader;
+        public Vector3 sunDirection;
+
+        public MaterialManager(Viewer viewer)
+        {
+            Viewer = viewer;
+            var device = viewer.RenderProcess.GraphicsDevice;
+            SceneryShader = new SceneryShader(device);
+            ShadowMapShader = new ShadowMapShader(device);
+            PrecipitationShader = new PrecipitationShader(device);
+            ParticleEmitterShader = new ParticleEmitterShader(device);
+        }
+
+        public Material Load(string materialName, string textureName = null, int options = 0, float mipMapBias = 0f)
+        {
+            var key = materialName + "|" + textureName + "|" + options + "|" + mipMapBias;
+            Material material;
+            if (!Materials.TryGetValue(key, out material))
+            {
+                switch (materialName)
+                {
+                    case "Scenery": material = new SceneryMaterial(Viewer, textureName); break;
+                    case "Forest": material = new ForestMaterial(Viewer, textureName); break;
+                    case "Terrain": material = new TerrainMaterial(Viewer, textureName); break;
+                    case "LightGlow": material = new LightGlowMaterial(Viewer, textureName); break;
+                    case "ShadowMap": material = new ShadowMapMaterial(Viewer); break;
+                    default: throw new ArgumentException("No material " + materialName, nameof(materialName));
+                }
+                Materials.Add(key, material);
+            }
+            return material;
+        }
+
+        public void UpdateShaders()
+        {
+            sunDirection = Viewer.World.Sky.solarDirection;
+        }
+    }
+
+    public class Shader : Effect
+    {
+        public Shader(GraphicsDevice graphicsDevice, string filename) : base(graphicsDevice, null) { }
+    }
+
+    /// <summary>A shader that takes the tunnel segments near the camera.</summary>
+    public class TunnelGeometryShader : Shader
+    {
+        public TunnelGeometryShader(GraphicsDevice graphicsDevice, string filename) : base(graphicsDevice, filename) { }
+
+        public void SetTunnelGeometry(Vector4[] segmentA, Vector4[] segmentB, Vector4[] segmentH, Vector4[] clusters, int count, Vector4 parameters)
+        {
+            Parameters["TunnelSegmentA"].SetValue(segmentA);
+            Parameters["TunnelSegmentB"].SetValue(segmentB);
+            Parameters["TunnelSegmentH"].SetValue(segmentH);
+            Parameters["TunnelClusters"].SetValue(clusters);
+            Parameters["TunnelSegmentCount"].SetValue((float)count);
+            Parameters["TunnelParams"].SetValue(parameters);
+        }
+    }
+
+    public class SceneryShader : TunnelGeometryShader
+    {
+        public SceneryShader(GraphicsDevice graphicsDevice) : base(graphicsDevice, "SceneryShader") { }
+
+        public void SetShadowMap(Matrix[] shadowProjections, Texture2D[] textures, float[] limits, float blendRange, float blurRadius)
+        {
+            for (var i = 0; i < shadowProjections.Length; i++)
+            {
+                Parameters["LightViewProjectionShadowProjection" + i].SetValue(shadowProjections[i]);
+                Parameters["ShadowMapTexture" + i].SetValue(textures[i]);
+            }
+            Parameters["ShadowMapLimit"].SetValue(new Vector4(limits.Concat(new float[4]).Take(4).ToArray()));
+            Parameters["ShadowMapBlend"].SetValue(new Vector2(blendRange, blurRadius));
+        }
+
+        public void ClearShadowMap()
+        {
+            Parameters["ShadowMapLimit"].SetValue(Vector4.Zero);
+        }
+    }
+
+    public class PrecipitationShader : TunnelGeometryShader
+    {
+        public PrecipitationShader(GraphicsDevice graphicsDevice) : base(graphicsDevice, "PrecipitationShader") { }
+    }
+
+    public class ParticleEmitterShader : TunnelGeometryShader
+    {
+        public ParticleEmitterShader(GraphicsDevice graphicsDevice) : base(graphicsDevice, "ParticleEmitterShader") { }
+    }
+}

@@ -1,0 +1,173 @@
+// Stands in for the viewer's trains: a car viewer per car of each train, with the car's shape, sound
+// and lights, and the player locomotive's commands bound to keys.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Norvelin.Simulation.RollingStocks;
+using Norvelin.Viewer3D.Processes;
+using Norvelin.Viewer3D.RollingStock;
+using NORVELIN.Common;
+using NORVELIN.Common.Input;
+
+namespace Norvelin.Viewer3D
+{
+    /// <summary>The car viewers of the trains' cars.</summary>
+    public class TrainDrawer
+    {
+        readonly Viewer Viewer;
+        public readonly Dictionary<TrainCar, TrainCarViewer> Cars = new Dictionary<TrainCar, TrainCarViewer>();
+
+        public TrainDrawer(Viewer viewer) { Viewer = viewer; }
+
+        public void Update()
+        {
+            var cars = Viewer.Simulator.Trains.SelectMany(t => t.Cars).ToList();
+            foreach (var gone in Cars.Keys.Except(cars).ToList())
+            {
+                Cars[gone].Unload();
+                Cars.Remove(gone);
+            }
+            foreach (var car in cars.Where(c => !Cars.ContainsKey(c)))
+                Cars.Add(car, Load(car));
+        }
+
+        TrainCarViewer Load(TrainCar car)
+        {
+            var viewer = car is MSTSElectricLocomotive ? new MSTSElectricLocomotiveViewer(Viewer, (MSTSElectricLocomotive)car)
+                : car is MSTSLocomotive ? new MSTSLocomotiveViewer(Viewer, (MSTSLocomotive)car)
+                : new MSTSWagonViewer(Viewer, (MSTSWagon)car);
+            viewer.InitializeUserInputCommands();
+            return viewer;
+        }
+
+        public void HandleUserInput(ElapsedTime elapsedTime)
+        {
+            TrainCarViewer player;
+            if (Viewer.PlayerLocomotive != null && Cars.TryGetValue(Viewer.PlayerLocomotive, out player))
+                player.HandleUserInput(elapsedTime);
+        }
+
+        public void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
+        {
+            foreach (var car in Cars.Values)
+                car.PrepareFrame(frame, elapsedTime);
+        }
+    }
+
+    /// <summary>A glowing light of a car, drawn as one quad.</summary>
+    public class LightGlowPrimitive : RenderPrimitive
+    {
+        public readonly Light Light;
+        public Material LightGlowMaterial;
+
+        public LightGlowPrimitive(LightDrawer lightDrawer, RenderProcess renderProcess, Light light)
+        {
+            Light = light;
+        }
+    }
+}
+
+namespace Norvelin.Viewer3D.RollingStock
+{
+    public abstract class TrainCarViewer
+    {
+        public readonly Viewer Viewer;
+        public readonly TrainCar Car;
+        /// <summary>For each command, what its key's release and press do.</summary>
+        public Dictionary<UserCommand, Action[]> UserInputCommands = new Dictionary<UserCommand, Action[]>();
+
+        protected TrainCarViewer(Viewer viewer, TrainCar car)
+        {
+            Viewer = viewer;
+            Car = car;
+        }
+
+        public virtual void InitializeUserInputCommands() { }
+
+        public virtual void HandleUserInput(ElapsedTime elapsedTime)
+        {
+            foreach (var command in UserInputCommands)
+            {
+                if (UserInput.IsReleased(command.Key))
+                    command.Value[0]();
+                if (UserInput.IsPressed(command.Key))
+                    command.Value[1]();
+            }
+        }
+
+        public abstract void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime);
+
+        public virtual void Unload() { }
+    }
+
+    public class MSTSWagonViewer : TrainCarViewer
+    {
+        public static readonly Action Noop = () => { };
+        public readonly MSTSWagon MSTSWagon;
+        public readonly PoseableShape TrainCarShape;
+        public readonly LightDrawer lightDrawer;
+        public readonly SoundSource SoundSource;
+        FreightAnimationsViewer FreightAnimations;
+
+        public MSTSWagonViewer(Viewer viewer, MSTSWagon car) : base(viewer, car)
+        {
+            MSTSWagon = car;
+            var folder = Path.GetDirectoryName(car.WagFilePath);
+            TrainCarShape = new PoseableShape(viewer, Path.Combine(folder, car.MainShapeFileName ?? ""), car.WorldPosition, ShapeFlags.ShadowCaster);
+            FreightAnimations = new FreightAnimationsViewer();
+            lightDrawer = new LightDrawer(viewer, car);
+            if (car.MainSoundFileName != null && File.Exists(Path.Combine(folder, car.MainSoundFileName)))
+            {
+                SoundSource = new SoundSource(viewer, car, Path.Combine(folder, car.MainSoundFileName));
+                viewer.SoundProcess.SoundSources.Add(SoundSource);
+            }
+        }
+
+        public override void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
+        {
+            TrainCarShape.Location = Car.WorldPosition;
+            TrainCarShape.PrepareFrame(frame, elapsedTime);
+        }
+
+        public override void Unload()
+        {
+            if (SoundSource != null)
+            {
+                SoundSource.Uninitialize();
+                Viewer.SoundProcess.SoundSources.Remove(SoundSource);
+            }
+        }
+    }
+
+    public class MSTSLocomotiveViewer : MSTSWagonViewer
+    {
+        public readonly MSTSLocomotive Locomotive;
+
+        public MSTSLocomotiveViewer(Viewer viewer, MSTSLocomotive car) : base(viewer, car) { Locomotive = car; }
+    }
+
+    public class MSTSElectricLocomotiveViewer : MSTSLocomotiveViewer
+    {
+        public MSTSElectricLocomotiveViewer(Viewer viewer, MSTSElectricLocomotive car) : base(viewer, car) { }
+    }
+
+    /// <summary>The shapes of a car's loads; the stand-in cars carry none.</summary>
+    public class FreightAnimationsViewer
+    {
+        public List<FreightAnimationViewer> Animations = new List<FreightAnimationViewer>();
+    }
+
+    public class FreightAnimationViewer
+    {
+        public PoseableShape FreightShape;
+    }
+
+    public class LightDrawer
+    {
+        public readonly TrainCar Car;
+
+        public LightDrawer(Viewer viewer, TrainCar car) { Car = car; }
+    }
+}

@@ -1,26 +1,89 @@
 // Stands in for the rolling stock of the simulator core (TrainCar, MSTSWagon, MSTSLocomotive,
-// MSTSElectricLocomotive, cruise control): cars have the size their .wag or .eng gives, and a
-// locomotive's traction step runs through Vectron control.
+// MSTSElectricLocomotive, MSTSControlUnit, lights, pantographs, cruise control): cars have the size,
+// shape and sound their .wag or .eng gives, and a locomotive's traction step runs through Vectron
+// control.
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Norvelin.Common;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks.SubSystems;
+using Norvelin.Simulation.RollingStocks.SubSystems.PowerSupplies;
 using NORVELIN.Common;
+using NORVELIN.Scripting.Api;
 
 namespace Norvelin.Simulation.RollingStocks
 {
     public class TrainCar
     {
+        public enum WagonTypes { Unknown, Engine, Tender, Passenger, Freight }
+
         public Train Train;
         public WorldPosition WorldPosition;
+        public string CarID = "";
+        public string WagFilePath;
+        public WagonTypes WagonType;
         public float CarLengthM;
         public float CarWidthM;
+        public float CarHeightM;
+        public int SoundAxleCount = 4;
+        public bool Flipped;
+        public bool HasPassengerCapacity;
+        public float AccelerationMpSS;
+        public float CarOutsideTempC = 15;
+        /// <summary>Distance from the camera, set by the viewer.</summary>
+        public float CarTrackControlledDistanceM;
+        /// <summary>Above 0.5 while the car passes a rail joint or a switch.</summary>
+        public float TrackJointSoundTriggered;
+        public float TrackSwitchSoundTriggered;
+        public CarTunnelInfo CarTunnelData = new CarTunnelInfo();
+        public Matrix VibrationInverseMatrix = Matrix.Identity;
+        public Vector3 VibrationHeadRotRad;
+        public Vector2 VibrationHeadTransM;
+        /// <summary>Headlight setting per cab station (0 and 1 front, 2 rear).</summary>
+        public int[] Headlight = new int[3];
+        public bool FrontHeadLight, RearHeadLight;
+        public bool CarIsShunting, CarIsWaiting;
+        public bool NoUnitSideCar, ConeUnitSideCar;
+        public bool LightFrontLW, LightFrontRW, LightRearLW, LightRearRW, LightFrontLR, LightFrontRR, LightRearLR, LightRearRR;
+        public readonly List<CarEventHandler> EventHandlers = new List<CarEventHandler>();
+
+        public Simulator Simulator { get { return Train != null ? Train.Simulator : null; } }
+        public float SpeedMpS { get { return Train != null ? Train.SpeedMpS : 0; } }
+        public float AbsSpeedMpS { get { return Math.Abs(SpeedMpS); } }
+        public Direction Direction { get { return Train != null ? Train.MUDirection : Direction.N; } }
+
+        public void SignalEvent(Event evt)
+        {
+            foreach (var handler in EventHandlers)
+                handler.HandleEvent(evt);
+        }
 
         public virtual void Update(float elapsedClockSeconds)
         {
         }
     }
 
+    public interface CarEventHandler
+    {
+        void HandleEvent(Event evt);
+    }
+
+    /// <summary>The tunnel lengths around the car; null where there is no tunnel.</summary>
+    public class CarTunnelInfo
+    {
+        public float? FrontPositionBeyondStartOfTunnel;
+        public float? LengthMOfTunnelAheadFront;
+        public float? LengthMOfTunnelBehindRear;
+    }
+
     public class MSTSWagon : TrainCar
     {
+        public string MainShapeFileName;
+        public string MainSoundFileName;
+        public Pantographs Pantographs = new Pantographs();
+
+        public bool HasPhysicalPantograph { get { return Pantographs.List.Count > 0; } }
     }
 
     public class MSTSLocomotive : MSTSWagon
@@ -33,6 +96,14 @@ namespace Norvelin.Simulation.RollingStocks
         public float DynamicBrakeForceN;
         public float MaxForceN;
         public CruiseControl CruiseControl;
+        public LocomotivePowerSupply PowerSupply = new LocomotivePowerSupply();
+        public BrakeController TrainBrakeController = new BrakeController();
+        public float ThrottlePercent;
+        public int LocoStation;
+        public bool UsingRearCab;
+        public bool HeadLight2Enable;
+        public bool OtherTrainFlash, OtherTrainFlashOn;
+        public bool PowerOn = true;
         internal float MotiveForceN;
 
         /// <summary>The stand-in has no handles: they stand at neutral, halfway between brake and throttle.</summary>
@@ -41,12 +112,23 @@ namespace Norvelin.Simulation.RollingStocks
             return 0.5f;
         }
 
+        public bool IsLeadLocomotive()
+        {
+            return Train != null && Train.LeadLocomotive == this;
+        }
+
+        public string GetTrainBrakeStatus()
+        {
+            return TrainBrakeController.EmergencyBraking ? "Emergency" : "Release";
+        }
+
         /// <summary>Traction step: the engine pulls with its MaxForce while its train moves, as far as Vectron control lets it.</summary>
         public override void Update(float elapsedClockSeconds)
         {
             VectronControl.ReleaseTractionBlock(this);
             VectronControl.ReleaseDynamicBrakeWhileAccelerating(this);
             MotiveForceN = VectronControl.LimitPositiveTraction(Train.SpeedMpS > 0 ? MaxForceN : 0, TractionBlocked, ControllerVolts);
+            PowerSupply.Update();
         }
     }
 
@@ -54,6 +136,79 @@ namespace Norvelin.Simulation.RollingStocks
     {
         /// <summary>Current drawn from the power supply station.</summary>
         public float Amps;
+        public float MaxCurrentA;
+        public int PowerOffZoneArcEventCounter;
+        public int PowerOffZoneArcPantographMask;
+
+        public MSTSElectricLocomotive() { PowerSupply.CircuitBreaker = new CircuitBreaker(); }
+
+        public LocomotivePowerSupply ElectricPowerSupply { get { return PowerSupply; } }
+        public float PowerCurrent1 { get { return Amps; } }
+    }
+
+    /// <summary>A powered car without a cab of its own.</summary>
+    public class MSTSControlUnit : MSTSLocomotive
+    {
+        public MSTSControlUnit() { PowerSupply.CircuitBreaker = new CircuitBreaker(); }
+    }
+
+    public class BrakeController
+    {
+        public bool EmergencyBraking;
+    }
+
+    public class Pantographs
+    {
+        public readonly List<Pantograph> List = new List<Pantograph>();
+
+        /// <summary>Pantograph 1 to n.</summary>
+        public Pantograph this[int pantograph] { get { return List[pantograph - 1]; } }
+    }
+
+    public class Pantograph
+    {
+        public PantographState State;
+    }
+
+    public enum LightType { Glow, Cone }
+    public enum LightHandleCondition { Always, Headlight, Lamps, ConeLwFront, ConeRwFront, ConeLwRear, ConeRwRear }
+    public enum LightControlCondition { None }
+
+    public class Light
+    {
+        public int Index;
+        public LightType Type;
+        public LightHandleCondition UnitSide;
+        public LightControlCondition Control;
+        public List<LightState> States;
+
+        public Light(int index, LightType type, LightHandleCondition unitSide, LightControlCondition control, List<LightState> states)
+        {
+            Index = index;
+            Type = type;
+            UnitSide = unitSide;
+            Control = control;
+            States = states;
+        }
+    }
+
+    public class LightState
+    {
+        public uint Color;
+        public Vector3 Position;
+        public Vector3 Azimuth;
+        public Vector3 Elevation;
+        public float Transition;
+        public float Radius;
+
+        public LightState(uint color, Vector3 position, Vector3 azimuth, float transition, float radius)
+        {
+            Color = color;
+            Position = position;
+            Azimuth = azimuth;
+            Transition = transition;
+            Radius = radius;
+        }
     }
 }
 

@@ -10,6 +10,7 @@ using Norvelin.Parsers.Msts;
 using Norvelin.Simulation.AIs;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks;
+using Norvelin.Simulation.Signalling;
 using NORVELIN.Common;
 using NORVELIN.Settings;
 
@@ -32,8 +33,39 @@ namespace Norvelin.Simulation
         public MSTSLocomotive PlayerLocomotive;
         /// <summary>The route files have no voltage-change items yet, so there are no markers.</summary>
         public List<VoltageChangeMarker> voltageChangeMarkers = new List<VoltageChangeMarker>();
+        public RouteFile TRK;
+        public string RouteName, RoutePathName;
+        public string ActivityFileName;
+        public ActivityFile Activity;
+        public Activity ActivityRun;
+        public Signals Signals = new Signals();
+        public Confirmer Confirmer = new Confirmer();
+        public Weather Weather = new Weather();
+        public WeatherType WeatherType;
+        public SeasonType Season;
+        public float GameSpeed = 1;
+        public bool Paused;
+        public bool TimetableMode;
+        public bool PlayerTrainInAutopilotMode;
+        public bool PlayerLocomotiveChange;
+        public bool PlayerCarIsInTunnel, CabInDarkTunnel, CarInDarkTunnel;
+        public bool CabRadioOn;
+        /// <summary>Height of the contact wire above the rail.</summary>
+        public float WireHeigth = 6;
+        /// <summary>Daylight and cloud factors on the ambient light, 0 to 1.</summary>
+        public float DayTimeAmbientLightCoef = 1, OvercastAmbientLightCoef = 1;
+        // The shunting duties of the activity and the state of the shunting run.
+        public bool ShunterEnable, AutomaticShunterEnable, ShunterFullTestBrakeEnable, ShunterSimpleTestBrakeEnable;
+        public bool ShunterProcessTrainActive_Start, ShunterProcessTrainActive_End, ShunterProcessSTPActive_Start, ShunterProcessSTPActive_End;
+        public bool OtherTrainPositionTest, OtherTrainIsFront;
+        public string ShunterDecideMarker;
+        public float DistanceToOtherTrain, DistanceToReverse, DistanceToTriggerOnStop;
+        // The passengers waiting on the platforms, placed by the activity and generated.
+        public List<PlatformPassenger> StaticPlatformPassengerList = new List<PlatformPassenger>();
+        public List<PlatformPassenger> GeneratedPlatformPassengerList = new List<PlatformPassenger>();
 
-        ActivityFile Activity;
+        /// <summary>Night while the sun is below the horizon: before 6:00 and from 18:00.</summary>
+        public bool NightTime { get { var hour = ClockTime / 3600 % 24; return hour < 6 || hour >= 18; } }
         // AI trains wait here for their service's start time.
         readonly List<AITrain> Waiting = new List<AITrain>();
         // Every electric locomotive draws from this one station.
@@ -44,16 +76,22 @@ namespace Norvelin.Simulation
         {
             Settings = settings;
             RoutePath = Path.GetDirectoryName(Path.GetDirectoryName(activityPath));
-            var trk = new RouteFile(Directory.GetFiles(RoutePath, "*.trk")[0]);
+            var trk = TRK = new RouteFile(Directory.GetFiles(RoutePath, "*.trk")[0]);
+            RouteName = trk.Tr_RouteFile.Name;
+            RoutePathName = Path.GetFileName(RoutePath);
             TDB = new TrackDatabaseFile(Path.Combine(RoutePath, trk.Tr_RouteFile.FileName + ".tdb"));
             TSectionDat = RouteGlobal.LoadSections(RouteGlobal.GetTrackSectionsPath(RoutePath), RoutePath, trk);
         }
 
         public void SetActivity(string activityPath)
         {
+            ActivityFileName = Path.GetFileNameWithoutExtension(activityPath);
             Activity = new ActivityFile(activityPath);
-            var start = Activity.Tr_Activity.Tr_Activity_Header.StartTime;
-            ClockTime = start.Hour * 3600 + start.Minute * 60 + start.Second;
+            var header = Activity.Tr_Activity.Tr_Activity_Header;
+            ClockTime = header.StartTime.Hour * 3600 + header.StartTime.Minute * 60 + header.StartTime.Second;
+            WeatherType = header.Weather;
+            Season = header.Season;
+            ActivityRun = new Activity(Activity, ClockTime);
         }
 
         public void Start(CancellationToken cancellation)
@@ -76,11 +114,14 @@ namespace Norvelin.Simulation
             train.Simulator = this;
             train.Name = service;
             train.Number = Trains.Count + Waiting.Count;
-            train.SpeedMpS = consist.MaxVelocity.A;
+            train.SpeedMpS = train.TrainMaxSpeedMpS = train.AllowedMaxSpeedMpS = consist.MaxVelocity.A;
+            train.signalRef = Signals;
             foreach (var wagon in consist.WagonList)
             {
                 var car = LoadCar(Path.Combine(trains, "TRAINSET", wagon.Folder, wagon.Name + (wagon.IsEngine ? ".eng" : ".wag")));
                 car.Train = train;
+                car.Flipped = wagon.Flip;
+                car.CarID = train.Number + " - " + wagon.UiD;
                 train.Cars.Add(car);
                 if (car is MSTSElectricLocomotive electric)
                     PowerSupply.Consuptors.Add(electric);
@@ -89,28 +130,41 @@ namespace Norvelin.Simulation
             return train;
         }
 
-        /// <summary>A car of the kind, size and force its .wag or .eng gives.</summary>
+        /// <summary>A car of the kind, size, force, shape and sound its .wag or .eng gives.</summary>
         static TrainCar LoadCar(string path)
         {
-            string type = null;
-            float width = 0, length = 0, force = 0;
+            string type = null, wagonType = null, shape = null, sound = null;
+            float width = 0, height = 0, length = 0, force = 0;
             using (var stf = new STFReader(path, false))
                 stf.ParseFile(new[] {
                     new STFReader.TokenProcessor("wagon", () => stf.ParseBlock(new[] {
+                        new STFReader.TokenProcessor("type", () => wagonType = stf.ReadStringBlock(null)),
+                        new STFReader.TokenProcessor("wagonshape", () => shape = stf.ReadStringBlock(null)),
+                        new STFReader.TokenProcessor("sound", () => sound = stf.ReadStringBlock(null)),
                         new STFReader.TokenProcessor("size", () =>
                         {
                             stf.MustMatch("(");
                             width = stf.ReadFloat(STFReader.UNITS.Distance, null);
-                            stf.ReadFloat(STFReader.UNITS.Distance, null);
+                            height = stf.ReadFloat(STFReader.UNITS.Distance, null);
                             length = stf.ReadFloat(STFReader.UNITS.Distance, null);
                             stf.SkipRestOfBlock();
                         }) })),
                     new STFReader.TokenProcessor("engine", () => stf.ParseBlock(new[] {
                         new STFReader.TokenProcessor("type", () => type = stf.ReadStringBlock(null)),
                         new STFReader.TokenProcessor("maxforce", () => force = stf.ReadFloatBlock(STFReader.UNITS.Force, null)) })) });
-            var car = type == null ? new MSTSWagon() : type.Equals("Electric", StringComparison.OrdinalIgnoreCase) ? new MSTSElectricLocomotive { MaxForceN = force } : new MSTSLocomotive { MaxForceN = force };
+            var car = type == null ? new MSTSWagon()
+                : type.Equals("Electric", StringComparison.OrdinalIgnoreCase) ? new MSTSElectricLocomotive { MaxForceN = force }
+                : type.Equals("ControlUnit", StringComparison.OrdinalIgnoreCase) ? new MSTSControlUnit { MaxForceN = force }
+                : new MSTSLocomotive { MaxForceN = force };
+            car.WagFilePath = path;
             car.CarWidthM = width;
+            car.CarHeightM = height;
             car.CarLengthM = length;
+            car.MainShapeFileName = shape;
+            car.MainSoundFileName = sound;
+            TrainCar.WagonTypes kind;
+            if (Enum.TryParse(wagonType, true, out kind))
+                car.WagonType = kind;
             return car;
         }
 
@@ -147,5 +201,37 @@ namespace Norvelin.Simulation
         public void Stop()
         {
         }
+    }
+
+    public enum ConfirmLevel { None, Information, Warning, Error }
+
+    /// <summary>The messages for the player; the latest few are kept for showing.</summary>
+    public class Confirmer
+    {
+        const int Kept = 5;
+        public readonly List<string> Messages = new List<string>();
+
+        public void Message(ConfirmLevel level, string message)
+        {
+            Messages.Add(level == ConfirmLevel.Information ? message : level + ": " + message);
+            if (Messages.Count > Kept)
+                Messages.RemoveAt(0);
+        }
+
+        public void Information(string message) { Message(ConfirmLevel.Information, message); }
+        public void Warning(string message) { Message(ConfirmLevel.Warning, message); }
+    }
+
+    /// <summary>The weather now: the stand-in's stays as it starts, calm and clear.</summary>
+    public class Weather
+    {
+        public float FogDistance = 100000;
+        public float PricipitationIntensityPPSPM2;
+        public float WindAverageSpeedMpS, WindInstantaneousSpeedMpS;
+    }
+
+    /// <summary>A passenger waiting on a platform.</summary>
+    public class PlatformPassenger
+    {
     }
 }

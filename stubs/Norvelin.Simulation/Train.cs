@@ -7,21 +7,118 @@ using Microsoft.Xna.Framework;
 using Norvelin.Formats.Msts;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks;
+using Norvelin.Simulation.Signalling;
 using NORVELIN.Common;
 
 namespace Norvelin.Simulation.Physics
 {
     public class Train
     {
-        public enum TRAINTYPE { PLAYER, AI, STATIC, AI_PLAYERDRIVEN }
+        public enum TRAINTYPE { PLAYER, AI, STATIC, AI_PLAYERDRIVEN, AI_PLAYERHOSTING, REMOTE }
+        public enum TRAIN_CONTROL { AUTO_SIGNAL, AUTO_NODE, MANUAL, EXPLORER, OUT_OF_CONTROL, INACTIVE }
+        public enum END_AUTHORITY { END_OF_TRACK, END_OF_PATH, RESERVED_SWITCH, TRAIN_AHEAD, MAX_DISTANCE, LOOP, SIGNAL, END_OF_AUTHORITY, NO_PATH_RESERVED }
+        public enum OUTOFCONTROL { SPAD, SPAD_REAR, MISALIGNED_SWITCH, OUT_OF_AUTHORITY, OUT_OF_PATH, SLIPPED_INTO_PATH, SLIPPED_TO_ENDOFTRACK, OUT_OF_TRACK }
 
         public TRAINTYPE TrainType;
+        public TRAIN_CONTROL ControlMode = TRAIN_CONTROL.AUTO_NODE;
         public Simulator Simulator;
         public string Name;
         public int Number;
         public float SpeedMpS;
+        /// <summary>The consist's speed, which the stand-in's trains run at.</summary>
+        public float TrainMaxSpeedMpS, AllowedMaxSpeedMpS;
+        public float DistanceTravelledM;
+        public Direction MUDirection = Direction.Forward;
+        public string RunMode = "";
+        public bool IsFreight;
+        public int PassengerCarsNumber;
+        public bool LightDimFound;
         public List<TrainCar> Cars = new List<TrainCar>();
         public Traveller FrontTDBTraveller;
+        public Traveller RearTDBTraveller;
+        /// <summary>The stand-in trains have no timetable: no stops.</summary>
+        public List<StationStop> StationStops = new List<StationStop>();
+        public bool AtStation;
+        public int ActualPassengerCountAtStation;
+        public int ActualStationNumber = -1;
+        public Signals signalRef;
+        // Front (0) and rear (1) on the track circuits, and the routes held ahead (0) and behind (1).
+        public TCPosition[] PresentPosition = { new TCPosition(), new TCPosition() };
+        public TCSubpathRoute[] ValidRoute = { new TCSubpathRoute(), null };
+        public END_AUTHORITY[] EndAuthorityType = { END_AUTHORITY.NO_PATH_RESERVED, END_AUTHORITY.NO_PATH_RESERVED };
+        public float[] DistanceToEndNodeAuthorityM = new float[2];
+        public SignalObject[] NextSignalObject = new SignalObject[2];
+        public float? DistanceToSignal;
+        public List<TrainObjectItem>[] PlayerTrainSpeedposts;
+        public bool ActivityNoPowerZoneAvailable, ActivityNoPowerZoneInside, ActivityNoPowerZoneControllerInside, ActivityNoPowerZonePowerOff;
+        public float ActivityNoPowerZoneEntryDistanceM = -1, ActivityNoPowerZoneExitDistanceM = -1, ActivityNoPowerZoneWarningDistanceM = -1;
+        public OUTOFCONTROL? OutOfControlReason;
+
+        public TrainCar FirstCar { get { return Cars.Count > 0 ? Cars[0] : null; } }
+        public TrainCar LastCar { get { return Cars.Count > 0 ? Cars[Cars.Count - 1] : null; } }
+        public TrainCar LeadLocomotive { get { return Cars.OfType<MSTSLocomotive>().FirstOrDefault(); } }
+        public float Length { get { return Cars.Sum(car => car.CarLengthM); } }
+        public bool IsActualPlayerTrain { get { return Simulator != null && Simulator.PlayerLocomotive != null && Simulator.PlayerLocomotive.Train == this; } }
+        public bool IsPlayerDriven { get { return TrainType == TRAINTYPE.PLAYER || TrainType == TRAINTYPE.AI_PLAYERDRIVEN; } }
+
+        /// <summary>A stop of the train's schedule at a platform.</summary>
+        public class StationStop
+        {
+            public enum STOPTYPE { STATION_STOP, SIDING_STOP, MANUAL_STOP, WAITING_POINT }
+
+            public STOPTYPE ActualStopType;
+            public int PlatformReference;
+            public PlatformDetails PlatformItem;
+            public int TCSectionIndex;
+            public int Direction;
+            public float DistanceToTrainM;
+            public int ArrivalTime, DepartTime;
+            public int ActualDepart;
+        }
+
+        /// <summary>What lies ahead of and behind the train.</summary>
+        public class TrainInfo
+        {
+            public int direction;
+            public List<TrainObjectItem> ObjectInfoForward = new List<TrainObjectItem>();
+            public List<TrainObjectItem> ObjectInfoBackward = new List<TrainObjectItem>();
+        }
+
+        public class TrainObjectItem
+        {
+            public enum TRAINOBJECTTYPE { SIGNAL, SPEEDPOST, STATION, TUNNEL, MOVING_TABLE }
+
+            public TRAINOBJECTTYPE ItemType;
+            public float DistanceToTrainM;
+            public float AllowedSpeedMpS;
+            public string SpeedObjectType;
+        }
+
+        /// <summary>The stand-in tracks no signals, stations or tunnels along the way: both lists are empty.</summary>
+        public TrainInfo GetTrainInfo()
+        {
+            return new TrainInfo { direction = MUDirection == Direction.Reverse ? 1 : 0 };
+        }
+
+        public MstsSignalAspect GetNextSignalAspect(int direction)
+        {
+            return NextSignalObject[direction] != null ? NextSignalObject[direction].Aspect : MstsSignalAspect.UNKNOWN;
+        }
+
+        /// <summary>True while the train's front or rear stands on one of the platform's track circuit sections.</summary>
+        public bool CheckStationPosition(PlatformDetails platform, int direction, int tcSectionIndex)
+        {
+            return platform.TCSectionIndex.Contains(PresentPosition[0].TCSectionIndex) || platform.TCSectionIndex.Contains(PresentPosition[1].TCSectionIndex);
+        }
+
+        /// <summary>Stops the train where it is.</summary>
+        public void SetTrainOutOfControl(OUTOFCONTROL reason)
+        {
+            OutOfControlReason = reason;
+            ControlMode = TRAIN_CONTROL.OUT_OF_CONTROL;
+            SpeedMpS = 0;
+            PathLeftM = 0;
+        }
         // The junctions on the way to the end of the path and the routes they are set to.
         readonly Dictionary<int, int> Junctions = new Dictionary<int, int>();
         float PathLeftM;
@@ -101,6 +198,7 @@ namespace Norvelin.Simulation.Physics
                 matrix.Translation = new Vector3(rear.Location.X + d.X / 2, (rear.Location.Y + front.Location.Y) / 2, -rear.Location.Z - d.Y / 2);
                 car.WorldPosition = new WorldPosition { TileX = rear.TileX, TileZ = rear.TileZ, XNAMatrix = matrix };
             }
+            RearTDBTraveller = new Traveller(traveller, Traveller.TravellerDirection.Backward);
         }
 
         /// <summary>Runs on at the train's speed until its front reaches the end of the path.</summary>
@@ -108,6 +206,7 @@ namespace Norvelin.Simulation.Physics
         {
             var distance = Math.Min(SpeedMpS * elapsedClockSeconds, PathLeftM);
             PathLeftM -= distance;
+            DistanceTravelledM += distance;
             if (PathLeftM <= 0)
                 SpeedMpS = 0;
             SetJunctions();

@@ -183,6 +183,11 @@ namespace Norvelin.Viewer3D
         public LightGlowMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { }
     }
 
+    public class ParticleEmitterMaterial : Material
+    {
+        public ParticleEmitterMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { }
+    }
+
     /// <summary>Makes each material once per name and texture, and holds the shaders.</summary>
     public class MaterialManager
     {
@@ -216,6 +221,7 @@ namespace Norvelin.Viewer3D
                     case "Forest": material = new ForestMaterial(Viewer, textureName); break;
                     case "Terrain": material = new TerrainMaterial(Viewer, textureName); break;
                     case "LightGlow": material = new LightGlowMaterial(Viewer, textureName); break;
+                    case "ParticleEmitter": material = new ParticleEmitterMaterial(Viewer, textureName); break;
                     case "ShadowMap": material = new ShadowMapMaterial(Viewer); break;
                     default: throw new ArgumentException("No material " + materialName, nameof(materialName));
                 }

@@ -171,3 +171,88 @@ namespace Norvelin.Viewer3D.RollingStock
         public LightDrawer(Viewer viewer, TrainCar car) { Car = car; }
     }
 }
+
+namespace Norvelin.Viewer3D
+{
+    /// <summary>Where a spray nozzle sits on the car and where it points.</summary>
+    public class WheelWeatherEmitterData
+    {
+        public Vector3 Position, Direction;
+        public float NozzleWidth;
+
+        public WheelWeatherEmitterData(Vector3 position, Vector3 direction, float nozzleWidth)
+        {
+            Position = position;
+            Direction = direction;
+            NozzleWidth = nozzleWidth;
+        }
+    }
+
+    /// <summary>A spray of particles from a nozzle on a car: it counts the particles emitted and queues them while any live.</summary>
+    public class WheelWeatherParticleEmitterViewer
+    {
+        readonly Viewer Viewer;
+        readonly WheelWeatherEmitterData Data;
+        readonly WorldPosition Position;
+        readonly int MaxParticles;
+        readonly ParticlePrimitive Primitive = new ParticlePrimitive();
+        Material Material;
+        float Rate, Duration, Emitted;
+        public float InitialVelocity, Lift, Turbulence;
+        public Color Color;
+
+        public WheelWeatherParticleEmitterViewer(Viewer viewer, WheelWeatherEmitterData data, WorldPosition position, int maxParticles)
+        {
+            Viewer = viewer;
+            Data = data;
+            Position = position;
+            MaxParticles = maxParticles;
+        }
+
+        public void Initialize(string textureName)
+        {
+            Material = Viewer.MaterialManager.Load("ParticleEmitter", textureName);
+        }
+
+        public void SetWeatherSprayOutput(float initialVelocity, float rate, float duration, Color color, float lift, float turbulence)
+        {
+            InitialVelocity = initialVelocity;
+            Rate = rate;
+            Duration = duration;
+            Color = color;
+            Lift = lift;
+            Turbulence = turbulence;
+        }
+
+        public void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
+        {
+            Emitted += Rate * elapsedTime.ClockSeconds;
+            // Those emitted longer ago than their duration have gone.
+            Primitive.ParticleCount = Math.Min(MaxParticles, (int)Math.Ceiling(Rate * Duration));
+            if (Primitive.ParticleCount == 0)
+                return;
+            var dx = (Position.TileX - Viewer.Camera.TileX) * 2048f;
+            var dz = (Position.TileZ - Viewer.Camera.TileZ) * 2048f;
+            var matrix = Matrix.CreateTranslation(Data.Position) * Position.XNAMatrix * Matrix.CreateTranslation(dx, 0, -dz);
+            frame.AddPrimitive(Material, Primitive, RenderPrimitiveGroup.World, ref matrix);
+        }
+
+        public void Mark()
+        {
+            Material?.Mark();
+        }
+    }
+
+    public class ParticlePrimitive : RenderPrimitive
+    {
+        public int ParticleCount;
+    }
+}
+
+// Named by using directives only; nothing in it is called.
+namespace Norvelin.Viewer3D.RollingStock.SubSystems
+{
+    internal class SubSystemViewer
+    {
+    }
+}

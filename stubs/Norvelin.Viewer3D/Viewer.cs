@@ -7,6 +7,8 @@ using System.IO;
 using System.Linq;
 using GNU.Gettext;
 using Microsoft.Xna.Framework;
+using Norvelin.Common;
+using Norvelin.Formats.Msts;
 using Norvelin.Simulation;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks;
@@ -46,7 +48,7 @@ namespace Norvelin.Viewer3D
             Game = game;
             Settings = game.Settings;
             RenderProcess = game.RenderProcess;
-            Log = new CommandLog(this);
+            Log = new CommandLog(simulator);
             ContentPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content");
             Tiles = new Tiles();
             MaterialManager = new MaterialManager(this);

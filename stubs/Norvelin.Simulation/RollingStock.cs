@@ -31,11 +31,12 @@ namespace Norvelin.Simulation.RollingStocks
         public bool HasPassengerCapacity;
         public float AccelerationMpSS;
         public float CarOutsideTempC = 15;
-        /// <summary>Distance from the camera, set by the viewer.</summary>
+        /// <summary>Distance from the camera, set by the car's viewer.</summary>
         public float CarTrackControlledDistanceM;
         /// <summary>Above 0.5 while the car passes a rail joint or a switch.</summary>
         public float TrackJointSoundTriggered;
         public float TrackSwitchSoundTriggered;
+        internal int FrontNode = -1, FrontSection = -1;
         public CarTunnelInfo CarTunnelData = new CarTunnelInfo();
         public Matrix VibrationInverseMatrix = Matrix.Identity;
         public Vector3 VibrationHeadRotRad;
@@ -47,6 +48,7 @@ namespace Norvelin.Simulation.RollingStocks
         public bool NoUnitSideCar, ConeUnitSideCar;
         public bool LightFrontLW, LightFrontRW, LightRearLW, LightRearRW, LightFrontLR, LightFrontRR, LightRearLR, LightRearRR;
         public readonly List<CarEventHandler> EventHandlers = new List<CarEventHandler>();
+        public List<Passenger> PassengerList = new List<Passenger>();
 
         public Simulator Simulator { get { return Train != null ? Train.Simulator : null; } }
         public float SpeedMpS { get { return Train != null ? Train.SpeedMpS : 0; } }
@@ -82,6 +84,10 @@ namespace Norvelin.Simulation.RollingStocks
         public string MainShapeFileName;
         public string MainSoundFileName;
         public Pantographs Pantographs = new Pantographs();
+        public float MassKG;
+        public int PassengerCapacity;
+        public bool NoPaxsMode, FreightDoors;
+        public float FirstPaxActionDelay;
 
         public bool HasPhysicalPantograph { get { return Pantographs.List.Count > 0; } }
     }
@@ -139,6 +145,11 @@ namespace Norvelin.Simulation.RollingStocks
         public float MaxCurrentA;
         public int PowerOffZoneArcEventCounter;
         public int PowerOffZoneArcPantographMask;
+        // The train's approach to a power-off zone, as the driver display's controller sees it.
+        public string DpsPowerOffZoneState = "";
+        public float DpsPowerOffZoneDistanceM = -1, DpsPowerOffZoneStartDistanceM = -1, DpsPowerOffZoneEndDistanceM = -1;
+        public float DpsPowerOffZoneSectionLengthM = -1, DpsPowerOffZoneRaiseClearanceRemainingM;
+        public bool DpsPowerOffZoneController;
 
         public MSTSElectricLocomotive() { PowerSupply.CircuitBreaker = new CircuitBreaker(); }
 
@@ -171,7 +182,7 @@ namespace Norvelin.Simulation.RollingStocks
     }
 
     public enum LightType { Glow, Cone }
-    public enum LightHandleCondition { Always, Headlight, Lamps, ConeLwFront, ConeRwFront, ConeLwRear, ConeRwRear }
+    public enum LightHandleCondition { Always, Headlight, Lamps, ConeLwFront, ConeRwFront, ConeLwRear, ConeRwRear, ConeCustom1, ConeCustom2, ConeCustom3, ConeCustom4 }
     public enum LightControlCondition { None }
 
     public class Light

@@ -1,5 +1,5 @@
 // Stands in for the signalling of the simulator core: the platforms of the route, each over the track
-// circuit sections it covers, the train positions on the track circuits and the routes the trains hold.
+// circuit sections it covers, and its signal objects.
 using System.Collections.Generic;
 using Norvelin.Formats.Msts;
 
@@ -7,52 +7,32 @@ namespace Norvelin.Simulation.Signalling
 {
     public class Signals
     {
+        public SignalObject[] SignalObjects = new SignalObject[0];
         public List<PlatformDetails> PlatformDetailsList = new List<PlatformDetails>();
     }
 
     public class SignalObject
     {
+        public int thisRef, direction, trackNode, trRefIndex, trItem;
+        public bool isSignal;
         public MstsSignalAspect Aspect;
+        public MstsSignalFunction Function;
+
+        public MstsSignalFunction SpeedPostType()
+        {
+            return Function;
+        }
     }
 
     public class PlatformDetails
     {
         public string Name;
-        public int PlatformReference;
+        public int[] PlatformReference = new int[2];
         public List<int> TCSectionIndex = new List<int>();
-        public int[] PlatformSide = new int[0];
+        public bool[] PlatformSide = new bool[2];
         public int NumPassengersWaiting;
-        public List<Passenger> PassengerList = new List<Passenger>();
+        public List<object> PassengerList = new List<object>();
         public int TileX, TileZ;
         public float X, Y, Z;
-    }
-
-    public class Passenger
-    {
-    }
-
-    public class TCPosition
-    {
-        public int TCSectionIndex = -1;
-        public int TCDirection;
-        public float TCOffset;
-        public int RouteListIndex = -1;
-    }
-
-    /// <summary>The track circuit sections a train may run over, in order.</summary>
-    public class TCSubpathRoute : List<TCRouteElement>
-    {
-        public int GetRouteIndex(int sectionIndex, int startIndex)
-        {
-            for (var i = startIndex; i < Count; i++)
-                if (this[i].TCSectionIndex == sectionIndex)
-                    return i;
-            return -1;
-        }
-    }
-
-    public class TCRouteElement
-    {
-        public int TCSectionIndex;
     }
 }

@@ -11,6 +11,7 @@ using Norvelin.Simulation.AIs;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks;
 using Norvelin.Simulation.Signalling;
+using Norvelin.Simulation.TALTAVAN;
 using NORVELIN.Common;
 using NORVELIN.Settings;
 
@@ -60,9 +61,17 @@ namespace Norvelin.Simulation
         public bool OtherTrainPositionTest, OtherTrainIsFront;
         public string ShunterDecideMarker;
         public float DistanceToOtherTrain, DistanceToReverse, DistanceToTriggerOnStop;
+        // Counters and timings of the activity's no-power zones (the stand-in checks none).
+        public long ANNoPowerDiagUpdateCalls, ANNoPowerDiagMovingCalls, ANNoPowerDiagUpdateTicks, ANNoPowerDiagUpdateMaxTicks;
+        public long ANNoPowerDiagDistanceCalls, ANNoPowerDiagDistanceTicks, ANNoPowerDiagDistanceMaxTicks, ANNoPowerDiagPantographTicks;
+        public long ANNoPowerDiagControllerTicks, ANNoPowerDiagWarningCalls, ANNoPowerDiagWarningTicks, ANNoPowerDiagWarningMaxTicks;
+        public int ANNoPowerDiagLastZones, ANNoPowerDiagLastPantographs;
+        public float ANNoPowerDiagLastSpeedMpS;
         // The passengers waiting on the platforms, placed by the activity and generated.
-        public List<PlatformPassenger> StaticPlatformPassengerList = new List<PlatformPassenger>();
-        public List<PlatformPassenger> GeneratedPlatformPassengerList = new List<PlatformPassenger>();
+        /// <summary>Made where the activity's waypoints carry passenger-platform codes.</summary>
+        public PaxPlatformWaypointController PaxPlatformWaypoints;
+        public PassengerDataFile StaticPlatformPassengerList = new PassengerDataFile();
+        public PassengerDataFile GeneratedPlatformPassengerList = new PassengerDataFile();
 
         /// <summary>Night while the sun is below the horizon: before 6:00 and from 18:00.</summary>
         public bool NightTime { get { var hour = ClockTime / 3600 % 24; return hour < 6 || hour >= 18; } }
@@ -230,8 +239,40 @@ namespace Norvelin.Simulation
         public float WindAverageSpeedMpS, WindInstantaneousSpeedMpS;
     }
 
-    /// <summary>A passenger waiting on a platform.</summary>
-    public class PlatformPassenger
+    /// <summary>The passenger models to show on platforms; the stand-in's activities name none.</summary>
+    public class PassengerDataFile
     {
+        public readonly List<PassengerModel> Models = new List<PassengerModel>();
+
+        public string GetRandomShape(Random random, bool winter)
+        {
+            var models = Models.Where(m => m.Winter == winter).ToList();
+            return models.Count > 0 ? models[random.Next(models.Count)].ShapeName : null;
+        }
+    }
+
+    public class PassengerModel
+    {
+        public string ShapeName;
+        public bool Winter;
+    }
+
+    public class Passenger
+    {
+        public enum Genders { Male, Female }
+
+        public string FirstName, Surname;
+        public int Age;
+        public Genders Gender;
+        public float Weight;
+        // Stations by number in the train's stops.
+        public int DepartureStation, ArrivalStation, StationOrderIndex;
+        public string DepartureStationName, ArrivalStationName;
+        public string WagonName;
+        public int WagonIndex = -1;
+        public bool Boarded;
+        public double TimeToStartBoarding, TimeToStartExiting;
+        public float TimeToEnterAndExit;
+        public int DoorsToEnterAndExit;
     }
 }

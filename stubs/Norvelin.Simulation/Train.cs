@@ -14,7 +14,7 @@ namespace Norvelin.Simulation.Physics
 {
     public class Train
     {
-        public enum TRAINTYPE { PLAYER, AI, STATIC, AI_PLAYERDRIVEN, AI_PLAYERHOSTING, REMOTE }
+        public enum TRAINTYPE { PLAYER, AI, STATIC, AI_PLAYERDRIVEN, AI_PLAYERHOSTING, INTENDED_PLAYER, REMOTE }
         public enum TRAIN_CONTROL { AUTO_SIGNAL, AUTO_NODE, MANUAL, EXPLORER, OUT_OF_CONTROL, INACTIVE }
         public enum END_AUTHORITY { END_OF_TRACK, END_OF_PATH, RESERVED_SWITCH, TRAIN_AHEAD, MAX_DISTANCE, LOOP, SIGNAL, END_OF_AUTHORITY, NO_PATH_RESERVED }
         public enum OUTOFCONTROL { SPAD, SPAD_REAR, MISALIGNED_SWITCH, OUT_OF_AUTHORITY, OUT_OF_PATH, SLIPPED_INTO_PATH, SLIPPED_TO_ENDOFTRACK, OUT_OF_TRACK }
@@ -38,6 +38,14 @@ namespace Norvelin.Simulation.Physics
         public Traveller RearTDBTraveller;
         /// <summary>The stand-in trains have no timetable: no stops.</summary>
         public List<StationStop> StationStops = new List<StationStop>();
+        public List<StationStop> StationTasks = new List<StationStop>();
+        public StationStop PreviousStop;
+        public bool EndStation;
+        public TCRoutePath TCRoute = new TCRoutePath();
+        // Passengers still to board at each station, and on board.
+        public int[] StationsBoardingRestOfPaxes = new int[0];
+        public int TotalOnBoard;
+        public Train UncoupledFrom;
         public bool AtStation;
         public int ActualPassengerCountAtStation;
         public int ActualStationNumber = -1;
@@ -61,6 +69,39 @@ namespace Norvelin.Simulation.Physics
         public bool IsActualPlayerTrain { get { return Simulator != null && Simulator.PlayerLocomotive != null && Simulator.PlayerLocomotive.Train == this; } }
         public bool IsPlayerDriven { get { return TrainType == TRAINTYPE.PLAYER || TrainType == TRAINTYPE.AI_PLAYERDRIVEN; } }
 
+        public class TCPosition
+        {
+            public int TCSectionIndex = -1;
+            public int TCDirection;
+            public float TCOffset;
+            public int RouteListIndex = -1;
+        }
+
+        /// <summary>The track circuit sections a train may run over, in order.</summary>
+        public class TCSubpathRoute : List<TCRouteElement>
+        {
+            public int GetRouteIndex(int sectionIndex, int startIndex)
+            {
+                for (var i = startIndex; i < Count; i++)
+                    if (this[i].TCSectionIndex == sectionIndex)
+                        return i;
+                return -1;
+            }
+        }
+
+        public class TCRouteElement
+        {
+            public int TCSectionIndex;
+        }
+
+        /// <summary>The train's path as track circuit routes, one a subpath, and its waiting points.</summary>
+        public class TCRoutePath
+        {
+            public List<TCSubpathRoute> TCRouteSubpaths = new List<TCSubpathRoute>();
+            public int activeSubpath;
+            public List<int[]> WaitingPoints = new List<int[]>();
+        }
+
         /// <summary>A stop of the train's schedule at a platform.</summary>
         public class StationStop
         {
@@ -73,13 +114,21 @@ namespace Norvelin.Simulation.Physics
             public int Direction;
             public float DistanceToTrainM;
             public int ArrivalTime, DepartTime;
-            public int ActualDepart;
+            public int ActualArrival = -1, ActualDepart = -1;
+            public bool Passed;
+            public int SubrouteIndex;
+
+            public StationStop CreateCopy()
+            {
+                return (StationStop)MemberwiseClone();
+            }
         }
 
         /// <summary>What lies ahead of and behind the train.</summary>
         public class TrainInfo
         {
             public int direction;
+            public float allowedSpeedMpS;
             public List<TrainObjectItem> ObjectInfoForward = new List<TrainObjectItem>();
             public List<TrainObjectItem> ObjectInfoBackward = new List<TrainObjectItem>();
         }
@@ -97,7 +146,7 @@ namespace Norvelin.Simulation.Physics
         /// <summary>The stand-in tracks no signals, stations or tunnels along the way: both lists are empty.</summary>
         public TrainInfo GetTrainInfo()
         {
-            return new TrainInfo { direction = MUDirection == Direction.Reverse ? 1 : 0 };
+            return new TrainInfo { direction = MUDirection == Direction.Reverse ? 1 : 0, allowedSpeedMpS = AllowedMaxSpeedMpS };
         }
 
         public MstsSignalAspect GetNextSignalAspect(int direction)
@@ -189,6 +238,11 @@ namespace Norvelin.Simulation.Physics
             traveller.ReverseDirection();
             foreach (var car in Cars)
             {
+                // Its front enters another track section over a rail joint, another track node over a switch.
+                car.TrackSwitchSoundTriggered = car.FrontNode >= 0 && car.FrontNode != traveller.TrackNodeIndex ? 1 : 0;
+                car.TrackJointSoundTriggered = car.FrontNode == traveller.TrackNodeIndex && car.FrontSection != traveller.TrackVectorSectionIndex ? 1 : 0;
+                car.FrontNode = traveller.TrackNodeIndex;
+                car.FrontSection = traveller.TrackVectorSectionIndex;
                 var front = traveller.WorldLocation;
                 traveller.Move(car.CarLengthM);
                 var rear = traveller.WorldLocation;

@@ -83,6 +83,8 @@ namespace Norvelin.Viewer3D
 
     public abstract class RenderPrimitive
     {
+        /// <summary>Depth bias, 0 for none.</summary>
+        public float ZBias;
         /// <summary>Times drawn.</summary>
         public int DrawCount;
 
@@ -98,6 +100,11 @@ namespace Norvelin.Viewer3D
         public int[] Hierarchy;
         public int HierarchyIndex;
         public int PrimitiveCount;
+        // What the shape file gave this primitive.
+        public bool DiagnosticHasUvBounds;
+        public Vector2 DiagnosticUvMin, DiagnosticUvMax;
+        public string DiagnosticImageName, DiagnosticSourceShaderName;
+        public int DiagnosticPrimitiveStateIndex, DiagnosticLightCfgIndex, DiagnosticLightMatIndex, DiagnosticAlphaTestMode, DiagnosticTextureAddressModeRaw;
 
         public ShapePrimitive(Material material, int primitiveCount, int[] hierarchy, int hierarchyIndex)
         {
@@ -116,6 +123,9 @@ namespace Norvelin.Viewer3D
     public class TerrainPrimitive : RenderPrimitive
     {
         public static IndexBuffer SharedPatchIndexBuffer;
+        public int DiagnosticTileX, DiagnosticTileZ, DiagnosticPatchX, DiagnosticPatchZ, DiagnosticSize, DiagnosticPrimitiveCount;
+        public Vector3 DiagnosticPatchLocation;
+        public float DiagnosticAverageElevation;
     }
 
     public class Material
@@ -161,11 +171,34 @@ namespace Norvelin.Viewer3D
         }
     }
 
+    [Flags]
+    public enum SceneryMaterialOptions
+    {
+        None = 0,
+        AlphaTest = 0x1,
+        ShaderVegetation = 0x10,
+        ShaderMask = 0x30,
+        TunnelTexture = 0x100,
+        VegetationTextureWrapV = 0x200,
+    }
+
     public class SceneryMaterial : Material
     {
-        public readonly string TexturePath;
+        public readonly string DiagnosticTexturePath;
+        public SceneryMaterialOptions DiagnosticOptions;
+        public float DiagnosticMipMapBias;
+        public int DiagnosticAceAlphaBits, DiagnosticReferenceAlpha;
+        public bool DiagnosticActiveTextureIsNight;
+        public string DiagnosticTechniqueName;
+        public SamplerState DiagnosticSamplerState;
 
-        public SceneryMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { TexturePath = texturePath; }
+        public SceneryMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { DiagnosticTexturePath = texturePath; }
+
+        /// <summary>Blended, rather than opaque or alpha-tested.</summary>
+        public bool GetBlending()
+        {
+            return DiagnosticAceAlphaBits > 1 && (DiagnosticOptions & SceneryMaterialOptions.AlphaTest) == 0;
+        }
     }
 
     public class ForestMaterial : Material
@@ -175,7 +208,9 @@ namespace Norvelin.Viewer3D
 
     public class TerrainMaterial : Material
     {
-        public TerrainMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { }
+        public readonly string DiagnosticTerrainTextureKey;
+
+        public TerrainMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { DiagnosticTerrainTextureKey = texturePath; }
     }
 
     public class LightGlowMaterial : Material
@@ -259,6 +294,9 @@ namespace Norvelin.Viewer3D
 
     public class SceneryShader : TunnelGeometryShader
     {
+        /// <summary>Whether the texture bound last is a night or a tunnel texture.</summary>
+        public bool DiagnosticImageTextureIsNight, DiagnosticImageTextureIsTunnel;
+
         public SceneryShader(GraphicsDevice graphicsDevice) : base(graphicsDevice, "SceneryShader") { }
 
         public void SetShadowMap(Matrix[] shadowProjections, Texture2D[] textures, float[] limits, float blendRange, float blurRadius)
@@ -268,7 +306,8 @@ namespace Norvelin.Viewer3D
                 Parameters["LightViewProjectionShadowProjection" + i].SetValue(shadowProjections[i]);
                 Parameters["ShadowMapTexture" + i].SetValue(textures[i]);
             }
-            Parameters["ShadowMapLimit"].SetValue(new Vector4(limits.Concat(new float[4]).Take(4).ToArray()));
+            var limit = limits.Concat(new float[4]).ToArray();
+            Parameters["ShadowMapLimit"].SetValue(new Vector4(limit[0], limit[1], limit[2], limit[3]));
             Parameters["ShadowMapBlend"].SetValue(new Vector2(blendRange, blurRadius));
         }
 

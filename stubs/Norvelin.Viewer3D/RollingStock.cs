@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Norvelin.Common;
 using Norvelin.Simulation.RollingStocks;
 using Norvelin.Viewer3D.Processes;
 using Norvelin.Viewer3D.RollingStock;
@@ -65,6 +66,18 @@ namespace Norvelin.Viewer3D
         public LightGlowPrimitive(LightDrawer lightDrawer, RenderProcess renderProcess, Light light)
         {
             Light = light;
+            LightDrawer = lightDrawer;
+        }
+
+        public readonly LightDrawer LightDrawer;
+
+        /// <summary>Queues the glow at its car.</summary>
+        public void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
+        {
+            var car = LightDrawer.Car;
+            var camera = LightDrawer.Viewer.Camera;
+            var matrix = car.WorldPosition.XNAMatrix * Matrix.CreateTranslation((car.WorldPosition.TileX - camera.TileX) * 2048f, 0, -(car.WorldPosition.TileZ - camera.TileZ) * 2048f);
+            frame.AddPrimitive(LightGlowMaterial, this, RenderPrimitiveGroup.Lights, ref matrix);
         }
     }
 }
@@ -128,6 +141,7 @@ namespace Norvelin.Viewer3D.RollingStock
         public override void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
         {
             TrainCarShape.Location = Car.WorldPosition;
+            Car.CarTrackControlledDistanceM = (float)Math.Sqrt(WorldLocation.GetDistanceSquared(Car.WorldPosition.WorldLocation, Viewer.Camera.CameraWorldLocation));
             TrainCarShape.PrepareFrame(frame, elapsedTime);
         }
 
@@ -151,6 +165,19 @@ namespace Norvelin.Viewer3D.RollingStock
     public class MSTSElectricLocomotiveViewer : MSTSLocomotiveViewer
     {
         public MSTSElectricLocomotiveViewer(Viewer viewer, MSTSElectricLocomotive car) : base(viewer, car) { }
+
+        /// <summary>The circuit breaker's closing and opening buttons and its closing authorization.</summary>
+        public override void InitializeUserInputCommands()
+        {
+            var circuitBreaker = Locomotive.PowerSupply.CircuitBreaker;
+            UserInputCommands.Add(UserCommand.ControlCircuitBreakerClosingOrderToggle, new Action[] { () => new CircuitBreakerClosingOrderButtonCommand(Viewer.Log, false),
+                () => { new CircuitBreakerClosingOrderCommand(Viewer.Log, !circuitBreaker.DriverClosingOrder); new CircuitBreakerClosingOrderButtonCommand(Viewer.Log, true); } });
+            UserInputCommands.Add(UserCommand.ControlCircuitBreakerOpeningOrderToggle, new Action[] { () => new CircuitBreakerOpeningOrderButtonCommand(Viewer.Log, false),
+                () => new CircuitBreakerOpeningOrderButtonCommand(Viewer.Log, true) });
+            UserInputCommands.Add(UserCommand.ControlCircuitBreakerClosingAuthorizationToggle, new Action[] { Noop,
+                () => new CircuitBreakerClosingAuthorizationCommand(Viewer.Log, !circuitBreaker.DriverClosingAuthorization) });
+            base.InitializeUserInputCommands();
+        }
     }
 
     /// <summary>The shapes of a car's loads; the stand-in cars carry none.</summary>
@@ -161,14 +188,15 @@ namespace Norvelin.Viewer3D.RollingStock
 
     public class FreightAnimationViewer
     {
-        public PoseableShape FreightShape;
+        public AnimatedShape FreightShape;
     }
 
     public class LightDrawer
     {
+        public readonly Viewer Viewer;
         public readonly TrainCar Car;
 
-        public LightDrawer(Viewer viewer, TrainCar car) { Car = car; }
+        public LightDrawer(Viewer viewer, TrainCar car) { Viewer = viewer; Car = car; }
     }
 }
 

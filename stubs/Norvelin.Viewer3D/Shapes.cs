@@ -19,6 +19,8 @@ namespace Norvelin.Viewer3D
     {
         readonly Viewer Viewer;
         public readonly string FilePath;
+        /// <summary>The path the shape was asked for by, where it was found elsewhere; else null.</summary>
+        public string ReferencePath;
         public List<string> MatrixNames = new List<string>();
         public Matrix[] Matrices = new Matrix[0];
         public int[] Hierarchy = new int[0];
@@ -47,7 +49,7 @@ namespace Norvelin.Viewer3D
         public void PrepareFrame(RenderFrame frame, WorldPosition location, Matrix[] animatedXnaMatrices, ShapeFlags flags, object itemData)
         {
             var camera = Viewer.Camera;
-            var dx = (location.TileX - camera.Camera.TileX) * 2048f;
+            var dx = (location.TileX - camera.TileX) * 2048f;
             var dz = (location.TileZ - camera.TileZ) * 2048f;
             var xnaTileTranslation = location.XNAMatrix * Matrix.CreateTranslation(dx, 0, -dz);
             var distance = (xnaTileTranslation.Translation - new Vector3(camera.Location.X, camera.Location.Y, -camera.Location.Z)).Length();
@@ -86,12 +88,14 @@ namespace Norvelin.Viewer3D
 
         public class DistanceLevel
         {
-            public float ViewingDistance;
+            public float ViewingDistance, ViewSphereRadius;
             public ShapePrimitive[] Primitives;
 
             public DistanceLevel(Viewer viewer, distance_level level, shape shape, string shapeFolder)
             {
                 ViewingDistance = level.distance_level_header.dlevel_selection;
+                var points = level.sub_objects.SelectMany(sub => sub.vertices).Select(v => shape.points[v.ipoint]).ToList();
+                ViewSphereRadius = points.Count == 0 ? 0 : points.Max(p => (float)Math.Sqrt(p.X * p.X + p.Y * p.Y + p.Z * p.Z));
                 var hierarchy = level.distance_level_header.hierarchy;
                 Primitives = level.sub_objects.SelectMany(sub => sub.primitives).Select(primitive =>
                 {
@@ -110,6 +114,7 @@ namespace Norvelin.Viewer3D
         public WorldPosition Location;
         public readonly ShapeFlags Flags;
         public readonly SharedShape SharedShape;
+        public object RenderItemData;
 
         public StaticShape(Viewer viewer, string path, WorldPosition position, ShapeFlags flags)
             : this(viewer, position, flags, new SharedShape(viewer, path))
@@ -126,7 +131,7 @@ namespace Norvelin.Viewer3D
 
         public virtual void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
         {
-            SharedShape.PrepareFrame(frame, Location, SharedShape.Matrices, Flags, null);
+            SharedShape.PrepareFrame(frame, Location, SharedShape.Matrices, Flags, RenderItemData);
         }
 
         [CallOnThread("Loader")]
@@ -145,7 +150,6 @@ namespace Norvelin.Viewer3D
     public class PoseableShape : StaticShape
     {
         public Matrix[] XNAMatrices;
-        public object RenderItemData;
 
         public PoseableShape(Viewer viewer, string path, WorldPosition position, ShapeFlags flags)
             : base(viewer, path, position, flags)
@@ -185,6 +189,29 @@ namespace Norvelin.Viewer3D
                     xnaMatrix.Translation = new Vector3(lerp(before.X, after.X), lerp(before.Y, after.Y), -lerp(before.Z, after.Z));
             }
             XNAMatrices[iMatrix] = xnaMatrix;
+        }
+    }
+
+    /// <summary>A poseable shape that runs through its animation with time.</summary>
+    public class AnimatedShape : PoseableShape
+    {
+        protected float AnimationKey;
+
+        public AnimatedShape(Viewer viewer, string path, WorldPosition position, ShapeFlags flags)
+            : base(viewer, path, position, flags)
+        {
+        }
+
+        public override void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
+        {
+            var animation = SharedShape.Animations != null && SharedShape.Animations.Count > 0 ? SharedShape.Animations[0] : null;
+            if (animation != null && animation.FrameCount > 0)
+            {
+                AnimationKey = (AnimationKey + elapsedTime.ClockSeconds * animation.FrameRate) % animation.FrameCount;
+                for (var i = 0; i < XNAMatrices.Length; i++)
+                    AnimateMatrix(i, AnimationKey);
+            }
+            base.PrepareFrame(frame, elapsedTime);
         }
     }
 }

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Tests.Settings
 {
+    [Collection("UserDataFolder")]
     public class UserSettingsTests
     {
         [Fact]

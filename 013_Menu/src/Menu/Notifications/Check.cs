@@ -1,0 +1,7 @@
+namespace Menu.Notifications
+{
+    /// <summary>One check of a feed.</summary>
+    internal class Check
+    {
+    }
+}

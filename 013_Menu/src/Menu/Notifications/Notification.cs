@@ -1,0 +1,7 @@
+namespace Menu.Notifications
+{
+    /// <summary>One notification of a feed.</summary>
+    internal class Notification
+    {
+    }
+}

@@ -6,7 +6,7 @@ shape (
 	points ( 3 point ( 0 0 0 ) point ( 1 0 0 ) point ( 0 2 -3 ) )
 	uv_points ( 1 uv_point ( 0.5 1 ) )
 	normals ( 1 vector ( 0 1 0 ) )
-	matrices ( 1 matrix MAIN ( 1 0 0 0 1 0 0 0 1 0 0 5 ) )
+	matrices ( 1 matrix MAIN ( 0 0 1 0 1 0 -1 0 0 0 0 5 ) )
 	images ( 1 image ( TESTCAR.ace ) )
 	textures ( 1 texture ( 0 0 0 ff000000 ) )
 	light_model_cfgs ( 1 light_model_cfg ( 00000000 uv_ops ( 1 uv_op_copy ( 3 0 ) ) ) )

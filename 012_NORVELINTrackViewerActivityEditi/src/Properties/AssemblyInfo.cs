@@ -1,0 +1,2 @@
+// The tests reach the consist editor's internal classes.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Norvelin.Simulation;
+using Norvelin.Viewer3D.FENLELIX;
 using Norvelin.Viewer3D.Processes;
 using NORVELIN.Common;
 using NORVELIN.Settings;
@@ -23,9 +24,13 @@ namespace Norvelin.Viewer3D
         {
             // Before anything can need a Concentus type.
             EmbeddedConcentus.Register();
+            // An error the window does not handle ends the program, and the diagnostic log keeps it.
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
+            AppDomain.CurrentDomain.UnhandledException += (sender, e) => { ANDiagnosticLogger.LogFatal(e.ExceptionObject as Exception, "Program"); ANDiagnosticLogger.Shutdown("Fatal error"); };
             using (var game = Start(args))
                 Application.Run(game);
             Simulator.Stop();
+            ANDiagnosticLogger.Shutdown("Window closed");
         }
 
         /// <summary>Reads the settings and the activity, starts the simulator and gives the window that shows it.</summary>
@@ -36,11 +41,13 @@ namespace Norvelin.Viewer3D
             if (activity == null)
                 throw new ArgumentException("No activity file given");
             var settings = new UserSettings(args.Where(a => a != activity).ToList());
+            ANDiagnosticLogger.Initialize(settings, args);
             Simulator = new Simulator(settings, activity, false);
             Simulator.SetActivity(activity);
             Simulator.Start(new CancellationTokenSource(null).Token);
             var game = new Game(settings);
             game.Viewer = Viewer = new Viewer(Simulator, game);
+            ANDiagnosticLogger.AttachViewer(Viewer);
             return game;
         }
     }

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Xna.Framework.Graphics;
 using Norvelin.Simulation;
+using Norvelin.Viewer3D.FENLELIX;
 using NORVELIN.Common.Input;
 using NORVELIN.Settings;
 
@@ -39,6 +40,11 @@ namespace Norvelin.Viewer3D.Processes
         {
             Settings = settings;
             RenderProcess = new RenderProcess(this);
+            // The shadow maps, as many and as fine as the shadow settings ask.
+            ANShadowSystem.ConfigureShadowSettings(this);
+            ANShadowSystem.InitializeShadowMapLocations(this, RenderProcess.DisplaySize);
+            RenderProcess.ShadowSystem = new ANShadowSystem(this);
+            RenderProcess.ShadowPrimitiveCount = new int[RenderProcess.ShadowMapCount];
             Text = "RunActivity";
             BackColor = Color.Black;
             ClientSize = new Size(RenderProcess.DisplaySize.X, RenderProcess.DisplaySize.Y);
@@ -72,6 +78,7 @@ namespace Norvelin.Viewer3D.Processes
             var clockSeconds = elapsedSeconds * Simulator.GameSpeed;
             Simulator.Update(clockSeconds);
             Viewer.Update(RenderProcess.CurrentFrame, elapsedSeconds, clockSeconds);
+            ANDiagnosticLogger.Heartbeat();
             RenderProcess.Draw(elapsedSeconds);
             var time = TimeSpan.FromSeconds(Simulator.ClockTime);
             var speed = Viewer.PlayerTrain != null ? Viewer.PlayerTrain.SpeedMpS : 0;
@@ -93,6 +100,7 @@ namespace Norvelin.Viewer3D.Processes
         public readonly SmoothedData FrameRate = new SmoothedData();
         public readonly Microsoft.Xna.Framework.Point DisplaySize = new Microsoft.Xna.Framework.Point(1024, 768);
         public int[] ShadowPrimitiveCount = new int[0];
+        public ANShadowSystem ShadowSystem;
         public RenderFrame CurrentFrame;
         /// <summary>Items drawn in the last frame, and frames drawn.</summary>
         public int DrawnItems, FrameCount;
@@ -109,7 +117,15 @@ namespace Norvelin.Viewer3D.Processes
         {
             if (elapsedRealSeconds > 0)
                 FrameRate.Update(elapsedRealSeconds, 1 / elapsedRealSeconds);
+            ANDiagnosticLogger.BeginRenderFlickerFrame();
+            // The shadow maps first; the scenery is drawn with them and with the station roofs near the camera.
+            ShadowSystem.Draw(GraphicsDevice, false);
+            ShadowSystem.ApplyToSceneryShader();
+            var viewer = Game.Viewer;
+            viewer.World.Scenery.StationCover.ConfigurePrecipitationShader(viewer.MaterialManager.PrecipitationShader, viewer.Camera.CameraWorldLocation);
             DrawnItems = CurrentFrame.Draw(GraphicsDevice);
+            ShadowSystem.ClearSceneryShader();
+            ANDiagnosticLogger.EndRenderFlickerFrame();
             RetiredTrackGeometry.Clear();
             FrameCount++;
         }

@@ -199,6 +199,12 @@ namespace Norvelin.Viewer3D
         {
             return DiagnosticAceAlphaBits > 1 && (DiagnosticOptions & SceneryMaterialOptions.AlphaTest) == 0;
         }
+
+        public override void Render(GraphicsDevice graphicsDevice, IEnumerable<RenderItem> renderItems, ref Matrix XNAViewMatrix, ref Matrix XNAProjectionMatrix)
+        {
+            ANDiagnosticLogger.ObserveSceneryMaterialRender(this, renderItems);
+            base.Render(graphicsDevice, renderItems, ref XNAViewMatrix, ref XNAProjectionMatrix);
+        }
     }
 
     public class ForestMaterial : Material
@@ -211,6 +217,12 @@ namespace Norvelin.Viewer3D
         public readonly string DiagnosticTerrainTextureKey;
 
         public TerrainMaterial(Viewer viewer, string texturePath) : base(viewer, texturePath) { DiagnosticTerrainTextureKey = texturePath; }
+
+        public override void Render(GraphicsDevice graphicsDevice, IEnumerable<RenderItem> renderItems, ref Matrix XNAViewMatrix, ref Matrix XNAProjectionMatrix)
+        {
+            ANDiagnosticLogger.ObserveTerrainMaterialRender(this, renderItems);
+            base.Render(graphicsDevice, renderItems, ref XNAViewMatrix, ref XNAProjectionMatrix);
+        }
     }
 
     public class LightGlowMaterial : Material

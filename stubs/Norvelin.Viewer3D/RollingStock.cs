@@ -6,9 +6,11 @@ using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Norvelin.Common;
+using Norvelin.Formats.Msts;
 using Norvelin.Simulation.RollingStocks;
 using Norvelin.Viewer3D.Processes;
 using Norvelin.Viewer3D.RollingStock;
+using Norvelin.Viewer3D.RollingStock.FENLELIX;
 using NORVELIN.Common;
 using NORVELIN.Common.Input;
 
@@ -37,6 +39,7 @@ namespace Norvelin.Viewer3D
         TrainCarViewer Load(TrainCar car)
         {
             var viewer = car is MSTSElectricLocomotive ? new MSTSElectricLocomotiveViewer(Viewer, (MSTSElectricLocomotive)car)
+                : car is MSTSControlUnit ? new MSTSControlUnitViewer(Viewer, (MSTSControlUnit)car)
                 : car is MSTSLocomotive ? new MSTSLocomotiveViewer(Viewer, (MSTSLocomotive)car)
                 : new MSTSWagonViewer(Viewer, (MSTSWagon)car);
             viewer.InitializeUserInputCommands();
@@ -122,6 +125,9 @@ namespace Norvelin.Viewer3D.RollingStock
         public readonly PoseableShape TrainCarShape;
         public readonly LightDrawer lightDrawer;
         public readonly SoundSource SoundSource;
+        /// <summary>The snow and wet on the car, and the rain running off its roof.</summary>
+        public readonly VehicleWeatherSurfaceController WeatherSurface;
+        readonly RoofRainSprayController RoofRainSpray;
         FreightAnimationsViewer FreightAnimations;
 
         public MSTSWagonViewer(Viewer viewer, MSTSWagon car) : base(viewer, car)
@@ -135,13 +141,20 @@ namespace Norvelin.Viewer3D.RollingStock
             {
                 SoundSource = new SoundSource(viewer, car, Path.Combine(folder, car.MainSoundFileName));
                 viewer.SoundProcess.SoundSources.Add(SoundSource);
+                car.EventHandlers.Add(SoundSource);
             }
+            WeatherSurface = new VehicleWeatherSurfaceController(car, TrainCarShape);
+            RoofRainSpray = new RoofRainSprayController(viewer, car, WeatherSurface.State, TrainCarShape);
         }
 
         public override void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
         {
             TrainCarShape.Location = Car.WorldPosition;
             Car.CarTrackControlledDistanceM = (float)Math.Sqrt(WorldLocation.GetDistanceSquared(Car.WorldPosition.WorldLocation, Viewer.Camera.CameraWorldLocation));
+            // The precipitation reaching the car is less under a station roof.
+            WeatherSurface.Update(elapsedTime, Viewer.World.Scenery.StationCover.GetVehiclePrecipitationExposure(Car.WorldPosition, Car.CarLengthM, Car.CarHeightM));
+            RoofRainSpray.Update(frame, elapsedTime);
+            lightDrawer.PrepareFrame(frame, elapsedTime);
             TrainCarShape.PrepareFrame(frame, elapsedTime);
         }
 
@@ -151,6 +164,7 @@ namespace Norvelin.Viewer3D.RollingStock
             {
                 SoundSource.Uninitialize();
                 Viewer.SoundProcess.SoundSources.Remove(SoundSource);
+                Car.EventHandlers.Remove(SoundSource);
             }
         }
     }
@@ -164,7 +178,21 @@ namespace Norvelin.Viewer3D.RollingStock
 
     public class MSTSElectricLocomotiveViewer : MSTSLocomotiveViewer
     {
-        public MSTSElectricLocomotiveViewer(Viewer viewer, MSTSElectricLocomotive car) : base(viewer, car) { }
+        readonly PantographArcController PantographArcs;
+
+        /// <summary>The arcs sound where the locomotive has a sound source.</summary>
+        public MSTSElectricLocomotiveViewer(Viewer viewer, MSTSElectricLocomotive car) : base(viewer, car)
+        {
+            PantographArcs = new PantographArcController(viewer, this, car, TrainCarShape);
+            if (SoundSource != null)
+                PantographArcs.EnableSparkSound();
+        }
+
+        public override void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
+        {
+            base.PrepareFrame(frame, elapsedTime);
+            PantographArcs.PrepareFrame(frame, elapsedTime);
+        }
 
         /// <summary>The circuit breaker's closing and opening buttons and its closing authorization.</summary>
         public override void InitializeUserInputCommands()
@@ -191,12 +219,54 @@ namespace Norvelin.Viewer3D.RollingStock
         public AnimatedShape FreightShape;
     }
 
+    /// <summary>
+    /// The car's light state, set from the headlight control and the car's place in its train. The stand-in's cars
+    /// define no lights: the lit marker lamps shine as light cones from the car's ends, where the cone plan puts them.
+    /// </summary>
     public class LightDrawer
     {
         public readonly Viewer Viewer;
         public readonly TrainCar Car;
+        readonly PositionalLightConeController.Plan Plan;
+        public int TrainHeadlight, TrainHeadlightFront, TrainHeadlightRear;
+        int LightCycle;
+        bool CarIsReversed, CarIsFirst, CarIsLast, Penalty, CarIsPlayer, CarInService, IsDay, CarCoupledFront, CarCoupledRear, FrontHeadLight, RearHeadLight;
+        bool LightFrontLW, LightFrontRW, LightRearLW, LightRearRW, LightFrontLR, LightFrontRR, LightRearLR, LightRearRR;
+        WeatherType Weather;
 
-        public LightDrawer(Viewer viewer, TrainCar car) { Viewer = viewer; Car = car; }
+        public LightDrawer(Viewer viewer, TrainCar car)
+        {
+            Viewer = viewer;
+            Car = car;
+            Plan = PositionalLightConeController.BuildPlan(car, new Light[0], 0xffffffff, 0xff0000ff);
+            car.NoUnitSideCar |= Plan.MarkNoUnitSideCar;
+            car.ConeUnitSideCar |= Plan.MarkConeUnitSideCar;
+        }
+
+        public void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
+        {
+            LightStateController.Update(Viewer, Car, ref LightCycle, ref TrainHeadlight, ref CarIsReversed, ref CarIsFirst, ref CarIsLast, ref Penalty, ref CarIsPlayer,
+                ref CarInService, ref IsDay, ref Weather, ref CarCoupledFront, ref CarCoupledRear, ref LightFrontLW, ref LightFrontRW, ref LightRearLW, ref LightRearRW,
+                ref LightFrontLR, ref LightFrontRR, ref LightRearLR, ref LightRearRR, ref FrontHeadLight, ref RearHeadLight, ref TrainHeadlightFront, ref TrainHeadlightRear);
+            Lamp(LightFrontLW, -1, true, Plan.WhiteColor);
+            Lamp(LightFrontRW, 1, true, Plan.WhiteColor);
+            Lamp(LightRearLW, -1, false, Plan.WhiteColor);
+            Lamp(LightRearRW, 1, false, Plan.WhiteColor);
+            Lamp(LightFrontLR, -1, true, Plan.RedColor);
+            Lamp(LightFrontRR, 1, true, Plan.RedColor);
+            Lamp(LightRearLR, -1, false, Plan.RedColor);
+            Lamp(LightRearRR, 1, false, Plan.RedColor);
+        }
+
+        void Lamp(bool lit, float side, bool front, uint color)
+        {
+            if (!lit)
+                return;
+            var camera = Viewer.Camera;
+            var matrix = Car.WorldPosition.XNAMatrix * Matrix.CreateTranslation((Car.WorldPosition.TileX - camera.TileX) * 2048f, 0, -(Car.WorldPosition.TileZ - camera.TileZ) * 2048f);
+            Viewer.RegisterActiveLightCone(Vector3.Transform(new Vector3(side * Car.CarWidthM / 3, Plan.Height, front ? Plan.FrontZ : Plan.RearZ), matrix),
+                Vector3.TransformNormal(front ? Vector3.Backward : Vector3.Forward, matrix), new Vector4(color & 255, color >> 8 & 255, color >> 16 & 255, color >> 24) * (1 / 255f), 20, 0.5f);
+        }
     }
 }
 

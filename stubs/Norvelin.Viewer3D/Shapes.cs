@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Norvelin.Formats.Msts;
+using Norvelin.Viewer3D.FENLELIX;
 using NORVELIN.Common;
 
 namespace Norvelin.Viewer3D
@@ -19,7 +20,7 @@ namespace Norvelin.Viewer3D
     {
         readonly Viewer Viewer;
         public readonly string FilePath;
-        /// <summary>The path the shape was asked for by, where it was found elsewhere; else null.</summary>
+        /// <summary>The folder of the shape's textures, where the path asked for ("shape\0folder") names one; else null.</summary>
         public string ReferencePath;
         public List<string> MatrixNames = new List<string>();
         public Matrix[] Matrices = new Matrix[0];
@@ -32,32 +33,46 @@ namespace Norvelin.Viewer3D
         public SharedShape(Viewer viewer, string filePath)
         {
             Viewer = viewer;
-            FilePath = filePath;
+            var parts = filePath.Split('\0');
+            FilePath = filePath = parts[0];
+            ReferencePath = parts.Length > 1 ? parts[1] : null;
             if (!File.Exists(filePath))
                 return;
             var shape = new ShapeFile(filePath, viewer.Settings.SuppressShapeWarnings).shape;
             MatrixNames = shape.matrices.Select(m => m.Name).ToList();
             Matrices = shape.matrices.Select(m => new Matrix(m.AX, m.AY, -m.AZ, 0, m.BX, m.BY, -m.BZ, 0, -m.CX, -m.CY, m.CZ, 0, m.DX, m.DY, -m.DZ, 1)).ToArray();
             Animations = shape.animations;
-            LodControls = shape.lod_controls.Select(lod => new LodControl(viewer, lod, shape, Path.GetDirectoryName(filePath))).ToArray();
+            LodControls = shape.lod_controls.Select(lod => new LodControl(viewer, lod, shape, ReferencePath ?? Path.GetDirectoryName(filePath))).ToArray();
             var level = shape.lod_controls.SelectMany(lod => lod.distance_levels).FirstOrDefault();
             if (level != null)
                 Hierarchy = level.distance_level_header.hierarchy;
         }
 
-        /// <summary>Queues the primitives of the level nearest the camera for its distance.</summary>
+        /// <summary>Queues the primitives of the level nearest the camera for its distance, and a caster's in the shadow maps it reaches.</summary>
         public void PrepareFrame(RenderFrame frame, WorldPosition location, Matrix[] animatedXnaMatrices, ShapeFlags flags, object itemData)
         {
             var camera = Viewer.Camera;
             var dx = (location.TileX - camera.TileX) * 2048f;
             var dz = (location.TileZ - camera.TileZ) * 2048f;
             var xnaTileTranslation = location.XNAMatrix * Matrix.CreateTranslation(dx, 0, -dz);
-            var distance = (xnaTileTranslation.Translation - new Vector3(camera.Location.X, camera.Location.Y, -camera.Location.Z)).Length();
+            var at = xnaTileTranslation.Translation;
+            var distance = (at - new Vector3(camera.Location.X, camera.Location.Y, -camera.Location.Z)).Length();
+            var shadows = Viewer.RenderProcess.ShadowSystem;
+            var caster = (flags & ShapeFlags.ShadowCaster) != 0;
             foreach (var lod in LodControls)
             {
-                var level = lod.DistanceLevels.FirstOrDefault(l => distance <= l.ViewingDistance) ?? lod.DistanceLevels.LastOrDefault();
-                if (level == null)
+                var levels = lod.DistanceLevels;
+                var index = Array.FindIndex(levels, l => distance <= l.ViewingDistance);
+                if (index < 0)
+                    index = levels.Length - 1;
+                if (index < 0)
                     continue;
+                var level = levels[index];
+                var mask = caster ? shadows.GetShadowMapMask(new Vector3(at.X, at.Y, -at.Z), level.ViewSphereRadius, level.ViewingDistance) : 0;
+                ANDiagnosticLogger.ObserveSceneryLod(itemData, index, level.ViewingDistance, level.ViewSphereRadius);
+                ANDiagnosticLogger.ObserveSceneryVisibility(itemData, true, index, "nearest level");
+                ANDiagnosticLogger.ObserveShadowObject(itemData, index, index, levels.Length, mask, 0, caster, true, distance <= level.ViewingDistance, true, true, false,
+                    level.Primitives.Length, mask != 0 ? level.Primitives.Length : 0, level.ViewSphereRadius, level.ViewingDistance);
                 foreach (var primitive in level.Primitives)
                 {
                     var matrix = Matrix.Identity;
@@ -65,6 +80,7 @@ namespace Norvelin.Viewer3D
                         matrix *= animatedXnaMatrices[i];
                     matrix *= xnaTileTranslation;
                     frame.AddPrimitive(primitive.Material, primitive, RenderPrimitiveGroup.World, ref matrix, flags, itemData);
+                    shadows.SubmitPrimitive(mask, primitive.Material, primitive, ref matrix, flags);
                 }
             }
         }

@@ -27,7 +27,7 @@ namespace Norvelin.Viewer3D
         }
     }
 
-    public class SoundSource
+    public partial class SoundSource
     {
         public readonly Viewer Viewer;
         public readonly TrainCar Car;

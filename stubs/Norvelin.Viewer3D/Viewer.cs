@@ -68,6 +68,12 @@ namespace Norvelin.Viewer3D
             frame.Clear();
             ActiveLightCones.Clear();
             frame.XNAView = Camera.XnaView;
+            // The shadow maps follow the camera, the sun and the time of day; the shapes then queue their casters.
+            var shadows = RenderProcess.ShadowSystem;
+            ANShadowSystem.UpdateShadowMapLocationsForTimeOfDay(Game, this, RenderProcess.DisplaySize);
+            shadows.Clear();
+            shadows.PrepareFrame(this);
+            shadows.Update(new Vector3(Camera.Location.X, Camera.Location.Y, -Camera.Location.Z), Camera.XnaView);
             World.PrepareFrame(frame, elapsedTime);
             MaterialManager.UpdateShaders();
             SoundProcess.Update();
@@ -181,20 +187,26 @@ namespace Norvelin.Viewer3D
         readonly string WorldPath;
         public List<WorldFile> WorldFiles = new List<WorldFile>();
         internal PlatformPassengerController PlatformPassengers;
+        internal StationCoverController StationCover;
 
         public Scenery(Viewer viewer)
         {
             Viewer = viewer;
             WorldPath = Path.Combine(viewer.Simulator.RoutePath, "WORLD");
+            PlatformPassengers = new PlatformPassengerController(viewer);
+            StationCover = new StationCoverController(viewer);
         }
 
         public void Update()
         {
             int tileX = Viewer.Camera.TileX, tileZ = Viewer.Camera.TileZ;
+            var changed = false;
             foreach (var file in WorldFiles.Where(w => Math.Abs(w.TileX - tileX) > 1 || Math.Abs(w.TileZ - tileZ) > 1).ToList())
             {
+                PlatformPassengers.OnWorldFileUnloading(file);
                 file.Unload();
                 WorldFiles.Remove(file);
+                changed = true;
             }
             for (var x = tileX - 1; x <= tileX + 1; x++)
                 for (var z = tileZ - 1; z <= tileZ + 1; z++)
@@ -203,14 +215,30 @@ namespace Norvelin.Viewer3D
                         continue;
                     var path = Path.Combine(WorldPath, string.Format("w{0:+000000;-000000}{1:+000000;-000000}.w", x, z));
                     if (File.Exists(path))
+                    {
                         WorldFiles.Add(new WorldFile(Viewer, path));
+                        changed = true;
+                    }
                 }
+            if (changed)
+                StationCover.PublishWorldFiles(WorldFiles);
+            PlatformPassengers.TrySpawnForChangedTrainStops(WorldFiles);
         }
 
+        /// <summary>Prepares the world files any part of whose tile is within the viewing distance.</summary>
         public void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
         {
+            PlatformPassengers.PrepareFrameState(elapsedTime);
+            var camera = Viewer.Camera;
             foreach (var file in WorldFiles)
-                file.PrepareFrame(frame, elapsedTime);
+            {
+                var dx = Math.Max(0, Math.Abs((file.TileX - camera.TileX) * 2048 - camera.Location.X) - 1024);
+                var dz = Math.Max(0, Math.Abs((file.TileZ - camera.TileZ) * 2048 - camera.Location.Z) - 1024);
+                var within = dx * dx + dz * dz <= (float)Viewer.Settings.ViewingDistance * Viewer.Settings.ViewingDistance;
+                ANDiagnosticLogger.ObserveWorldTileVisibility(file, within, true);
+                if (within)
+                    file.PrepareFrame(frame, elapsedTime);
+            }
         }
     }
 
@@ -232,17 +260,30 @@ namespace Norvelin.Viewer3D
             TileX = file.TileX;
             TileZ = file.TileZ;
             var shapes = Path.Combine(viewer.Simulator.RoutePath, "SHAPES");
+            var scenery = viewer.World.Scenery;
+            var cover = scenery.StationCover.CreateLoadContext(file);
             foreach (var obj in file.Tr_Worldfile)
             {
                 var position = WorldPositionOf(obj);
-                if (obj is StaticObj)
-                    sceneryObjects.Add(new StaticShape(viewer, Path.Combine(shapes, obj.FileName ?? ""), position, ShapeFlags.ShadowCaster));
-                else if (obj is PlatformObj platform)
+                var path = Path.Combine(shapes, obj.FileName ?? "");
+                if (obj is StaticObj || obj is PlatformObj)
+                {
+                    // A figure of the passenger list is one the route's author placed.
+                    var shape = scenery.PlatformPassengers.IsConfiguredPassengerShape(obj.FileName)
+                        ? new PlatformPassengerShape(viewer, path, position, ShapeFlags.ShadowCaster) { Visible = true, ControlledByPassengerSystem = false, IsAuthorPlacedPassenger = true, SourceShapeName = obj.FileName }
+                        : new StaticShape(viewer, path, position, ShapeFlags.ShadowCaster);
+                    ANDiagnosticLogger.AttachSceneryRenderInfo(shape, Path.GetFileName(fileName), obj.UID, obj.GetType().Name, 0, obj.FileName, path, position);
+                    sceneryObjects.Add(shape);
+                    scenery.StationCover.TryAddCandidate(cover, obj, position, path, File.Exists(path + "d") ? new ShapeDescriptorFile(path + "d") : null, StationCoverOccluders);
+                }
+                if (obj is PlatformObj platform)
                 {
                     platforms.Add(platform);
                     PassengerPlatforms.Add(platform);
                 }
             }
+            foreach (var platform in PassengerPlatforms)
+                scenery.PlatformPassengers.TrySpawn(this, platform, sceneryObjects, PassengerPlatforms);
         }
 
         WorldPosition WorldPositionOf(WorldObject obj)

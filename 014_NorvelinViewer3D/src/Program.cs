@@ -21,8 +21,6 @@ namespace Norvelin.Viewer3D
         [STAThread]
         public static void Main(string[] args)
         {
-            // Before anything can need a Concentus type.
-            EmbeddedConcentus.Register();
             using (var game = Start(args))
                 Application.Run(game);
             Simulator.Stop();
@@ -31,6 +29,8 @@ namespace Norvelin.Viewer3D
         /// <summary>Reads the settings and the activity, starts the simulator and gives the window that shows it.</summary>
         public static Game Start(string[] args)
         {
+            // Before anything can need a Concentus type.
+            EmbeddedConcentus.Register();
             // The activity is the argument naming a file; the rest are the settings' options.
             var activity = args.FirstOrDefault(File.Exists);
             if (activity == null)

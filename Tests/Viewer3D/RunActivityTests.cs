@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.Viewer3D
 {
+    [Collection("Viewer")]
     public class RunActivityTests
     {
         [Fact]

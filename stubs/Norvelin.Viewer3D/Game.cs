@@ -51,6 +51,7 @@ namespace Norvelin.Viewer3D.Processes
             Controls.Add(Status);
             Timer.Tick += (sender, e) => Frame();
             KeyDown += (sender, e) => { UserCommand command; if (KeyCommands.TryGetValue(e.KeyData, out command)) UserInput.Press(command); };
+            KeyDown += (sender, e) => ViewerCommands.Run(Viewer, e.KeyData);
             KeyUp += (sender, e) => { foreach (var key in KeyCommands.Where(k => (k.Key & Keys.KeyCode) == e.KeyCode)) UserInput.Release(key.Value); };
             Shown += (sender, e) => Timer.Start();
             FormClosed += (sender, e) => Timer.Stop();
@@ -92,6 +93,7 @@ namespace Norvelin.Viewer3D.Processes
         public readonly GraphicsDevice GraphicsDevice = new GraphicsDevice();
         public readonly SmoothedData FrameRate = new SmoothedData();
         public readonly Microsoft.Xna.Framework.Point DisplaySize = new Microsoft.Xna.Framework.Point(1024, 768);
+        public readonly BloomShader BloomShader;
         public int[] ShadowPrimitiveCount = new int[0];
         public RenderFrame CurrentFrame;
         /// <summary>Items drawn in the last frame, and frames drawn.</summary>
@@ -103,6 +105,7 @@ namespace Norvelin.Viewer3D.Processes
         {
             Game = game;
             CurrentFrame = new RenderFrame(this);
+            BloomShader = new BloomShader(GraphicsDevice) { InverseResolution = new Microsoft.Xna.Framework.Vector2(1f / DisplaySize.X, 1f / DisplaySize.Y) };
         }
 
         public void Draw(float elapsedRealSeconds)
@@ -110,6 +113,8 @@ namespace Norvelin.Viewer3D.Processes
             if (elapsedRealSeconds > 0)
                 FrameRate.Update(elapsedRealSeconds, 1 / elapsedRealSeconds);
             DrawnItems = CurrentFrame.Draw(GraphicsDevice);
+            // The bloom pass: its exposure follows the light at the camera, dark deep in a tunnel.
+            BloomShader.SetPerFrame(EvoTunnelGeometry.CameraLight);
             RetiredTrackGeometry.Clear();
             FrameCount++;
         }

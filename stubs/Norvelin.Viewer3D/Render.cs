@@ -18,6 +18,7 @@ namespace Norvelin.Viewer3D
         readonly RenderProcess RenderProcess;
         public readonly Dictionary<RenderPrimitiveGroup, RenderItemCollection> Items = new Dictionary<RenderPrimitiveGroup, RenderItemCollection>();
         public Matrix XNAView = Matrix.Identity;
+        public Matrix XNAProjection = Matrix.Identity;
 
         public RenderFrame(RenderProcess renderProcess)
         {
@@ -46,7 +47,7 @@ namespace Norvelin.Viewer3D
         public int Draw(GraphicsDevice graphicsDevice)
         {
             var count = 0;
-            var projection = Matrix.Identity;
+            var projection = XNAProjection;
             foreach (var items in Items.Values)
                 foreach (var byMaterial in items.GroupBy(item => item.Material))
                 {
@@ -227,7 +228,7 @@ namespace Norvelin.Viewer3D
     public class MaterialManager
     {
         readonly Viewer Viewer;
-        readonly Dictionary<string, Material> Materials = new Dictionary<string, Material>(StringComparer.OrdinalIgnoreCase);
+        readonly Dictionary<MaterialKey, Material> Materials = new Dictionary<MaterialKey, Material>();
         public readonly SceneryShader SceneryShader;
         public readonly ShadowMapShader ShadowMapShader;
         public readonly PrecipitationShader PrecipitationShader;
@@ -246,7 +247,7 @@ namespace Norvelin.Viewer3D
 
         public Material Load(string materialName, string textureName = null, int options = 0, float mipMapBias = 0f)
         {
-            var key = materialName + "|" + textureName + "|" + options + "|" + mipMapBias;
+            var key = new MaterialKey(materialName, textureName, options, mipMapBias, 0);
             Material material;
             if (!Materials.TryGetValue(key, out material))
             {
@@ -268,6 +269,10 @@ namespace Norvelin.Viewer3D
         public void UpdateShaders()
         {
             sunDirection = Viewer.World.Sky.solarDirection;
+            EvoTunnelGeometry.Update(Viewer);
+            EvoTunnelGeometry.ApplyTo(SceneryShader);
+            EvoTunnelGeometry.ApplyTo(PrecipitationShader);
+            EvoTunnelGeometry.ApplyTo(ParticleEmitterShader);
         }
     }
 

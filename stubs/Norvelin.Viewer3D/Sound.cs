@@ -15,13 +15,18 @@ namespace Norvelin.Viewer3D
     {
         public readonly List<SoundSource> SoundSources = new List<SoundSource>();
 
-        public SoundProcess()
+        readonly Viewer Viewer;
+
+        public SoundProcess(Viewer viewer)
         {
+            Viewer = viewer;
             OpenAL.Initialize();
+            ANTunnelSoundController.Initialize();
         }
 
         public void Update()
         {
+            ANTunnelSoundController.Update(EvoTunnelGeometry.CameraInTunnel, Viewer.RealTime);
             foreach (var source in SoundSources)
                 source.Update();
         }
@@ -73,7 +78,13 @@ namespace Norvelin.Viewer3D
         {
             MSTSStream = mstsStream;
             SoundSource = soundSource;
-            ALSoundSource = new ALSoundSource();
+            ALSoundSource = new ALSoundSource { Car = soundSource.Car };
+            foreach (var trigger in mstsStream.Triggers)
+            {
+                var made = SoundTriggers.Make(this, trigger);
+                if (made != null)
+                    Triggers.Add(made);
+            }
         }
 
         public void Update()
@@ -122,7 +133,12 @@ namespace Norvelin.Viewer3D
             {
                 var file = play.SelectionMethod == SelectionMethods.RandomSelection ? play.Files[Random.Next(play.Files.Count)] : play.Files[NextFile++ % play.Files.Count];
                 if (!SoundStream.RepeatedTrigger || !source.isPlaying)
-                    source.Play(file, !(play is PlayOneShot));
+                {
+                    // Files lie beside the .sms file; a horn source is one playing a horn's file.
+                    var sound = SoundStream.SoundSource;
+                    source.Play(Path.Combine(Path.GetDirectoryName(sound.SMSFileName), file), !(play is PlayOneShot));
+                    ANTunnelSoundController.AttachSource(source.SoundSourceID, sound.Car, file.IndexOf("horn", StringComparison.OrdinalIgnoreCase) >= 0, sound.SMSFileName, true, sound.Viewer);
+                }
             }
             else if (MSTSCommand is ReleaseLoopRelease || MSTSCommand is ReleaseLoopReleaseWithJump)
                 source.Stop();
@@ -137,9 +153,12 @@ namespace Norvelin.Viewer3D
     public class ALSoundSource
     {
         public int SoundSourceID;
+        public TrainCar Car;
         public bool Active = true;
         public float Volume = 1;
         public string FileName;
+        /// <summary>The file's samples, 16-bit PCM; the stand-in decodes only .opus files.</summary>
+        public byte[] PCM;
         public bool Looping;
         public bool ANTunnelEligibleLoop;
         public bool ANTunnelWasChecked;
@@ -162,8 +181,12 @@ namespace Norvelin.Viewer3D
 
         public void Play(string fileName, bool loop)
         {
+            int channels, sampleRate;
+            PCM = null;
+            if (OpusFileReader.IsOpusFile(fileName) || OpusFileReader.IsWavReplacedByOpus(fileName))
+                OpusFileReader.Decode(Path.ChangeExtension(fileName, ".opus"), out PCM, out channels, out sampleRate);
             FileName = fileName;
-            Looping = loop;
+            Looping = ANTunnelEligibleLoop = loop;
             OpenAL.alSourcei(SoundSourceID, OpenAL.AL_LOOPING, loop ? 1 : 0);
             OpenAL.alSourcePlay(SoundSourceID);
         }
@@ -171,6 +194,7 @@ namespace Norvelin.Viewer3D
         public void Stop()
         {
             OpenAL.alSourceStop(SoundSourceID);
+            ANTunnelSoundController.ReleaseLoopSource(this);
         }
 
         /// <summary>Nothing is heard: a file played once has played by the next frame.</summary>
@@ -179,6 +203,7 @@ namespace Norvelin.Viewer3D
             OpenAL.alSourcef(SoundSourceID, OpenAL.AL_GAIN, Active ? Volume : 0);
             if (!Looping && isPlaying)
                 OpenAL.alSourceStop(SoundSourceID);
+            ANTunnelSoundController.UpdateLoopSource(this, Car);
         }
     }
 

@@ -13,6 +13,8 @@ using Norvelin.Simulation;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks;
 using Norvelin.Viewer3D.FENLELIX;
+using Norvelin.Viewer3D.AN;
+using Norvelin.Viewer3D.Debugging;
 using Norvelin.Viewer3D.Processes;
 using Norvelin.Viewer3D.RollingStock;
 using NORVELIN.Common;
@@ -38,6 +40,8 @@ namespace Norvelin.Viewer3D
         public string ContentPath;
         /// <summary>The light cones registered for the frame being prepared.</summary>
         public readonly List<Vector4[]> ActiveLightCones = new List<Vector4[]>();
+        /// <summary>The CTCS-3 driver display, while open.</summary>
+        public CTCS3_300S CTCS3;
 
         public MSTSLocomotive PlayerLocomotive { get { return Simulator.PlayerLocomotive; } }
         public Train PlayerTrain { get { return PlayerLocomotive != null ? PlayerLocomotive.Train : Simulator.OriginalPlayerTrain; } }
@@ -52,9 +56,10 @@ namespace Norvelin.Viewer3D
             ContentPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content");
             Tiles = new Tiles();
             MaterialManager = new MaterialManager(this);
-            SoundProcess = new SoundProcess();
+            SoundProcess = new SoundProcess(this);
             Camera = new Camera(this);
             World = new World(this);
+            ANTimetableAutopilotController.RestoreSavedState(this);
         }
 
         /// <summary>Handles the keys, moves the camera and loads the world, then fills the frame.</summary>
@@ -68,9 +73,11 @@ namespace Norvelin.Viewer3D
             frame.Clear();
             ActiveLightCones.Clear();
             frame.XNAView = Camera.XnaView;
+            frame.XNAProjection = Camera.XnaProjection;
             World.PrepareFrame(frame, elapsedTime);
             MaterialManager.UpdateShaders();
             SoundProcess.Update();
+            CTCS3?.ApplyPendingSafetyAction();
             UserInput.Handled();
         }
 
@@ -90,19 +97,31 @@ namespace Norvelin.Viewer3D
         public Styles Style = Styles.External;
         public WorldLocation CameraWorldLocation;
         public Matrix XnaView = Matrix.Identity;
+        /// <summary>The stand-in has no perspective: the identity, moved by the cab's head motion.</summary>
+        public Matrix XnaProjection = Matrix.Identity;
+        public readonly CabHeadMotion HeadMotion = new CabHeadMotion();
+        double LastRealTime;
 
         public Camera(Viewer viewer) { Viewer = viewer; }
 
         public int TileX { get { return CameraWorldLocation.TileX; } }
         public int TileZ { get { return CameraWorldLocation.TileZ; } }
         public Vector3 Location { get { return CameraWorldLocation.Location; } }
-        public bool IsUnderground { get { return Location.Y < Viewer.Tiles.GetElevation(CameraWorldLocation); } }
+        public bool IsUnderground { get { return Location.Y < Viewer.Tiles.GetElevation(CameraWorldLocation) || EvoTunnelGeometry.CameraInTunnel; } }
 
         public void Update()
         {
             var car = (TrainCar)Viewer.PlayerLocomotive ?? Viewer.PlayerTrain?.Cars.FirstOrDefault();
             if (car == null || car.WorldPosition == null)
                 return;
+            var elapsed = (float)(Viewer.RealTime - LastRealTime);
+            LastRealTime = Viewer.RealTime;
+            XnaProjection = Matrix.Identity;
+            if (Style == Styles.Cab && Viewer.PlayerLocomotive != null)
+            {
+                UpdateCab(Viewer.PlayerLocomotive, elapsed);
+                return;
+            }
             var target = car.WorldPosition.WorldLocation;
             // The car's Z axis points to its front; XNA axes have Z negated.
             var back = Vector3.TransformNormal(new Vector3(0, 0, -BehindM), car.WorldPosition.XNAMatrix);
@@ -112,6 +131,20 @@ namespace Norvelin.Viewer3D
             var dx = (target.TileX - TileX) * 2048f;
             var dz = (target.TileZ - TileZ) * 2048f;
             XnaView = Matrix.CreateLookAt(eye, new Vector3(target.Location.X + dx, target.Location.Y, -(target.Location.Z + dz)), Vector3.Up);
+        }
+
+        /// <summary>The driver's eye, at the front of the cab 3 m above the rail, looking ahead and moved by the head motion.</summary>
+        void UpdateCab(MSTSLocomotive locomotive, float elapsed)
+        {
+            var position = locomotive.WorldPosition;
+            var eyeLocal = new Vector3(0, 3, locomotive.CarLengthM / 2 - 1);
+            var eye = Vector3.Transform(eyeLocal, position.XNAMatrix);
+            CameraWorldLocation = new WorldLocation(position.TileX, position.TileZ, eye.X, eye.Y, -eye.Z);
+            XnaView = Matrix.CreateLookAt(eye, eye + Vector3.TransformNormal(Vector3.Backward, position.XNAMatrix), Vector3.Up);
+            HeadMotion.Update(elapsed, locomotive, Viewer.RenderProcess.DisplaySize, true, locomotive.UsingRearCab, 0, true);
+            HeadMotion.Update3D(elapsed, locomotive, true, locomotive.UsingRearCab, eyeLocal);
+            XnaView = HeadMotion.Apply3D(XnaView, position.XNAMatrix);
+            XnaProjection = CabHeadMotion.ProjectionTransform;
         }
     }
 
@@ -181,11 +214,13 @@ namespace Norvelin.Viewer3D
         readonly string WorldPath;
         public List<WorldFile> WorldFiles = new List<WorldFile>();
         internal PlatformPassengerController PlatformPassengers;
+        public readonly WireDrawer Wires;
 
         public Scenery(Viewer viewer)
         {
             Viewer = viewer;
             WorldPath = Path.Combine(viewer.Simulator.RoutePath, "WORLD");
+            Wires = new WireDrawer(viewer);
         }
 
         public void Update()
@@ -211,6 +246,7 @@ namespace Norvelin.Viewer3D
         {
             foreach (var file in WorldFiles)
                 file.PrepareFrame(frame, elapsedTime);
+            Wires.PrepareFrame(frame, WorldFiles);
         }
     }
 
@@ -243,6 +279,8 @@ namespace Norvelin.Viewer3D
                     PassengerPlatforms.Add(platform);
                 }
             }
+            sceneryObjects.AddRange(WorldShapes.DeformedTrack(viewer, TileX, TileZ));
+            sceneryObjects.AddRange(WorldShapes.ConditionalPantos(viewer, shapes, TileX, TileZ));
         }
 
         WorldPosition WorldPositionOf(WorldObject obj)

@@ -33,12 +33,14 @@ namespace Tests.Viewer3D
             {
                 var cars = Program.Viewer.PlayerTrain.Cars;
                 cars[1].SoundAxleCount = 2;
-                for (var i = 0; i < 40; i++)
-                    game.Frame(0.25f);
+                game.Frame(0.25f);
                 // TESTCAR.sms: Joint_Trigger_4 within 50 m; the 2-axle wagon passes the same joint unheard.
-                var locomotive = Stream(cars[0], 0);
-                Assert.Same(locomotive.Triggers[0], locomotive.LastTriggered);
-                Assert.NotSame(Stream(cars[1], 0).Triggers[0], Stream(cars[1], 0).LastTriggered);
+                NORVELINTrigger locomotive = Stream(cars[0], 0).Triggers[0], wagon = Stream(cars[1], 0).Triggers[0];
+                bool locomotiveHeard = false, wagonHeard = false;
+                for (var i = 0; i < 40; i++, locomotiveHeard |= locomotive.Signaled, wagonHeard |= wagon.Signaled)
+                    game.Frame(0.25f);
+                Assert.True(locomotiveHeard);
+                Assert.False(wagonHeard);
             }
         }
 
@@ -77,7 +79,7 @@ namespace Tests.Viewer3D
                 Directory.CreateDirectory(Path.GetDirectoryName(to));
                 File.Copy(file, to);
             }
-            // The tunnel shape of track node 4 on a curve (a straight one is lit throughout: see the report).
+            // The tunnel shape of track node 4 on a curve: a straight one simplifies to one segment, portals at both ends, all lit.
             var tdb = Path.Combine(install, "ROUTES", "TESTROUTE", "TESTROUTE.tdb");
             File.WriteAllText(tdb, File.ReadAllText(tdb).Replace("1 4 -1 2 4", "2 4 -1 2 4"));
             var inside = new WorldLocation();

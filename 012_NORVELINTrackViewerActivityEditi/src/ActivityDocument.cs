@@ -106,7 +106,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 }
                 if (!string.IsNullOrWhiteSpace(FilePath))
                 {
-                    return Path.GetFileNameWithoutExtension(FilePath);
+                    return System.IO.Path.GetFileNameWithoutExtension(FilePath);
                 }
                 return TrackViewer.catalog.GetString("New activity");
             }
@@ -452,7 +452,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 if (actService == null || string.IsNullOrWhiteSpace(actService.Name)) continue;
 
                 // The service file is expected at <route>/SERVICES/<name>.srv.
-                var serviceFilePath = Path.Combine(route.Path, "SERVICES", actService.Name + ".srv");
+                var serviceFilePath = System.IO.Path.Combine(route.Path, "SERVICES", actService.Name + ".srv");
                 ServiceFile serviceFile = null;
                 // A read or parse failure leaves serviceFile null and the service is still added.
                 try

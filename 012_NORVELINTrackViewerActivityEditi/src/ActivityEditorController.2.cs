@@ -316,7 +316,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 return;
             }
 
-            if (!Settings.Default.showSignals)
+            if (!Properties.Settings.Default.showSignals)
             {
                 MessageBox.Show(TrackViewer.catalog.GetString("Before selecting a failed signal, first enable signals via Track items / Interactive items / Show signals (F7)."),
                     TrackViewer.catalog.GetString("Activity Editor - failed signals"),
@@ -404,7 +404,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
 
             // Showing signals can be switched off after the selection started. Without signals on
             // the map the click cannot hit one, so the selection is ended.
-            if (!Settings.Default.showSignals)
+            if (!Properties.Settings.Default.showSignals)
             {
                 CancelFailedSignalSelection();
                 MessageBox.Show(TrackViewer.catalog.GetString("Before selecting a failed signal, first enable signals via Track items / Interactive items / Show signals (F7)."),
@@ -732,7 +732,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 return;
             }
 
-            if (!Settings.Default.showCrossings)
+            if (!Properties.Settings.Default.showCrossings)
             {
                 MessageBox.Show(TrackViewer.catalog.GetString("Before selecting a failed level crossing, first enable Track items / Interactive items / Show level crossings."),
                     TrackViewer.catalog.GetString("Activity Editor - failed level crossings"),

@@ -140,7 +140,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             Grid timingGrid = CreatePropertyGrid(145);
             int timingRow = 0;
             startTimeBox = AddTextRow(timingGrid, ref timingRow, TrackViewer.catalog.GetString("Start (HH:MM:SS):"), false, 0);
-            ActivityTimetableWindow.ConfigureTimeEditor(startTimeBox);
+            ActivityTrafficTimetableWindow.ConfigureTimeEditor(startTimeBox);
             // This is set after ConfigureTimeEditor, so 8 is the limit in effect. That is the
             // length of "HH:MM:SS".
             startTimeBox.MaxLength = 8;

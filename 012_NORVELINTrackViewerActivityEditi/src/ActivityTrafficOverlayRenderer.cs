@@ -102,7 +102,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             Action<string, string> scan = (pathId, label) =>
             {
                 if (string.IsNullOrWhiteSpace(pathId) || string.Equals(pathId, activePathId, StringComparison.OrdinalIgnoreCase)) return;
-                var cached = GetOrLoadPath(Path.Combine(routePath, "PATHS", pathId + ".pat"));
+                var cached = GetOrLoadPath(System.IO.Path.Combine(routePath, "PATHS", pathId + ".pat"));
                 if (cached == null || cached.Geometry == null) return;
                 for (int n = 0; n < cached.Geometry.Nodes.Count; n++)
                 {
@@ -273,7 +273,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             if ((object)folder == null || string.IsNullOrWhiteSpace(folder.Path) || string.IsNullOrWhiteSpace(consistId)) return null;
             // Consists are read from the install folder's TRAINS/CONSISTS by id, and the cache is
             // keyed on this full path, case-insensitively.
-            string path = Path.Combine(folder.Path, "TRAINS", "CONSISTS", consistId + ".con");
+            string path = System.IO.Path.Combine(folder.Path, "TRAINS", "CONSISTS", consistId + ".con");
             string key = path;
             DateTime now = DateTime.UtcNow;
 

@@ -327,7 +327,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             return box;
         }
 
-        private static void ConfigureTimeEditor(TextBox box)
+        internal static void ConfigureTimeEditor(TextBox box)
         {
             box.GotKeyboardFocus += TimeEditor_GotKeyboardFocus;
             box.PreviewMouseLeftButtonDown += TimeEditor_PreviewMouseLeftButtonDown;

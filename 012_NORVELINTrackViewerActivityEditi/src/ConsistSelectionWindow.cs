@@ -11,6 +11,7 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Media;
 using NORVELIN.Menu;
+using Path = System.IO.Path;
 
 namespace NORVELIN.TrackViewer.ActivityEditing
 {

@@ -4,6 +4,7 @@ using Norvelin.Formats.Msts;
 
 namespace NORVELIN.TrackViewer.Drawing
 {
+    using Settings = Properties.Settings;
     /// <summary>
     /// For drawing an event of which event activation information is available (.evt and .trk files)
     /// </summary>

@@ -76,10 +76,17 @@ namespace NORVELIN.TrackViewer
             Command(editor, "Save activity", () => c.Save(), () => c.CanSaveActivity);
             Command(editor, "Save activity as...", () => c.SaveAs(), () => c.CanSaveActivity);
             Command(editor, "Properties...", c.EditProperties, () => c.HasActivity);
-            Command(editor, "Player consist...", c.SelectPlayerConsist, () => c.CanSelectPlayerConsist);
+            var consist = Submenu(editor, "Consist");
+            Command(consist, "Player train...", c.SelectPlayerConsist, () => c.CanSelectPlayerConsist);
+            Command(consist, "AI train...", c.SelectTrafficConsist, () => c.CanSelectTrafficConsist);
             Command(editor, "Edit path metadata", c.EditPlayerPathMetadata, () => c.HasActivity && PathEditor != null);
-            Command(editor, "Stops and timetable...", c.ConfigurePlayerStopsAndFinalizePath, () => c.CanEditPlayerStops);
-            Command(editor, "Edit paths", c.BeginEditPlayerRoute, () => c.CanEditPlayerRoute);
+            Command(editor, "Save player path...", c.SavePlayerPath, () => c.HasActivity && PathEditor != null);
+            var stops = Submenu(editor, "Stops and timetable");
+            Command(stops, "Player train...", c.ConfigurePlayerStopsAndFinalizePath, () => c.CanEditPlayerStops);
+            Command(stops, "AI train...", c.ConfigureTrafficStopsAndTimetable, () => c.CanEditTrafficStops);
+            var paths = Submenu(editor, "Edit paths");
+            Command(paths, "PLAYER path", c.BeginEditPlayerRoute, () => c.CanEditPlayerRoute);
+            Command(paths, "AI path", c.BeginEditTrafficRoute, () => c.CanEditTrafficRoute);
             Command(editor, "AI traffic (Traffic)...", c.ShowTrafficManager, () => c.CanEditTraffic);
             Command(editor, "Finish AI path and timetable...", c.FinalizeTrafficPath, () => c.CanFinalizeTrafficPath);
             Command(editor, "Cancel AI path editing", c.CancelTrafficPathEdit, () => c.IsEditingTrafficPath);
@@ -118,6 +125,13 @@ namespace NORVELIN.TrackViewer
             if (args.Length > 2 && CurrentRoute != null)
                 ActivityEditor.OpenActivity(args[2]);
             RefreshActivityEditorUi();
+        }
+
+        static ToolStripMenuItem Submenu(ToolStripMenuItem menu, string msgid)
+        {
+            var item = new ToolStripMenuItem(catalog.GetString(msgid));
+            menu.DropDownItems.Add(item);
+            return item;
         }
 
         void Command(ToolStripMenuItem menu, string msgid, Action action, Func<bool> enabled)
@@ -174,10 +188,13 @@ namespace NORVELIN.TrackViewer
             DrawTrackDB = new DrawTrackDB(routeData, DrawArea);
             PathEditor = null;
             CurrentRoute = route;
-            var points = routeData.TrackDB.TrackNodes.Where(n => n != null && n.TrVectorNode != null)
-                .SelectMany(n => n.TrVectorNode.TrVectorSections).Select(v => new PointF(v.TileX * 2048f + v.X, v.TileZ * 2048f + v.Z)).ToList();
+            // The track's extent: where its sections start and where its junctions and ends are.
+            var points = routeData.TrackDB.TrackNodes.Where(n => n != null && n.TrVectorNode != null).SelectMany(n => n.TrVectorNode.TrVectorSections)
+                .Select(v => new PointF(v.TileX * 2048f + v.X, v.TileZ * 2048f + v.Z)).Concat(routeData.TrackDB.TrackNodes
+                .Where(n => n != null && n.UiD != null).Select(n => new PointF(n.UiD.TileX * 2048f + n.UiD.X, n.UiD.TileZ * 2048f + n.UiD.Z))).ToList();
             if (points.Count > 0)
             {
+                PerformLayout();
                 float minX = points.Min(p => p.X), maxX = points.Max(p => p.X), minZ = points.Min(p => p.Y), maxZ = points.Max(p => p.Y);
                 var centre = new WorldLocation(0, 0, (minX + maxX) / 2, 0, (minZ + maxZ) / 2);
                 centre.Normalize();

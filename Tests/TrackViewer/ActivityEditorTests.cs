@@ -1,0 +1,105 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using NORVELIN.Menu;
+using Path = System.IO.Path;
+using NORVELIN.TrackViewer.ActivityEditing;
+using Xunit;
+
+namespace Tests.TrackViewer
+{
+    /// <summary>The activity editor through its controller, on a copy of the test install folder.</summary>
+    public class ActivityEditorTests
+    {
+        static NORVELIN.TrackViewer.TrackViewer Viewer(out string routePath)
+        {
+            string install = Path.Combine(Path.GetTempPath(), "act-" + Guid.NewGuid().ToString("N"));
+            foreach (string file in Directory.GetFiles(RouteFilesTests.Install, "*", SearchOption.AllDirectories))
+            {
+                string copy = install + file.Substring(RouteFilesTests.Install.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            routePath = Path.Combine(install, "ROUTES", "TESTROUTE");
+            var viewer = new NORVELIN.TrackViewer.TrackViewer(new string[0]);
+            viewer.LoadRoute(new Folder("Test", install), new Route(routePath));
+            Assert.True(viewer.ActivityEditor.OpenActivity(Path.Combine(routePath, "ACTIVITIES", "TESTACT.act")));
+            return viewer;
+        }
+
+        [Fact]
+        public void ChangedActivitySavesAndReadsBack()
+        {
+            string route;
+            var viewer = Viewer(out route);
+            var editor = viewer.ActivityEditor;
+            string original = editor.CurrentActivity.EditableFingerprint();
+            editor.UpdateRestrictedSpeedZone(0, 60, 300, "Bend");
+            editor.DeleteEvent(1);
+            editor.ToggleStaticConsistDirection(0);
+            // The editor reports the save in a message box; a timer closes it as a user would.
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += delegate { foreach (Form box in Application.OpenForms.OfType<Form>().Where(f => f.Modal).ToList()) box.Close(); };
+                timer.Start();
+                Assert.True(editor.Save());
+            }
+            string file = editor.CurrentActivity.FilePath;
+            var saved = ActivityDocument.Load(file, viewer.CurrentRoute, viewer.InstallFolder);
+            Assert.NotEqual(original, saved.EditableFingerprint());
+            Assert.Equal(editor.CurrentActivity.EditableFingerprint(), saved.EditableFingerprint());
+            Assert.False(editor.CurrentActivity.IsDirty);
+            // What the fingerprint leaves out (weather, sounds, shunting) reads back too: saving
+            // the document read gives the same file.
+            string text = File.ReadAllText(file);
+            MstsActivityWriter.Save(saved, file);
+            Assert.Equal(text, File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void DeletedTrafficServiceTakesItsServiceAndTrafficButNotAPathItDoesNotOwn()
+        {
+            string route;
+            var editor = Viewer(out route).ActivityEditor;
+            editor.DeleteTrafficService(0);
+            Assert.Empty(editor.CurrentActivity.TrafficServices);
+            Assert.Equal("False False True", string.Join(" ", File.Exists(Path.Combine(route, "SERVICES", "TESTAI.srv")),
+                File.Exists(Path.Combine(route, "TRAFFIC", "TESTTRF.trf")), File.Exists(Path.Combine(route, "PATHS", "TESTAI.pat"))));
+        }
+
+        [Fact]
+        public void SimulationOfTheSavedActivityMovesItsTrains()
+        {
+            string route;
+            var viewer = Viewer(out route);
+            using (var simulation = new ActivitySimulationController(viewer, viewer.ActivityEditor) { SpeedFactor = 10 })
+            {
+                Assert.True(simulation.Reload(viewer.ActivityEditor.GetSimulationDefaultTimeSeconds(), true));
+                // The trains as the map shows them, once the simulation has some.
+                Func<string> picture = () =>
+                {
+                    for (int i = 0; i < 200 && !simulation.HasVisualState; i++)
+                        Thread.Sleep(50);
+                    using (var bitmap = new Bitmap(300, 300))
+                    using (var graphics = Graphics.FromImage(bitmap))
+                    using (var stream = new MemoryStream())
+                    {
+                        viewer.DrawArea.Begin(graphics, bitmap.Size);
+                        simulation.Draw(viewer.DrawArea);
+                        bitmap.Save(stream, ImageFormat.Png);
+                        return Convert.ToBase64String(stream.ToArray());
+                    }
+                };
+                string first = picture();
+                double clock = simulation.ClockTime;
+                Thread.Sleep(500);
+                Assert.True(simulation.ClockTime > clock);
+                Assert.NotEqual(first, picture());
+            }
+        }
+    }
+}

@@ -27,13 +27,12 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             StartPosition = FormStartPosition.CenterScreen;
             ShowInTaskbar = false;
             MinimizeBox = false;
-            ActivityEditorVisualStyle.Apply(this);
+            // The default look: ActivityEditorVisualStyle holds WPF brushes, which stop it loading where WPF is missing.
 
-            Label help = new Label {
+            Label help = new Label { ForeColor = SystemColors.GrayText,
                 Dock = DockStyle.Top, Height = 48, Padding = new Padding(10, 8, 10, 0),
                 Text = TrackViewer.catalog.GetString("Create the event in two steps: first set WHEN it should trigger, then use 'What happens...' to choose the result. Location events are placed in the map; wagon/siding conditions use 'Wagons / siding...' to select their vehicles and track directly in the map.")
             };
-            ActivityEditorVisualStyle.StyleInfoLabel(help);
             list = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HideSelection = false, MultiSelect = false };
             list.Columns.Add(TrackViewer.catalog.GetString("Name"), 170);
             list.Columns.Add(TrackViewer.catalog.GetString("Condition"), 380);

@@ -25,11 +25,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             StartPosition = FormStartPosition.CenterScreen;
             ShowInTaskbar = false;
             MinimizeBox = false;
-            ActivityEditorVisualStyle.Apply(this);
+            // The default look: ActivityEditorVisualStyle holds WPF brushes, which stop it loading where WPF is missing.
 
             FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false, Padding = new Padding(10) };
-            Label help = new Label { AutoSize = true, MaximumSize = new Size(530, 0), Text = TrackViewer.catalog.GetString("Workflow: edit → save → Refresh simulation. Refresh keeps your map position and loads the newly saved activity.") };
-            ActivityEditorVisualStyle.StyleInfoLabel(help);
+            Label help = new Label { ForeColor = SystemColors.GrayText, AutoSize = true, MaximumSize = new Size(530, 0), Text = TrackViewer.catalog.GetString("Workflow: edit → save → Refresh simulation. Refresh keeps your map position and loads the newly saved activity.") };
             panel.Controls.Add(help);
 
             FlowLayoutPanel row = new FlowLayoutPanel { AutoSize = true };

@@ -25,13 +25,12 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             StartPosition = FormStartPosition.CenterScreen;
             ShowInTaskbar = false;
             MinimizeBox = false;
-            ActivityEditorVisualStyle.Apply(this);
+            // The default look: ActivityEditorVisualStyle holds WPF brushes, which stop it loading where WPF is missing.
 
-            Label help = new Label {
+            Label help = new Label { ForeColor = SystemColors.GrayText,
                 Dock = DockStyle.Top, Height = 40, Padding = new Padding(10, 8, 10, 0),
                 Text = TrackViewer.catalog.GetString("Each AI train has its own .srv and .pat. All AI services in this activity are written to one .trf file and also to Traffic_Definition in the .act file.")
             };
-            ActivityEditorVisualStyle.StyleInfoLabel(help);
             FlowLayoutPanel idRow = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(6, 4, 6, 4) };
             idRow.Controls.Add(new Label { Text = TrackViewer.catalog.GetString("Traffic ID (.trf):"), AutoSize = true, Margin = new Padding(3, 8, 3, 0) });
             trafficIdBox = new TextBox { Width = 260, Text = controller.GetTrafficIdForUi() };

@@ -13,6 +13,9 @@ using Xunit;
 namespace Tests.TrackViewer
 {
     /// <summary>The activity editor through its controller, on a copy of the test install folder.</summary>
+    // Its windows and the menu tests' controls must not meet on two threads, and the simulation
+    // reads the user settings: so the menu tests' collection.
+    [Collection("UserDataFolder")]
     public class ActivityEditorTests
     {
         static NORVELIN.TrackViewer.TrackViewer Viewer(out string routePath)

@@ -22,8 +22,6 @@ namespace Norvelin.Viewer3D
         [STAThread]
         public static void Main(string[] args)
         {
-            // Before anything can need a Concentus type.
-            EmbeddedConcentus.Register();
             // An error the window does not handle ends the program, and the diagnostic log keeps it.
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
             AppDomain.CurrentDomain.UnhandledException += (sender, e) => { ANDiagnosticLogger.LogFatal(e.ExceptionObject as Exception, "Program"); ANDiagnosticLogger.Shutdown("Fatal error"); };
@@ -36,6 +34,8 @@ namespace Norvelin.Viewer3D
         /// <summary>Reads the settings and the activity, starts the simulator and gives the window that shows it.</summary>
         public static Game Start(string[] args)
         {
+            // Before anything can need a Concentus type.
+            EmbeddedConcentus.Register();
             // The activity is the argument naming a file; the rest are the settings' options.
             var activity = args.FirstOrDefault(File.Exists);
             if (activity == null)

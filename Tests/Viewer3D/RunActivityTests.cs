@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Viewer3D
 {
-    [Collection("RunActivity")]
+    [Collection("Viewer")]
     public class RunActivityTests
     {
         [Fact]

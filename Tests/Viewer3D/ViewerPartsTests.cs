@@ -18,7 +18,7 @@ using Xunit;
 namespace Tests.Viewer3D
 {
     /// <summary>The 014 parts the running viewer calls, on the test activity: the train runs past the platform under the shed.</summary>
-    [Collection("RunActivity")]
+    [Collection("Viewer")]
     public class ViewerPartsTests
     {
         static Game Start(params string[] options)

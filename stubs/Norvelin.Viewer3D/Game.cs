@@ -57,6 +57,7 @@ namespace Norvelin.Viewer3D.Processes
             Controls.Add(Status);
             Timer.Tick += (sender, e) => Frame();
             KeyDown += (sender, e) => { UserCommand command; if (KeyCommands.TryGetValue(e.KeyData, out command)) UserInput.Press(command); };
+            KeyDown += (sender, e) => ViewerCommands.Run(Viewer, e.KeyData);
             KeyUp += (sender, e) => { foreach (var key in KeyCommands.Where(k => (k.Key & Keys.KeyCode) == e.KeyCode)) UserInput.Release(key.Value); };
             Shown += (sender, e) => Timer.Start();
             FormClosed += (sender, e) => Timer.Stop();
@@ -99,6 +100,7 @@ namespace Norvelin.Viewer3D.Processes
         public readonly GraphicsDevice GraphicsDevice = new GraphicsDevice();
         public readonly SmoothedData FrameRate = new SmoothedData();
         public readonly Microsoft.Xna.Framework.Point DisplaySize = new Microsoft.Xna.Framework.Point(1024, 768);
+        public readonly BloomShader BloomShader;
         public int[] ShadowPrimitiveCount = new int[0];
         public ANShadowSystem ShadowSystem;
         public RenderFrame CurrentFrame;
@@ -111,6 +113,7 @@ namespace Norvelin.Viewer3D.Processes
         {
             Game = game;
             CurrentFrame = new RenderFrame(this);
+            BloomShader = new BloomShader(GraphicsDevice) { InverseResolution = new Microsoft.Xna.Framework.Vector2(1f / DisplaySize.X, 1f / DisplaySize.Y) };
         }
 
         public void Draw(float elapsedRealSeconds)
@@ -125,6 +128,8 @@ namespace Norvelin.Viewer3D.Processes
             viewer.World.Scenery.StationCover.ConfigurePrecipitationShader(viewer.MaterialManager.PrecipitationShader, viewer.Camera.CameraWorldLocation);
             DrawnItems = CurrentFrame.Draw(GraphicsDevice);
             ShadowSystem.ClearSceneryShader();
+            // The bloom pass: its exposure follows the light at the camera, dark deep in a tunnel.
+            BloomShader.SetPerFrame(EvoTunnelGeometry.CameraLight);
             ANDiagnosticLogger.EndRenderFlickerFrame();
             RetiredTrackGeometry.Clear();
             FrameCount++;

@@ -30,10 +30,7 @@ namespace Tests.Viewer3D
 
         static MSTSWagonViewer CarViewer(Game game, TrainCar car) { return (MSTSWagonViewer)game.Viewer.World.Trains.Cars[car]; }
 
-        static string TempDir()
-        {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-        }
+        static string TempDir() { return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName; }
 
         [Fact]
         public void DiagnosticLogIsWrittenOnlyWithBothLoggingSettingsOn()
@@ -77,7 +74,7 @@ namespace Tests.Viewer3D
             var models = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content", "GeneratedPassengers");
             Directory.CreateDirectory(models);
             File.Copy(Path.Combine(RouteFilesTests.Install, "TRAINS", "TRAINSET", "TESTCAR", "TESTCAR.s"), Path.Combine(models, "PAX.s"), true);
-            using (var game = Program.Start(new[] { Path.Combine(RouteFilesTests.RouteDir, "ACTIVITIES", "TESTACT.act") }))
+            using (var game = Start())
             {
                 var viewer = game.Viewer;
                 viewer.Simulator.GeneratedPlatformPassengerList.Models.Add(new PassengerModel { ShapeName = "PAX.s", Winter = true });

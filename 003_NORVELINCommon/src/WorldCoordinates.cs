@@ -89,10 +89,10 @@ namespace NORVELIN.Common
             XNAMatrix = copy.XNAMatrix;
         }
 
-        /// <summary>The translation in XNA axes.</summary>
+        /// <summary>The translation in MSTS axes, as the camera's location is given.</summary>
         public Vector3 Location
         {
-            get { return XNAMatrix.Translation; }
+            get { return new Vector3(XNAMatrix.M41, XNAMatrix.M42, -XNAMatrix.M43); }
         }
 
         /// <summary>The position in MSTS axes.</summary>

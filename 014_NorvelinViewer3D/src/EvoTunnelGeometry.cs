@@ -383,7 +383,7 @@ namespace Norvelin.Viewer3D
             double inside = Math.Max(top, lateral);
             // At 1 or more on either measure the point is outside, and light is full.
             if (inside >= 1) return 1;
-            double portalDist = s.PortalDistA + (s.PortalDistB - s.PortalDistA) * t;
+            double portalDist = Math.Min(s.PortalDistA + t * Math.Sqrt(lengthSq), s.PortalDistB + (1 - t) * Math.Sqrt(lengthSq));
             double tunnelFade = Math.Max(0, Math.Min(1, inside));
             tunnelFade = tunnelFade * tunnelFade * (3 - 2 * tunnelFade);
             double portalFade = PortalFade(portalDist);

@@ -79,9 +79,6 @@ namespace Tests.Viewer3D
                 Directory.CreateDirectory(Path.GetDirectoryName(to));
                 File.Copy(file, to);
             }
-            // The tunnel shape of track node 4 on a curve: a straight one simplifies to one segment, portals at both ends, all lit.
-            var tdb = Path.Combine(install, "ROUTES", "TESTROUTE", "TESTROUTE.tdb");
-            File.WriteAllText(tdb, File.ReadAllText(tdb).Replace("1 4 -1 2 4", "2 4 -1 2 4"));
             var inside = new WorldLocation();
             // A whole second, which the file system keeps exactly.
             var tsection = Path.Combine(install, "GLOBAL", "TSECTION.DAT");

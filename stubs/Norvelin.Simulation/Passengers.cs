@@ -1,7 +1,4 @@
-// Stands in for the passengers of the simulator core: where each waits, rides to and in which car, and the
-// passenger room of the cars (ORTSPassengerCapacity in the .wag).
-using System.Collections.Generic;
-
+// Stands in for the passengers of the simulator core: where each waits, rides to and in which car.
 namespace Norvelin.Simulation
 {
     public class Passenger
@@ -14,21 +11,5 @@ namespace Norvelin.Simulation
         public bool Boarded;
         public float TimeToEnterAndExit;
         public double TimeToStartBoarding, TimeToStartExiting;
-    }
-}
-
-namespace Norvelin.Simulation.RollingStocks
-{
-    public partial class TrainCar
-    {
-        public string CarID;
-        public List<Passenger> PassengerList = new List<Passenger>();
-    }
-
-    public partial class MSTSWagon
-    {
-        public int PassengerCapacity;
-        public bool NoPaxsMode, FreightDoors;
-        public float FirstPaxActionDelay, MassKG;
     }
 }

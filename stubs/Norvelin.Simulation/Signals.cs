@@ -14,6 +14,7 @@ namespace Norvelin.Simulation.Signalling
     public class Signals
     {
         public TrackDB trackDB;
+        public SignalObject[] SignalObjects;
         public List<TrackCircuitSection> TrackCircuitList = new List<TrackCircuitSection>();
         public List<PlatformDetails> PlatformDetailsList = new List<PlatformDetails>();
         // The sections of each track node, in the order of its vector sections.
@@ -26,6 +27,7 @@ namespace Norvelin.Simulation.Signalling
             var items = trackDB.TrItemTable;
             NodeSections = new List<TrackCircuitSection>[nodes.Length];
             var itemNode = new Dictionary<uint, int>();
+            var signals = new List<SignalObject>();
             for (var n = 1; n < nodes.Length; n++)
             {
                 var refs = nodes[n].TrVectorNode != null && nodes[n].TrVectorNode.TrItemRefs != null ? nodes[n].TrVectorNode.TrItemRefs : new int[0];
@@ -42,12 +44,17 @@ namespace Norvelin.Simulation.Signalling
                 }
                 foreach (var i in refs)
                     itemNode[(uint)i] = n;
-                foreach (var item in refs.Select(i => items[i]).OfType<SignalItem>())
+                for (var r = 0; r < refs.Length; r++)
                 {
+                    var item = items[refs[r]] as SignalItem;
+                    if (item == null)
+                        continue;
                     var section = At(n, item.SData1 + (item.Direction == 0 ? -0.01f : 0.01f));
-                    section.EndSignals[item.Direction] = new SignalObject { thisRef = (int)item.TrItemId, TCReference = section.Index, Signals = this };
+                    signals.Add(section.EndSignals[item.Direction] = new SignalObject { thisRef = signals.Count, trItem = (int)item.TrItemId, direction = (int)item.Direction, trackNode = n,
+                        trRefIndex = r, isSignal = true, TCReference = section.Index, Signals = this });
                 }
             }
+            SignalObjects = signals.ToArray();
             var waiting = activity.Tr_Activity.Tr_Activity_File.PlatformNumPassengersWaiting;
             foreach (var item in items.OfType<PlatformItem>())
             {
@@ -154,8 +161,9 @@ namespace Norvelin.Simulation.Signalling
         public enum HoldState { None }
         public enum ActivityPlayerPassVisualMode { Clear, DeniedByOtherTrain }
 
-        /// <summary>The signal's track item.</summary>
-        public int thisRef;
+        /// <summary>Its index in the signal objects, its track item, node and place in the node's item references.</summary>
+        public int thisRef, trItem, trackNode, trRefIndex, direction;
+        public bool isSignal;
         /// <summary>The section the signal stands at the end of.</summary>
         public int TCReference;
         public Train.TrainRouted enabledTrain;
@@ -174,6 +182,11 @@ namespace Norvelin.Simulation.Signalling
         public bool isSignalNormal()
         {
             return true;
+        }
+
+        public MstsSignalFunction SpeedPostType()
+        {
+            return MstsSignalFunction.NORMAL;
         }
 
         /// <summary>Clear while forced clear or enabled for a train, else at danger.</summary>
@@ -254,8 +267,9 @@ namespace Norvelin.Simulation.Signalling
     {
         public string Name;
         /// <summary>The track items of the platform's two ends.</summary>
-        public int[] PlatformReference;
-        public List<int> TCSectionIndex;
+        public int[] PlatformReference = new int[2];
+        public List<int> TCSectionIndex = new List<int>();
+        public bool[] PlatformSide = new bool[2];
         public int NumPassengersWaiting;
         public List<object> PassengerList = new List<object>();
     }

@@ -17,9 +17,6 @@ namespace Norvelin.Simulation.Physics
 {
     public partial class Train
     {
-        public enum TRAIN_CONTROL { AUTO_SIGNAL }
-        public enum END_AUTHORITY { END_OF_PATH, SIGNAL, TRAIN_AHEAD }
-
         public class TrainRouted
         {
             public Train Train;
@@ -76,18 +73,25 @@ namespace Norvelin.Simulation.Physics
 
         public class TCPosition
         {
-            public int TCSectionIndex = -1, RouteListIndex = -1;
+            public int TCSectionIndex = -1, RouteListIndex = -1, TCDirection;
             /// <summary>From the section's start in the way the train runs.</summary>
             public float TCOffset;
         }
 
         public class StationStop
         {
+            public enum STOPTYPE { STATION_STOP, SIDING_STOP, MANUAL_STOP, WAITING_POINT }
+
+            public STOPTYPE ActualStopType;
             public PlatformDetails PlatformItem;
+            /// <summary>The section the front stops in, and the direction the train runs in there.</summary>
+            public int TCSectionIndex, Direction;
             public int PlatformReference, SubrouteIndex, ActualArrival = -1, ActualDepart = -1;
+            /// <summary>The booked departure.</summary>
+            public int DepartTime;
             public bool Passed;
-            // The booked departure, and where along the route the front stops: at the platform's far end.
-            internal int DepartTime;
+            public float DistanceToTrainM;
+            // Where along the route the front stops: at the platform's far end.
             internal float StopM;
 
             public StationStop CreateCopy()
@@ -111,9 +115,7 @@ namespace Norvelin.Simulation.Physics
         public SignalObject AllowedCallOnSignal;
         public int[] LastReservedSection = { -1, -1 };
         public TRAIN_CONTROL ControlMode;
-        public END_AUTHORITY[] EndAuthorityType = new END_AUTHORITY[2];
         public float[] DistanceToEndNodeAuthorityM = new float[2];
-        public float DistanceTravelledM;
         public List<DistanceTravelledItem> requiredActions = new List<DistanceTravelledItem>();
         public List<StationStop> StationStops = new List<StationStop>(), StationTasks = new List<StationStop>();
         /// <summary>Per station number, the passengers still to board there.</summary>
@@ -132,7 +134,6 @@ namespace Norvelin.Simulation.Physics
         double HoldUntil;
 
         public float Length { get { return Cars.Sum(car => car.CarLengthM); } }
-        public bool IsActualPlayerTrain { get { return Simulator != null && this == Simulator.OriginalPlayerTrain; } }
         float FrontM { get { return StartM + PathLength - PathLeftM; } }
 
         public TrainCar FindLeadLocomotive()
@@ -206,6 +207,9 @@ namespace Norvelin.Simulation.Physics
             if (at < 0)
                 return;
             stop.StopM = StartM + at;
+            var i = Index(stop.StopM, false);
+            stop.TCSectionIndex = ValidRoute[0][i].TCSectionIndex;
+            stop.Direction = ValidRoute[0][i].Direction;
             StationStops.Add(stop);
             StationTasks.Add(stop);
             StationsBoardingRestOfPaxes = new int[StationStops.Count];
@@ -222,6 +226,8 @@ namespace Norvelin.Simulation.Physics
             back.TCOffset = FrontM - Length - Starts[back.RouteListIndex];
             front.TCSectionIndex = ValidRoute[0][front.RouteListIndex].TCSectionIndex;
             back.TCSectionIndex = ValidRoute[0][back.RouteListIndex].TCSectionIndex;
+            front.TCDirection = ValidRoute[0][front.RouteListIndex].Direction;
+            back.TCDirection = ValidRoute[0][back.RouteListIndex].Direction;
             if (!running)
                 return;
             for (var i = 0; i < back.RouteListIndex; i++)
@@ -278,6 +284,8 @@ namespace Norvelin.Simulation.Physics
                 ahead += Section(i).Length;
             }
             DistanceToEndNodeAuthorityM[0] = ahead;
+            foreach (var stop in StationStops)
+                stop.DistanceToTrainM = stop.StopM - FrontM;
             if (AtStation || HoldUntil > Simulator.ClockTime)
                 return 0;
             // It stops at its next station, or at an uncouple point when that takes the station's place.
@@ -305,7 +313,6 @@ namespace Norvelin.Simulation.Physics
             if (ValidRoute[0] == null)
                 return;
             var was = PresentPosition[0].RouteListIndex;
-            DistanceTravelledM += distance;
             Locate(true);
             var ai = this as AITrain;
             for (var i = was; i < PresentPosition[0].RouteListIndex; i++)

@@ -7,21 +7,91 @@ using Microsoft.Xna.Framework;
 using Norvelin.Formats.Msts;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks;
+using Norvelin.Simulation.Signalling;
 using NORVELIN.Common;
 
 namespace Norvelin.Simulation.Physics
 {
     public partial class Train
     {
-        public enum TRAINTYPE { PLAYER, AI, STATIC, AI_PLAYERDRIVEN }
+        public enum TRAINTYPE { PLAYER, AI, STATIC, AI_PLAYERDRIVEN, AI_PLAYERHOSTING, INTENDED_PLAYER, REMOTE }
+        public enum TRAIN_CONTROL { AUTO_SIGNAL, AUTO_NODE, MANUAL, EXPLORER, OUT_OF_CONTROL, INACTIVE }
+        public enum END_AUTHORITY { END_OF_TRACK, END_OF_PATH, RESERVED_SWITCH, TRAIN_AHEAD, MAX_DISTANCE, LOOP, SIGNAL, END_OF_AUTHORITY, NO_PATH_RESERVED }
+        public enum OUTOFCONTROL { SPAD, SPAD_REAR, MISALIGNED_SWITCH, OUT_OF_AUTHORITY, OUT_OF_PATH, SLIPPED_INTO_PATH, SLIPPED_TO_ENDOFTRACK, OUT_OF_TRACK }
 
         public TRAINTYPE TrainType;
         public Simulator Simulator;
         public string Name;
         public int Number;
         public float SpeedMpS;
+        /// <summary>The consist's speed, which the stand-in's trains run at.</summary>
+        public float TrainMaxSpeedMpS, AllowedMaxSpeedMpS;
+        public float DistanceTravelledM;
+        public Direction MUDirection = Direction.Forward;
+        public string RunMode = "";
+        public bool IsFreight;
+        public int PassengerCarsNumber;
+        public bool LightDimFound;
         public List<TrainCar> Cars = new List<TrainCar>();
         public Traveller FrontTDBTraveller;
+        public Traveller RearTDBTraveller;
+        public END_AUTHORITY[] EndAuthorityType = { END_AUTHORITY.NO_PATH_RESERVED, END_AUTHORITY.NO_PATH_RESERVED };
+        public float? DistanceToSignal;
+        public List<TrainObjectItem>[] PlayerTrainSpeedposts;
+        public bool ActivityNoPowerZoneAvailable, ActivityNoPowerZoneInside, ActivityNoPowerZoneControllerInside, ActivityNoPowerZonePowerOff;
+        public float ActivityNoPowerZoneEntryDistanceM = -1, ActivityNoPowerZoneExitDistanceM = -1, ActivityNoPowerZoneWarningDistanceM = -1;
+        public OUTOFCONTROL? OutOfControlReason;
+
+        public TrainCar FirstCar { get { return Cars.Count > 0 ? Cars[0] : null; } }
+        public TrainCar LastCar { get { return Cars.Count > 0 ? Cars[Cars.Count - 1] : null; } }
+        public TrainCar LeadLocomotive { get { return Cars.OfType<MSTSLocomotive>().FirstOrDefault(); } }
+        public bool IsActualPlayerTrain { get { return Simulator != null && Simulator.PlayerLocomotive != null && Simulator.PlayerLocomotive.Train == this; } }
+        public bool IsPlayerDriven { get { return TrainType == TRAINTYPE.PLAYER || TrainType == TRAINTYPE.AI_PLAYERDRIVEN; } }
+
+        /// <summary>What lies ahead of and behind the train.</summary>
+        public class TrainInfo
+        {
+            public int direction;
+            public float allowedSpeedMpS;
+            public List<TrainObjectItem> ObjectInfoForward = new List<TrainObjectItem>();
+            public List<TrainObjectItem> ObjectInfoBackward = new List<TrainObjectItem>();
+        }
+
+        public class TrainObjectItem
+        {
+            public enum TRAINOBJECTTYPE { SIGNAL, SPEEDPOST, STATION, TUNNEL, MOVING_TABLE }
+
+            public TRAINOBJECTTYPE ItemType;
+            public float DistanceToTrainM;
+            public float AllowedSpeedMpS;
+            public string SpeedObjectType;
+        }
+
+        /// <summary>The stand-in tracks no signals, stations or tunnels along the way: both lists are empty.</summary>
+        public TrainInfo GetTrainInfo()
+        {
+            return new TrainInfo { direction = MUDirection == Direction.Reverse ? 1 : 0, allowedSpeedMpS = AllowedMaxSpeedMpS };
+        }
+
+        public MstsSignalAspect GetNextSignalAspect(int direction)
+        {
+            return NextSignalObject[direction] != null ? NextSignalObject[direction].this_sig_lr(MstsSignalFunction.NORMAL) : MstsSignalAspect.UNKNOWN;
+        }
+
+        /// <summary>True while the train's front or rear stands on one of the platform's track circuit sections.</summary>
+        public bool CheckStationPosition(PlatformDetails platform, int direction, int tcSectionIndex)
+        {
+            return platform.TCSectionIndex.Contains(PresentPosition[0].TCSectionIndex) || platform.TCSectionIndex.Contains(PresentPosition[1].TCSectionIndex);
+        }
+
+        /// <summary>Stops the train where it is.</summary>
+        public void SetTrainOutOfControl(OUTOFCONTROL reason)
+        {
+            OutOfControlReason = reason;
+            ControlMode = TRAIN_CONTROL.OUT_OF_CONTROL;
+            SpeedMpS = 0;
+            PathLeftM = 0;
+        }
         // The junctions on the way to the end of the path and the routes they are set to.
         readonly Dictionary<int, int> Junctions = new Dictionary<int, int>();
         float PathLeftM;
@@ -93,6 +163,11 @@ namespace Norvelin.Simulation.Physics
             traveller.ReverseDirection();
             foreach (var car in Cars)
             {
+                // Its front enters another track section over a rail joint, another track node over a switch.
+                car.TrackSwitchSoundTriggered = car.FrontNode >= 0 && car.FrontNode != traveller.TrackNodeIndex ? 1 : 0;
+                car.TrackJointSoundTriggered = car.FrontNode == traveller.TrackNodeIndex && car.FrontSection != traveller.TrackVectorSectionIndex ? 1 : 0;
+                car.FrontNode = traveller.TrackNodeIndex;
+                car.FrontSection = traveller.TrackVectorSectionIndex;
                 var front = traveller.WorldLocation;
                 traveller.Move(car.CarLengthM);
                 var rear = traveller.WorldLocation;
@@ -102,6 +177,7 @@ namespace Norvelin.Simulation.Physics
                 matrix.Translation = new Vector3(rear.Location.X + d.X / 2, (rear.Location.Y + front.Location.Y) / 2, -rear.Location.Z - d.Y / 2);
                 car.WorldPosition = new WorldPosition { TileX = rear.TileX, TileZ = rear.TileZ, XNAMatrix = matrix };
             }
+            RearTDBTraveller = new Traveller(traveller, Traveller.TravellerDirection.Backward);
         }
 
         /// <summary>Runs on at the train's speed, as far as its signals, the track ahead and its stops let it, until its front reaches the end of the path.</summary>
@@ -109,6 +185,7 @@ namespace Norvelin.Simulation.Physics
         {
             var distance = Math.Min(SpeedMpS * elapsedClockSeconds, Math.Min(PathLeftM, Authority()));
             PathLeftM -= distance;
+            DistanceTravelledM += distance;
             if (PathLeftM <= 0)
                 SpeedMpS = 0;
             FrontTDBTraveller.Move(distance);

@@ -172,8 +172,8 @@ namespace Norvelin.Simulation.Physics
                 traveller.Move(car.CarLengthM);
                 var rear = traveller.WorldLocation;
                 var d = WorldLocation.GetDistance2D(rear, front);
-                // XNA axes: Z is negated, and the car's own Z axis points to its front.
-                var matrix = Matrix.CreateRotationY((float)Math.Atan2(d.X, -d.Y));
+                // XNA axes: Z is negated, and the car's front lies along its own -Z axis (Vector3.Forward).
+                var matrix = Matrix.CreateRotationY((float)Math.Atan2(-d.X, d.Y));
                 matrix.Translation = new Vector3(rear.Location.X + d.X / 2, (rear.Location.Y + front.Location.Y) / 2, -rear.Location.Z - d.Y / 2);
                 car.WorldPosition = new WorldPosition { TileX = rear.TileX, TileZ = rear.TileZ, XNAMatrix = matrix };
             }

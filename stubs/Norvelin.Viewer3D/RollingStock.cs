@@ -264,8 +264,8 @@ namespace Norvelin.Viewer3D.RollingStock
                 return;
             var camera = Viewer.Camera;
             var matrix = Car.WorldPosition.XNAMatrix * Matrix.CreateTranslation((Car.WorldPosition.TileX - camera.TileX) * 2048f, 0, -(Car.WorldPosition.TileZ - camera.TileZ) * 2048f);
-            Viewer.RegisterActiveLightCone(Vector3.Transform(new Vector3(side * Car.CarWidthM / 3, Plan.Height, front ? Plan.FrontZ : Plan.RearZ), matrix),
-                Vector3.TransformNormal(front ? Vector3.Backward : Vector3.Forward, matrix), new Vector4(color & 255, color >> 8 & 255, color >> 16 & 255, color >> 24) * (1 / 255f), 20, 0.5f);
+            Viewer.RegisterActiveLightCone(Vector3.Transform(new Vector3(side * Car.CarWidthM / 3, Plan.Height, front ? -Plan.FrontZ : -Plan.RearZ), matrix),
+                Vector3.TransformNormal(front ? Vector3.Forward : Vector3.Backward, matrix), new Vector4(color & 255, color >> 8 & 255, color >> 16 & 255, color >> 24) * (1 / 255f), 20, 0.5f);
         }
     }
 }

@@ -129,8 +129,8 @@ namespace Norvelin.Viewer3D
                 return;
             }
             var target = car.WorldPosition.WorldLocation;
-            // The car's Z axis points to its front; XNA axes have Z negated.
-            var back = Vector3.TransformNormal(new Vector3(0, 0, -BehindM), car.WorldPosition.XNAMatrix);
+            // The car's front lies along its -Z axis; XNA axes have Z negated.
+            var back = Vector3.TransformNormal(new Vector3(0, 0, BehindM), car.WorldPosition.XNAMatrix);
             CameraWorldLocation = new WorldLocation(target.TileX, target.TileZ, target.Location.X + back.X, target.Location.Y + AboveM, target.Location.Z - back.Z);
             CameraWorldLocation.Normalize();
             var eye = new Vector3(Location.X, Location.Y, -Location.Z);
@@ -143,10 +143,10 @@ namespace Norvelin.Viewer3D
         void UpdateCab(MSTSLocomotive locomotive, float elapsed)
         {
             var position = locomotive.WorldPosition;
-            var eyeLocal = new Vector3(0, 3, locomotive.CarLengthM / 2 - 1);
+            var eyeLocal = new Vector3(0, 3, 1 - locomotive.CarLengthM / 2);
             var eye = Vector3.Transform(eyeLocal, position.XNAMatrix);
             CameraWorldLocation = new WorldLocation(position.TileX, position.TileZ, eye.X, eye.Y, -eye.Z);
-            XnaView = Matrix.CreateLookAt(eye, eye + Vector3.TransformNormal(Vector3.Backward, position.XNAMatrix), Vector3.Up);
+            XnaView = Matrix.CreateLookAt(eye, eye + Vector3.TransformNormal(Vector3.Forward, position.XNAMatrix), Vector3.Up);
             HeadMotion.Update(elapsed, locomotive, Viewer.RenderProcess.DisplaySize, true, locomotive.UsingRearCab, 0, true);
             HeadMotion.Update3D(elapsed, locomotive, true, locomotive.UsingRearCab, eyeLocal);
             XnaView = HeadMotion.Apply3D(XnaView, position.XNAMatrix);

@@ -175,7 +175,11 @@ namespace Norvelin.Simulation.Physics
                 // XNA axes: Z is negated, and the car's front lies along its own -Z axis (Vector3.Forward).
                 var matrix = Matrix.CreateRotationY((float)Math.Atan2(-d.X, d.Y));
                 matrix.Translation = new Vector3(rear.Location.X + d.X / 2, (rear.Location.Y + front.Location.Y) / 2, -rear.Location.Z - d.Y / 2);
-                car.WorldPosition = new WorldPosition { TileX = rear.TileX, TileZ = rear.TileZ, XNAMatrix = matrix };
+                // The car keeps its position object: viewer parts hold on to it.
+                var position = car.WorldPosition ?? (car.WorldPosition = new WorldPosition());
+                position.TileX = rear.TileX;
+                position.TileZ = rear.TileZ;
+                position.XNAMatrix = matrix;
             }
             RearTDBTraveller = new Traveller(traveller, Traveller.TravellerDirection.Backward);
         }

@@ -125,7 +125,7 @@ namespace Tests
         [Fact]
         public void MenuListsRoutesAndPaths()
         {
-            var route = NORVELIN.Menu.Route.GetRoutes(new NORVELIN.Menu.Folder("Test", Install)).Single();
+            var route = NORVELIN.Menu.Route.GetRoutes(new NORVELIN.Menu.Folder(Install)).Single();
             Assert.Equal(new[] { "Test Route", "TESTROUTE" }, new[] { route.Name, route.RouteID });
             Assert.Equal(new[] { "Blocker", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, false).Select(p => p.Name));
             Assert.Equal(new[] { "Blocker", "Broken", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, true).Select(p => p.Name));

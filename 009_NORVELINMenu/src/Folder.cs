@@ -3,12 +3,10 @@ namespace NORVELIN.Menu
     /// <summary>An install folder, holding ROUTES and TRAINS.</summary>
     public class Folder
     {
-        public readonly string Name;
         public readonly string Path;
 
-        public Folder(string name, string path)
+        public Folder(string path)
         {
-            Name = name;
             Path = path;
         }
     }

@@ -181,13 +181,12 @@ namespace Norvelin.Formats.Msts
     /// <summary>Player_Traffic_Definition ( time ArrivalTime (...) DepartTime (...) stop … ), times in seconds.</summary>
     public class Player_Traffic_Definition
     {
-        public int Time;
         public List<Player_Traffic_Item> Player_Traffic_List = new List<Player_Traffic_Item>();
 
         public Player_Traffic_Definition(STFReader stf)
         {
             stf.MustMatch("(");
-            Time = stf.ReadInt(null);
+            stf.ReadInt(null);
             Player_Traffic_Item item = null;
             stf.ParseRestOfBlock(Traffic_Item.Tokens(stf, () => item,
                 new Token("arrivaltime", () => Player_Traffic_List.Add(item = new Player_Traffic_Item { ArrivalTime = Clock(stf) })),

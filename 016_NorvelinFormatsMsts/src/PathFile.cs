@@ -7,7 +7,6 @@ namespace Norvelin.Formats.Msts
     [Flags]
     public enum PathFlags : uint
     {
-        None = 0,
         RandomStart = 0x01,
         /// <summary>A path for other trains only.</summary>
         NotPlayerPath = 0x20,

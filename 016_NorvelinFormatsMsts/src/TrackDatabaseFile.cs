@@ -116,28 +116,27 @@ namespace Norvelin.Formats.Msts
         public int Direction;
     }
 
-    /// <summary>Where a junction or end of track stands: its world file object and position.</summary>
+    /// <summary>Where a junction or end of track stands: its position (its world file object is passed over).</summary>
     public class UiD
     {
-        public int WorldTileX, WorldTileZ, TileX, TileZ;
-        public uint WorldId;
-        public float X, Y, Z, AX, AY, AZ;
+        public int TileX, TileZ;
+        public float X, Y, Z, AY;
 
         public UiD(STFReader stf)
         {
             stf.MustMatch("(");
-            WorldTileX = stf.ReadInt(null);
-            WorldTileZ = stf.ReadInt(null);
-            WorldId = stf.ReadUInt(null);
+            stf.ReadInt(null);
+            stf.ReadInt(null);
+            stf.ReadUInt(null);
             stf.ReadString();
             TileX = stf.ReadInt(null);
             TileZ = stf.ReadInt(null);
             X = stf.ReadFloat(STFReader.UNITS.None, null);
             Y = stf.ReadFloat(STFReader.UNITS.None, null);
             Z = stf.ReadFloat(STFReader.UNITS.None, null);
-            AX = stf.ReadFloat(STFReader.UNITS.None, null);
+            stf.ReadFloat(STFReader.UNITS.None, null);
             AY = stf.ReadFloat(STFReader.UNITS.None, null);
-            AZ = stf.ReadFloat(STFReader.UNITS.None, null);
+            stf.ReadFloat(STFReader.UNITS.None, null);
             stf.SkipRestOfBlock();
         }
     }
@@ -194,7 +193,7 @@ namespace Norvelin.Formats.Msts
     {
         public uint SectionIndex, ShapeIndex, WorldFileUiD;
         public int WFNameX, WFNameZ, TileX, TileZ;
-        public float X, Y, Z, AX, AY, AZ;
+        public float X, Y, Z, AY;
 
         internal TrVectorSection(STFReader stf)
         {
@@ -211,9 +210,9 @@ namespace Norvelin.Formats.Msts
             X = stf.ReadFloat(STFReader.UNITS.None, null);
             Y = stf.ReadFloat(STFReader.UNITS.None, null);
             Z = stf.ReadFloat(STFReader.UNITS.None, null);
-            AX = stf.ReadFloat(STFReader.UNITS.None, null);
+            stf.ReadFloat(STFReader.UNITS.None, null);
             AY = stf.ReadFloat(STFReader.UNITS.None, null);
-            AZ = stf.ReadFloat(STFReader.UNITS.None, null);
+            stf.ReadFloat(STFReader.UNITS.None, null);
         }
     }
 

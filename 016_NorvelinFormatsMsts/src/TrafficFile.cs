@@ -18,13 +18,12 @@ namespace Norvelin.Formats.Msts
 
     public class Traffic_Traffic_Definition
     {
-        public string Name;
         public List<Traffic_Service_Definition> TrafficItems = new List<Traffic_Service_Definition>();
 
         public Traffic_Traffic_Definition(STFReader stf)
         {
             stf.MustMatch("(");
-            Name = stf.ReadString();
+            stf.ReadString();
             stf.ParseRestOfBlock(new[] { new Token("service_definition", () => TrafficItems.Add(new Traffic_Service_Definition(stf))) });
         }
     }

@@ -29,7 +29,7 @@ namespace Tests.TrackViewer
             }
             routePath = Path.Combine(install, "ROUTES", "TESTROUTE");
             var viewer = new NORVELIN.TrackViewer.TrackViewer(new string[0]);
-            viewer.LoadRoute(new Folder("Test", install), new Route(routePath));
+            viewer.LoadRoute(new Folder(install), new Route(routePath));
             Assert.True(viewer.ActivityEditor.OpenActivity(Path.Combine(routePath, "ACTIVITIES", "TESTACT.act")));
             return viewer;
         }

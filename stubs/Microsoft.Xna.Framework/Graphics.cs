@@ -65,8 +65,7 @@ namespace Microsoft.Xna.Framework.Graphics
     public class Texture2D
     {
         Array data;
-        public Texture2D(GraphicsDevice graphicsDevice, int width, int height) { GraphicsDevice = graphicsDevice; Width = width; Height = height; }
-        public GraphicsDevice GraphicsDevice { get; private set; }
+        public Texture2D(GraphicsDevice graphicsDevice, int width, int height) { Width = width; Height = height; }
         public int Width { get; private set; }
         public int Height { get; private set; }
         public void SetData<T>(T[] data) where T : struct { this.data = (T[])data.Clone(); }
@@ -86,17 +85,13 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class VertexBuffer
     {
-        Array data;
-        public VertexBuffer(GraphicsDevice graphicsDevice, Type vertexType, int vertexCount, BufferUsage usage) { VertexCount = vertexCount; }
-        public int VertexCount { get; private set; }
-        public void SetData<T>(T[] data) where T : struct { this.data = (T[])data.Clone(); }
+        public VertexBuffer(GraphicsDevice graphicsDevice, Type vertexType, int vertexCount, BufferUsage usage) { }
+        public void SetData<T>(T[] data) where T : struct { }
     }
 
     public struct VertexPositionTexture
     {
-        public Vector3 Position;
-        public Vector2 TextureCoordinate;
-        public VertexPositionTexture(Vector3 position, Vector2 textureCoordinate) { Position = position; TextureCoordinate = textureCoordinate; }
+        public VertexPositionTexture(Vector3 position, Vector2 textureCoordinate) { }
     }
 
     // Without compiled effect code, parameters and techniques come into being when first named.
@@ -104,11 +99,9 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public Effect(GraphicsDevice graphicsDevice, byte[] effectCode)
         {
-            GraphicsDevice = graphicsDevice;
             Parameters = new EffectParameterCollection();
             Techniques = new EffectTechniqueCollection();
         }
-        public GraphicsDevice GraphicsDevice { get; private set; }
         public EffectParameterCollection Parameters { get; private set; }
         public EffectTechniqueCollection Techniques { get; private set; }
         public EffectTechnique CurrentTechnique { get; set; }
@@ -119,15 +112,13 @@ namespace Microsoft.Xna.Framework.Graphics
         readonly Dictionary<string, EffectParameter> items = new Dictionary<string, EffectParameter>();
         public EffectParameter this[string name]
         {
-            get { EffectParameter p; if (!items.TryGetValue(name, out p)) items[name] = p = new EffectParameter(name); return p; }
+            get { EffectParameter p; if (!items.TryGetValue(name, out p)) items[name] = p = new EffectParameter(); return p; }
         }
     }
 
     public class EffectParameter
     {
         object value;
-        internal EffectParameter(string name) { Name = name; }
-        public string Name { get; private set; }
         public void SetValue(float value) { this.value = value; }
         public void SetValue(Vector2 value) { this.value = value; }
         public void SetValue(Vector3 value) { this.value = value; }
@@ -149,14 +140,13 @@ namespace Microsoft.Xna.Framework.Graphics
         readonly Dictionary<string, EffectTechnique> items = new Dictionary<string, EffectTechnique>();
         public EffectTechnique this[string name]
         {
-            get { EffectTechnique t; if (!items.TryGetValue(name, out t)) items[name] = t = new EffectTechnique(name); return t; }
+            get { EffectTechnique t; if (!items.TryGetValue(name, out t)) items[name] = t = new EffectTechnique(); return t; }
         }
     }
 
     public class EffectTechnique
     {
-        internal EffectTechnique(string name) { Name = name; Passes = new EffectPassCollection(); }
-        public string Name { get; private set; }
+        internal EffectTechnique() { Passes = new EffectPassCollection(); }
         public EffectPassCollection Passes { get; private set; }
     }
 

@@ -31,10 +31,8 @@ namespace Microsoft.Xna.Framework
         public static float DistanceSquared(Vector2 a, Vector2 b) => (a - b).LengthSquared();
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.X + b.X, a.Y + b.Y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.X - b.X, a.Y - b.Y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.X, -a.Y);
         public static Vector2 operator *(Vector2 a, float s) => new Vector2(a.X * s, a.Y * s);
         public static Vector2 operator *(float s, Vector2 a) => a * s;
-        public static Vector2 operator /(Vector2 a, float s) => new Vector2(a.X / s, a.Y / s);
         public static bool operator ==(Vector2 a, Vector2 b) => a.X == b.X && a.Y == b.Y;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public bool Equals(Vector2 other) => this == other;

@@ -29,12 +29,10 @@ namespace Norvelin.Common
 
     public abstract class Command
     {
-        public readonly double Time;
         public readonly bool ToState;
 
         protected Command(CommandLog log, bool toState)
         {
-            Time = log.Simulator.ClockTime;
             ToState = toState;
             log.CommandList.Add(this);
             var supply = log.Simulator.PlayerLocomotive != null ? log.Simulator.PlayerLocomotive.PowerSupply : null;

@@ -187,18 +187,14 @@ namespace Norvelin.Simulation.RollingStocks
 
     public class Light
     {
-        public int Index;
         public LightType Type;
         public LightHandleCondition UnitSide;
-        public LightControlCondition Control;
         public List<LightState> States;
 
         public Light(int index, LightType type, LightHandleCondition unitSide, LightControlCondition control, List<LightState> states)
         {
-            Index = index;
             Type = type;
             UnitSide = unitSide;
-            Control = control;
             States = states;
         }
     }
@@ -209,16 +205,12 @@ namespace Norvelin.Simulation.RollingStocks
         public Vector3 Position;
         public Vector3 Azimuth;
         public Vector3 Elevation;
-        public float Transition;
-        public float Radius;
 
         public LightState(uint color, Vector3 position, Vector3 azimuth, float transition, float radius)
         {
             Color = color;
             Position = position;
             Azimuth = azimuth;
-            Transition = transition;
-            Radius = radius;
         }
     }
 }

@@ -2,7 +2,7 @@
 // its scripts read.
 namespace NORVELIN.Scripting.Api
 {
-    public enum PantographState { Down, Lowering, Raising, Up }
+    public enum PantographState { Down, Lowering, Up }
 
     public enum CircuitBreakerState { Open, Closing, Closed }
 }

@@ -212,7 +212,7 @@ namespace Norvelin.Simulation
         }
     }
 
-    public enum ConfirmLevel { None, Information, Warning, Error }
+    public enum ConfirmLevel { Information, Warning }
 
     /// <summary>The messages for the player; the latest few are kept for showing.</summary>
     public class Confirmer

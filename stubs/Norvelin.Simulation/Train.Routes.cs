@@ -80,7 +80,7 @@ namespace Norvelin.Simulation.Physics
 
         public class StationStop
         {
-            public enum STOPTYPE { STATION_STOP, SIDING_STOP, MANUAL_STOP, WAITING_POINT }
+            public enum STOPTYPE { STATION_STOP }
 
             public STOPTYPE ActualStopType;
             public PlatformDetails PlatformItem;

@@ -15,9 +15,9 @@ namespace Norvelin.Simulation.Physics
     public partial class Train
     {
         public enum TRAINTYPE { PLAYER, AI, STATIC, AI_PLAYERDRIVEN, AI_PLAYERHOSTING, INTENDED_PLAYER, REMOTE }
-        public enum TRAIN_CONTROL { AUTO_SIGNAL, AUTO_NODE, MANUAL, EXPLORER, OUT_OF_CONTROL, INACTIVE }
-        public enum END_AUTHORITY { END_OF_TRACK, END_OF_PATH, RESERVED_SWITCH, TRAIN_AHEAD, MAX_DISTANCE, LOOP, SIGNAL, END_OF_AUTHORITY, NO_PATH_RESERVED }
-        public enum OUTOFCONTROL { SPAD, SPAD_REAR, MISALIGNED_SWITCH, OUT_OF_AUTHORITY, OUT_OF_PATH, SLIPPED_INTO_PATH, SLIPPED_TO_ENDOFTRACK, OUT_OF_TRACK }
+        public enum TRAIN_CONTROL { AUTO_SIGNAL, MANUAL, OUT_OF_CONTROL }
+        public enum END_AUTHORITY { END_OF_PATH, TRAIN_AHEAD, SIGNAL, NO_PATH_RESERVED }
+        public enum OUTOFCONTROL { SPAD }
 
         public TRAINTYPE TrainType;
         public Simulator Simulator;
@@ -40,7 +40,6 @@ namespace Norvelin.Simulation.Physics
         public List<TrainObjectItem>[] PlayerTrainSpeedposts;
         public bool ActivityNoPowerZoneAvailable, ActivityNoPowerZoneInside, ActivityNoPowerZoneControllerInside, ActivityNoPowerZonePowerOff;
         public float ActivityNoPowerZoneEntryDistanceM = -1, ActivityNoPowerZoneExitDistanceM = -1, ActivityNoPowerZoneWarningDistanceM = -1;
-        public OUTOFCONTROL? OutOfControlReason;
 
         public TrainCar FirstCar { get { return Cars.Count > 0 ? Cars[0] : null; } }
         public TrainCar LastCar { get { return Cars.Count > 0 ? Cars[Cars.Count - 1] : null; } }
@@ -59,7 +58,7 @@ namespace Norvelin.Simulation.Physics
 
         public class TrainObjectItem
         {
-            public enum TRAINOBJECTTYPE { SIGNAL, SPEEDPOST, STATION, TUNNEL, MOVING_TABLE }
+            public enum TRAINOBJECTTYPE { TUNNEL, MOVING_TABLE }
 
             public TRAINOBJECTTYPE ItemType;
             public float DistanceToTrainM;
@@ -87,7 +86,6 @@ namespace Norvelin.Simulation.Physics
         /// <summary>Stops the train where it is.</summary>
         public void SetTrainOutOfControl(OUTOFCONTROL reason)
         {
-            OutOfControlReason = reason;
             ControlMode = TRAIN_CONTROL.OUT_OF_CONTROL;
             SpeedMpS = 0;
             PathLeftM = 0;

@@ -15,14 +15,12 @@ namespace Norvelin.Viewer3D
 
     public class RenderFrame
     {
-        readonly RenderProcess RenderProcess;
         public readonly Dictionary<RenderPrimitiveGroup, RenderItemCollection> Items = new Dictionary<RenderPrimitiveGroup, RenderItemCollection>();
         public Matrix XNAView = Matrix.Identity;
         public Matrix XNAProjection = Matrix.Identity;
 
         public RenderFrame(RenderProcess renderProcess)
         {
-            RenderProcess = renderProcess;
             foreach (RenderPrimitiveGroup group in Enum.GetValues(typeof(RenderPrimitiveGroup)))
                 Items[group] = new RenderItemCollection();
         }
@@ -86,13 +84,8 @@ namespace Norvelin.Viewer3D
     {
         /// <summary>Depth bias, 0 for none.</summary>
         public float ZBias;
-        /// <summary>Times drawn.</summary>
-        public int DrawCount;
 
-        public virtual void Draw(GraphicsDevice graphicsDevice)
-        {
-            DrawCount++;
-        }
+        public virtual void Draw(GraphicsDevice graphicsDevice) { }
     }
 
     public class ShapePrimitive : RenderPrimitive
@@ -133,8 +126,6 @@ namespace Norvelin.Viewer3D
     {
         public readonly Viewer Viewer;
         readonly string Key;
-        /// <summary>Items rendered, and the frame the material was last marked in.</summary>
-        public int RenderedItems, MarkedFrame = -1;
 
         public Material(Viewer viewer, string key)
         {
@@ -152,10 +143,7 @@ namespace Norvelin.Viewer3D
         public virtual void Render(GraphicsDevice graphicsDevice, IEnumerable<RenderItem> renderItems, ref Matrix XNAViewMatrix, ref Matrix XNAProjectionMatrix)
         {
             foreach (var item in renderItems)
-            {
                 item.RenderPrimitive.Draw(graphicsDevice);
-                RenderedItems++;
-            }
         }
 
         public virtual void ResetState(GraphicsDevice graphicsDevice) { }
@@ -166,16 +154,12 @@ namespace Norvelin.Viewer3D
 
         public virtual SamplerState GetShadowTextureAddressMode() { return null; }
 
-        public void Mark()
-        {
-            MarkedFrame = Viewer.RenderProcess.FrameCount;
-        }
+        public void Mark() { }
     }
 
     [Flags]
     public enum SceneryMaterialOptions
     {
-        None = 0,
         AlphaTest = 0x1,
         ShaderVegetation = 0x10,
         ShaderMask = 0x30,

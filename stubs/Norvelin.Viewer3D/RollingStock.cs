@@ -63,12 +63,10 @@ namespace Norvelin.Viewer3D
     /// <summary>A glowing light of a car, drawn as one quad.</summary>
     public class LightGlowPrimitive : RenderPrimitive
     {
-        public readonly Light Light;
         public Material LightGlowMaterial;
 
         public LightGlowPrimitive(LightDrawer lightDrawer, RenderProcess renderProcess, Light light)
         {
-            Light = light;
             LightDrawer = lightDrawer;
         }
 
@@ -121,7 +119,6 @@ namespace Norvelin.Viewer3D.RollingStock
     public class MSTSWagonViewer : TrainCarViewer
     {
         public static readonly Action Noop = () => { };
-        public readonly MSTSWagon MSTSWagon;
         public readonly PoseableShape TrainCarShape;
         public readonly LightDrawer lightDrawer;
         public readonly SoundSource SoundSource;
@@ -132,7 +129,6 @@ namespace Norvelin.Viewer3D.RollingStock
 
         public MSTSWagonViewer(Viewer viewer, MSTSWagon car) : base(viewer, car)
         {
-            MSTSWagon = car;
             var folder = Path.GetDirectoryName(car.WagFilePath);
             TrainCarShape = new PoseableShape(viewer, Path.Combine(folder, car.MainShapeFileName ?? ""), car.WorldPosition, ShapeFlags.ShadowCaster);
             FreightAnimations = new FreightAnimationsViewer();
@@ -272,21 +268,18 @@ namespace Norvelin.Viewer3D.RollingStock
 
 namespace Norvelin.Viewer3D
 {
-    /// <summary>Where a spray nozzle sits on the car and where it points.</summary>
+    /// <summary>Where a spray nozzle sits on the car.</summary>
     public class WheelWeatherEmitterData
     {
-        public Vector3 Position, Direction;
-        public float NozzleWidth;
+        public Vector3 Position;
 
         public WheelWeatherEmitterData(Vector3 position, Vector3 direction, float nozzleWidth)
         {
             Position = position;
-            Direction = direction;
-            NozzleWidth = nozzleWidth;
         }
     }
 
-    /// <summary>A spray of particles from a nozzle on a car: it counts the particles emitted and queues them while any live.</summary>
+    /// <summary>A spray of particles from a nozzle on a car: as many live as it emits in their duration; it queues them while any live.</summary>
     public class WheelWeatherParticleEmitterViewer
     {
         readonly Viewer Viewer;
@@ -295,9 +288,7 @@ namespace Norvelin.Viewer3D
         readonly int MaxParticles;
         readonly ParticlePrimitive Primitive = new ParticlePrimitive();
         Material Material;
-        float Rate, Duration, Emitted;
-        public float InitialVelocity, Lift, Turbulence;
-        public Color Color;
+        float Rate, Duration;
 
         public WheelWeatherParticleEmitterViewer(Viewer viewer, WheelWeatherEmitterData data, WorldPosition position, int maxParticles)
         {
@@ -314,17 +305,12 @@ namespace Norvelin.Viewer3D
 
         public void SetWeatherSprayOutput(float initialVelocity, float rate, float duration, Color color, float lift, float turbulence)
         {
-            InitialVelocity = initialVelocity;
             Rate = rate;
             Duration = duration;
-            Color = color;
-            Lift = lift;
-            Turbulence = turbulence;
         }
 
         public void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
         {
-            Emitted += Rate * elapsedTime.ClockSeconds;
             // Those emitted longer ago than their duration have gone.
             Primitive.ParticleCount = Math.Min(MaxParticles, (int)Math.Ceiling(Rate * Duration));
             if (Primitive.ParticleCount == 0)

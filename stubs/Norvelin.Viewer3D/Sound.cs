@@ -67,7 +67,6 @@ namespace Norvelin.Viewer3D
     public class SoundStream
     {
         public readonly SoundSource SoundSource;
-        public readonly SMSStream MSTSStream;
         public readonly ALSoundSource ALSoundSource;
         public readonly List<NORVELINTrigger> Triggers = new List<NORVELINTrigger>();
         public float Volume = 1;
@@ -76,7 +75,6 @@ namespace Norvelin.Viewer3D
 
         public SoundStream(SMSStream mstsStream, SoundSource soundSource)
         {
-            MSTSStream = mstsStream;
             SoundSource = soundSource;
             ALSoundSource = new ALSoundSource { Car = soundSource.Car };
             foreach (var trigger in mstsStream.Triggers)
@@ -156,7 +154,6 @@ namespace Norvelin.Viewer3D
         public TrainCar Car;
         public bool Active = true;
         public float Volume = 1;
-        public string FileName;
         /// <summary>The file's samples, 16-bit PCM; the stand-in decodes only .opus files.</summary>
         public byte[] PCM;
         public bool Looping;
@@ -185,7 +182,6 @@ namespace Norvelin.Viewer3D
             PCM = null;
             if (OpusFileReader.IsOpusFile(fileName) || OpusFileReader.IsWavReplacedByOpus(fileName))
                 OpusFileReader.Decode(Path.ChangeExtension(fileName, ".opus"), out PCM, out channels, out sampleRate);
-            FileName = fileName;
             Looping = ANTunnelEligibleLoop = loop;
             OpenAL.alSourcei(SoundSourceID, OpenAL.AL_LOOPING, loop ? 1 : 0);
             OpenAL.alSourcePlay(SoundSourceID);

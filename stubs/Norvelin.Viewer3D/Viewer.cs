@@ -96,7 +96,7 @@ namespace Norvelin.Viewer3D
     /// <summary>The view: an external camera behind the player locomotive, looking at it.</summary>
     public class Camera
     {
-        public enum Styles { External, Cab, Passenger }
+        public enum Styles { External, Cab }
 
         const float BehindM = 30, AboveM = 10;
         readonly Viewer Viewer;
@@ -156,7 +156,6 @@ namespace Norvelin.Viewer3D
 
     public class World
     {
-        readonly Viewer Viewer;
         public Scenery Scenery;
         public TrainDrawer Trains;
         public SkyViewer Sky;
@@ -164,7 +163,6 @@ namespace Norvelin.Viewer3D
 
         public World(Viewer viewer)
         {
-            Viewer = viewer;
             Scenery = new Scenery(viewer);
             Trains = new TrainDrawer(viewer);
             Sky = new SkyViewer(viewer);

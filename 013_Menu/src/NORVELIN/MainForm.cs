@@ -54,7 +54,7 @@ namespace NORVELIN
             {
                 routeList.Items.Clear();
                 if (Directory.Exists(folderBox.Text))
-                    routeList.Items.AddRange(Route.GetRoutes(new Folder(folderBox.Text, folderBox.Text)).ToArray());
+                    routeList.Items.AddRange(Route.GetRoutes(new Folder(folderBox.Text)).ToArray());
                 if (routeList.Items.Count > 0)
                     routeList.SelectedIndex = 0;
             };

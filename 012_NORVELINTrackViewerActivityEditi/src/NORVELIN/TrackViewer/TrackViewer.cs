@@ -151,7 +151,7 @@ namespace NORVELIN.TrackViewer
         /// <summary>Lists the folder's routes under Select route.</summary>
         void SetInstallFolder(string path)
         {
-            var folder = new Folder(Path.GetFileName(path), path);
+            var folder = new Folder(path);
             var routes = Route.GetRoutes(folder);
             if (routes.Count == 0)
             {

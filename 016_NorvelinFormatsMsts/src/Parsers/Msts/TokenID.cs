@@ -6,7 +6,6 @@ namespace Norvelin.Parsers.Msts
         Tr_Worldfile,
         Static,
         Platform,
-        Siding,
         LevelCr,
     }
 }

@@ -4,8 +4,8 @@ using Microsoft.Xna.Framework;
 namespace NORVELIN.Common
 {
     /// <summary>
-    /// A point in the world: a 2048 m tile and a position in it, in MSTS axes (Z north), with the
-    /// tile centre at (0, 0).
+    /// A point in the world: a 2048 m tile and a position in it, in the route files' axes (Z north),
+    /// with the tile centre at (0, 0).
     /// </summary>
     public struct WorldLocation
     {
@@ -69,8 +69,8 @@ namespace NORVELIN.Common
     }
 
     /// <summary>
-    /// A placed object: its tile and its XNA matrix (Z negated against MSTS) relative to the tile
-    /// centre.
+    /// A placed object: its tile and its XNA matrix (Z negated against the files') relative to the
+    /// tile centre.
     /// </summary>
     public class WorldPosition
     {
@@ -89,13 +89,13 @@ namespace NORVELIN.Common
             XNAMatrix = copy.XNAMatrix;
         }
 
-        /// <summary>The translation in MSTS axes, as the camera's location is given.</summary>
+        /// <summary>The translation in the files' axes, as the camera's location is given.</summary>
         public Vector3 Location
         {
             get { return new Vector3(XNAMatrix.M41, XNAMatrix.M42, -XNAMatrix.M43); }
         }
 
-        /// <summary>The position in MSTS axes.</summary>
+        /// <summary>The position in the files' axes.</summary>
         public WorldLocation WorldLocation
         {
             get { return new WorldLocation(TileX, TileZ, XNAMatrix.M41, XNAMatrix.M42, -XNAMatrix.M43); }
@@ -112,8 +112,9 @@ namespace NORVELIN.Common
     }
 
     /// <summary>
-    /// Geographic coordinates on the MSTS world grid: the interrupted Goode homolosine projection
-    /// (sphere of 6370997 m), cut into 2048 m tiles numbered from -16384 at its west and north edges.
+    /// Geographic coordinates on the route files' world grid: the interrupted Goode homolosine
+    /// projection (sphere of 6370997 m), cut into 2048 m tiles numbered from -16384 at its west and
+    /// north edges.
     /// </summary>
     public class WorldLatLon
     {

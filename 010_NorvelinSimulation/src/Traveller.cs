@@ -8,8 +8,8 @@ namespace Norvelin.Simulation
 {
     /// <summary>
     /// A point moving along the route's track: on a vector section of a track node, or in the junction or end of track it
-    /// has stepped into. Positions are in MSTS axes (Z north); a heading (AY, RotY) and a curve's angle turn clockwise seen
-    /// from above.
+    /// has stepped into. Positions are in the route files' axes (Z north); a heading (AY, RotY) and a curve's angle turn
+    /// clockwise seen from above.
     /// </summary>
     public class Traveller
     {

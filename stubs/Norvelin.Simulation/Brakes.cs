@@ -1,4 +1,4 @@
-// Named by using directives only; nothing in them is called.
+// Stands in for the brake namespaces of the simulator core, named by using directives only; nothing in them is called.
 namespace Norvelin.Simulation.RollingStocks.SubSystems.Brakes
 {
     internal class BrakeSystem

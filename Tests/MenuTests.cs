@@ -14,22 +14,10 @@ namespace Tests
     [Collection("UserDataFolder")]
     public class MenuTests
     {
-        static string CopyInstall()
-        {
-            var target = Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"));
-            foreach (var file in Directory.GetFiles(RouteFilesTests.Install, "*", SearchOption.AllDirectories))
-            {
-                var to = target + file.Substring(RouteFilesTests.Install.Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
-            return target;
-        }
-
         [Fact]
         public void GlobalCheckIsRememberedUntilTdbOrSectionsChange()
         {
-            var route = Path.Combine(CopyInstall(), "ROUTES", "TESTROUTE");
+            var route = Path.Combine(RouteFilesTests.CopyInstall(), "ROUTES", "TESTROUTE");
             var cache = Path.Combine(route, "cache.txt");
             var tdb = Path.Combine(route, "TESTROUTE.tdb");
             var sections = RouteGlobal.GetTrackSectionsPath(route);
@@ -51,7 +39,7 @@ namespace Tests
         [Fact]
         public void InstallIntoRouteCopiesCandidateAndKeepsOldGlobal()
         {
-            var install = CopyInstall();
+            var install = RouteFilesTests.CopyInstall();
             var route = Path.Combine(install, "ROUTES", "TESTROUTE");
             var candidate = Path.Combine(install, "GLOBAL2");
             Directory.CreateDirectory(Path.Combine(candidate, "ROUTES"));
@@ -70,7 +58,7 @@ namespace Tests
         public void BorderlessSavedByOptionsReadsBackFromNewSettings()
         {
             var folder = UserSettings.UserDataFolder;
-            UserSettings.UserDataFolder = CopyInstall();
+            UserSettings.UserDataFolder = RouteFilesTests.CopyInstall();
             try
             {
                 var controller = typeof(NORVELIN.MainForm).Assembly.GetType("NORVELIN.BorderlessMenuController");

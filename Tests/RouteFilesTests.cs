@@ -14,6 +14,19 @@ namespace Tests
         public static readonly string Install = Path.Combine(Path.GetDirectoryName(typeof(RouteFilesTests).Assembly.Location), "Data", "Route");
         public static readonly string RouteDir = Path.Combine(Install, "ROUTES", "TESTROUTE");
 
+        /// <summary>A copy of the install folder in the temp folder, for tests that write into it.</summary>
+        public static string CopyInstall()
+        {
+            var target = Path.Combine(Path.GetTempPath(), "install-" + Guid.NewGuid().ToString("N"));
+            foreach (var file in Directory.GetFiles(Install, "*", SearchOption.AllDirectories))
+            {
+                var to = target + file.Substring(Install.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            return target;
+        }
+
         static string Temp(string text)
         {
             var file = Path.Combine(Path.GetTempPath(), "stf-" + Guid.NewGuid().ToString("N") + ".dat");

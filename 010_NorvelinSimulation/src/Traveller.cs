@@ -247,7 +247,7 @@ namespace Norvelin.Simulation
             return tsection.TrackSections.Get(n.TrVectorNode.TrVectorSections[i].SectionIndex);
         }
 
-        static float Length(TrackSection ts)
+        internal static float Length(TrackSection ts)
         {
             return ts.SectionCurve != null ? ts.SectionCurve.Radius * Math.Abs(ts.SectionCurve.Angle) * (float)Math.PI / 180 : ts.SectionSize != null ? ts.SectionSize.Length : 0;
         }

@@ -65,7 +65,8 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             get { return list.SelectedIndices.Count == 0 ? -1 : list.SelectedIndices[0]; }
         }
 
-        private static Button AddButton(FlowLayoutPanel panel, string msgid, EventHandler click)
+        /// <summary>Adds a button with the translated text to the panel; the editor's other Windows Forms windows use it too.</summary>
+        internal static Button AddButton(FlowLayoutPanel panel, string msgid, EventHandler click)
         {
             Button button = new Button { Text = TrackViewer.catalog.GetString(msgid), AutoSize = true, Height = 30 };
             button.Click += click;

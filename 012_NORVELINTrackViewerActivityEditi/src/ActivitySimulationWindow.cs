@@ -42,11 +42,11 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             panel.Controls.Add(row);
 
             FlowLayoutPanel buttons = new FlowLayoutPanel { AutoSize = true };
-            AddButton(buttons, "Refresh simulation", delegate { LoadSimulation(!this.simulation.IsPaused); });
+            ActivityEventWindow.AddButton(buttons, "Refresh simulation", delegate { LoadSimulation(!this.simulation.IsPaused); });
             // Run loads the activity first when nothing is loaded yet.
-            AddButton(buttons, "Run", delegate { if (this.simulation.IsLoaded) { this.simulation.Resume(); } else if (!this.simulation.IsLoading) { LoadSimulation(true); } });
-            AddButton(buttons, "Pause", delegate { this.simulation.Pause(); });
-            AddButton(buttons, "Stop", delegate { this.simulation.Stop(); });
+            ActivityEventWindow.AddButton(buttons, "Run", delegate { if (this.simulation.IsLoaded) { this.simulation.Resume(); } else if (!this.simulation.IsLoading) { LoadSimulation(true); } });
+            ActivityEventWindow.AddButton(buttons, "Pause", delegate { this.simulation.Pause(); });
+            ActivityEventWindow.AddButton(buttons, "Stop", delegate { this.simulation.Stop(); });
             panel.Controls.Add(buttons);
 
             clockLabel = new Label { AutoSize = true, Font = new Font(Font, FontStyle.Bold) };
@@ -59,13 +59,6 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             timer.Start();
             FormClosed += delegate { timer.Dispose(); };
             ShowState();
-        }
-
-        private static void AddButton(FlowLayoutPanel panel, string msgid, EventHandler click)
-        {
-            Button button = new Button { Text = TrackViewer.catalog.GetString(msgid), AutoSize = true, Height = 30 };
-            button.Click += click;
-            panel.Controls.Add(button);
         }
 
         /// <summary>Loads the saved activity at the start time in the box, HH:MM:SS.</summary>

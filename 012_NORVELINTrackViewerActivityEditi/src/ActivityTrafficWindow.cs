@@ -45,10 +45,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, Padding = new Padding(6, 6, 6, 8) };
             // Adding or editing a train goes on in the map, so this window refreshes when it is
             // activated again.
-            AddButton(buttons, "Add AI train...", delegate { this.controller.BeginNewTrafficService(); });
-            editButton = AddButton(buttons, "Edit AI train...", delegate { this.controller.BeginEditTrafficService(list.SelectedIndex); });
-            removeButton = AddButton(buttons, "Remove", RemoveButton_Click);
-            AddButton(buttons, "Close", delegate { Close(); });
+            ActivityEventWindow.AddButton(buttons, "Add AI train...", delegate { this.controller.BeginNewTrafficService(); });
+            editButton = ActivityEventWindow.AddButton(buttons, "Edit AI train...", delegate { this.controller.BeginEditTrafficService(list.SelectedIndex); });
+            removeButton = ActivityEventWindow.AddButton(buttons, "Remove", RemoveButton_Click);
+            ActivityEventWindow.AddButton(buttons, "Close", delegate { Close(); });
 
             Controls.Add(list);
             Controls.Add(idRow);
@@ -56,14 +56,6 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             Controls.Add(buttons);
             Activated += delegate { RefreshServices(); };
             RefreshServices();
-        }
-
-        private static Button AddButton(FlowLayoutPanel panel, string msgid, EventHandler click)
-        {
-            Button button = new Button { Text = TrackViewer.catalog.GetString(msgid), AutoSize = true, Height = 30 };
-            button.Click += click;
-            panel.Controls.Add(button);
-            return button;
         }
 
         private void RemoveButton_Click(object sender, EventArgs e)

@@ -257,6 +257,16 @@ namespace Norvelin.Formats.Msts
         }
 
         internal virtual void AddProcessors(STFReader stf, List<STFReader.TokenProcessor> processors) { }
+
+        /// <summary>"( flags id … )": the id of the item at the other end.</summary>
+        internal static uint ReadLinkedId(STFReader stf)
+        {
+            stf.MustMatch("(");
+            stf.ReadString();
+            var id = stf.ReadUInt(null);
+            stf.SkipRestOfBlock();
+            return id;
+        }
     }
 
     public class PlatformItem : TrItem
@@ -271,13 +281,7 @@ namespace Norvelin.Formats.Msts
             processors.Add(new STFReader.TokenProcessor("platformname", () => ItemName = stf.ReadStringBlock(null)));
             processors.Add(new STFReader.TokenProcessor("station", () => Station = stf.ReadStringBlock(null)));
             processors.Add(new STFReader.TokenProcessor("platformnumpassengerswaiting", () => PlatformNumPassengersWaiting = stf.ReadUIntBlock(null)));
-            processors.Add(new STFReader.TokenProcessor("platformtritemdata", () =>
-            {
-                stf.MustMatch("(");
-                stf.ReadString();
-                LinkedPlatformItemId = stf.ReadUInt(null);
-                stf.SkipRestOfBlock();
-            }));
+            processors.Add(new STFReader.TokenProcessor("platformtritemdata", () => LinkedPlatformItemId = ReadLinkedId(stf)));
         }
     }
 
@@ -289,13 +293,7 @@ namespace Norvelin.Formats.Msts
         internal override void AddProcessors(STFReader stf, List<STFReader.TokenProcessor> processors)
         {
             processors.Add(new STFReader.TokenProcessor("sidingname", () => ItemName = stf.ReadStringBlock(null)));
-            processors.Add(new STFReader.TokenProcessor("sidingtritemdata", () =>
-            {
-                stf.MustMatch("(");
-                stf.ReadString();
-                LinkedSidingId = stf.ReadUInt(null);
-                stf.SkipRestOfBlock();
-            }));
+            processors.Add(new STFReader.TokenProcessor("sidingtritemdata", () => LinkedSidingId = ReadLinkedId(stf)));
         }
     }
 

@@ -20,13 +20,7 @@ namespace Tests.TrackViewer
     {
         static NORVELIN.TrackViewer.TrackViewer Viewer(out string routePath)
         {
-            string install = Path.Combine(Path.GetTempPath(), "act-" + Guid.NewGuid().ToString("N"));
-            foreach (string file in Directory.GetFiles(RouteFilesTests.Install, "*", SearchOption.AllDirectories))
-            {
-                string copy = install + file.Substring(RouteFilesTests.Install.Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
+            string install = RouteFilesTests.CopyInstall();
             routePath = Path.Combine(install, "ROUTES", "TESTROUTE");
             var viewer = new NORVELIN.TrackViewer.TrackViewer(new string[0]);
             viewer.LoadRoute(new Folder(install), new Route(routePath));

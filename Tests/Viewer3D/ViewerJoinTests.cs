@@ -72,13 +72,7 @@ namespace Tests.Viewer3D
         [Fact]
         public void TunnelIsDarkInsideAndIsReadBackFromItsCache()
         {
-            var install = Path.Combine(Path.GetTempPath(), "tunnel-" + Guid.NewGuid().ToString("N"));
-            foreach (var file in Directory.GetFiles(RouteFilesTests.Install, "*", SearchOption.AllDirectories))
-            {
-                var to = install + file.Substring(RouteFilesTests.Install.Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
+            var install = RouteFilesTests.CopyInstall();
             var inside = new WorldLocation();
             // A whole second, which the file system keeps exactly.
             var tsection = Path.Combine(install, "GLOBAL", "TSECTION.DAT");

@@ -31,7 +31,7 @@ namespace Norvelin.Simulation.Signalling
             for (var n = 1; n < nodes.Length; n++)
             {
                 var refs = nodes[n].TrVectorNode != null && nodes[n].TrVectorNode.TrItemRefs != null ? nodes[n].TrVectorNode.TrItemRefs : new int[0];
-                var length = nodes[n].TrVectorNode == null ? 0 : nodes[n].TrVectorNode.TrVectorSections.Sum(v => Length(simulator.TSectionDat.TrackSections.Get(v.SectionIndex)));
+                var length = nodes[n].TrVectorNode == null ? 0 : nodes[n].TrVectorNode.TrVectorSections.Sum(v => Traveller.Length(simulator.TSectionDat.TrackSections.Get(v.SectionIndex)));
                 NodeSections[n] = new List<TrackCircuitSection>();
                 float start = 0;
                 foreach (var end in refs.Select(i => items[i]).OfType<SignalItem>().Select(s => s.SData1).Where(d => d > 0 && d < length).Distinct().OrderBy(d => d).Concat(new[] { length }))
@@ -70,11 +70,6 @@ namespace Norvelin.Simulation.Signalling
                         platform.NumPassengersWaiting = data.PassengerCount;
                 PlatformDetailsList.Add(platform);
             }
-        }
-
-        internal static float Length(TrackSection section)
-        {
-            return section.SectionCurve != null ? section.SectionCurve.Radius * Math.Abs(section.SectionCurve.Angle) * (float)Math.PI / 180 : section.SectionSize.Length;
         }
 
         /// <summary>The section of the node at the distance along it.</summary>

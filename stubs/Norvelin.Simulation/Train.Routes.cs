@@ -162,7 +162,7 @@ namespace Norvelin.Simulation.Physics
             var t = new Traveller(rear, Traveller.TravellerDirection.Backward);
             do
             {
-                var l = Signals.Length(t.GetCurrentSection());
+                var l = Traveller.Length(t.GetCurrentSection());
                 StartM += l - t.MoveInSection(l);
             } while (t.NextVectorSection());
             t.ReverseDirection();

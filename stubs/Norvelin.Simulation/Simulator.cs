@@ -168,6 +168,7 @@ namespace Norvelin.Simulation
             car.CarHeightM = height;
             car.CarLengthM = length;
             car.PassengerCapacity = capacity;
+            car.HasPassengerCapacity = capacity > 0;
             car.MainShapeFileName = shape;
             car.MainSoundFileName = sound;
             TrainCar.WagonTypes kind;

@@ -263,11 +263,15 @@ namespace Norvelin.Simulation.Physics
             var ahead = Starts[i] + Section(i).Length - FrontM;
             EndAuthorityType[0] = END_AUTHORITY.END_OF_PATH;
             NextSignalObject[0] = null;
+            DistanceToSignal = null;
             while (true)
             {
                 var signal = Section(i).EndSignals[route[i].Direction];
                 if (signal != null && NextSignalObject[0] == null)
+                {
                     NextSignalObject[0] = signal;
+                    DistanceToSignal = ahead;
+                }
                 if (signal != null && !signal.Clear(this, i))
                 {
                     EndAuthorityType[0] = END_AUTHORITY.SIGNAL;

@@ -178,7 +178,7 @@ namespace Norvelin.Formats.Msts
                     stf.MustMatch("(");
                     TrItemRefs = new int[stf.ReadUInt(null)];
                     for (var i = 0; i < TrItemRefs.Length; i++)
-                        {
+                    {
                         stf.MustMatch("TrItemRef");
                         TrItemRefs[i] = stf.ReadIntBlock(null);
                     }

@@ -112,10 +112,10 @@ namespace Norvelin.Simulation.RollingStocks
         public bool PowerOn = true;
         internal float MotiveForceN;
 
-        /// <summary>The stand-in has no handles: they stand at neutral, halfway between brake and throttle.</summary>
+        /// <summary>The combined handle: 0.5 is neutral, the throttle takes it up to 1.</summary>
         public float GetCombinedHandleValue(bool selfOnly)
         {
-            return 0.5f;
+            return 0.5f + ThrottlePercent / 200f;
         }
 
         public bool IsLeadLocomotive()

@@ -247,7 +247,26 @@ namespace Norvelin.Simulation
             return tsection.TrackSections.Get(n.TrVectorNode.TrVectorSections[i].SectionIndex);
         }
 
-        internal static float Length(TrackSection ts)
+        /// <summary>The point s metres along a vector section, from its start, and the heading there.</summary>
+        public static void SectionPoint(TrVectorSection v, TrackSection ts, double s, out double px, out double pz, out double heading)
+        {
+            heading = v.AY;
+            if (ts.SectionCurve == null)
+            {
+                px = s * Math.Sin(heading);
+                pz = s * Math.Cos(heading);
+            }
+            else
+            {
+                // Round the centre of the curve, which lies to the right of a right-hand curve.
+                double sign = Math.Sign(ts.SectionCurve.Angle), r = ts.SectionCurve.Radius, b = heading + sign * s / r;
+                px = sign * r * (Math.Cos(heading) - Math.Cos(b));
+                pz = sign * r * (Math.Sin(b) - Math.Sin(heading));
+                heading = b;
+            }
+        }
+
+        public static float Length(TrackSection ts)
         {
             return ts.SectionCurve != null ? ts.SectionCurve.Radius * Math.Abs(ts.SectionCurve.Angle) * (float)Math.PI / 180 : ts.SectionSize != null ? ts.SectionSize.Length : 0;
         }
@@ -278,20 +297,7 @@ namespace Norvelin.Simulation
             var v = vectors[section];
             var ts = Section(n, section);
             var length = Length(ts);
-            double a = v.AY, px, pz;
-            if (ts.SectionCurve == null)
-            {
-                px = offset * Math.Sin(a);
-                pz = offset * Math.Cos(a);
-            }
-            else
-            {
-                // Round the centre of the curve, which lies to the right of a right-hand curve.
-                double sign = Math.Sign(ts.SectionCurve.Angle), r = ts.SectionCurve.Radius, b = a + sign * offset / r;
-                px = sign * r * (Math.Cos(a) - Math.Cos(b));
-                pz = sign * r * (Math.Sin(b) - Math.Sin(a));
-                a = b;
-            }
+            SectionPoint(v, ts, offset, out double px, out double pz, out double a);
             // The height runs evenly to the start of the next section, or to the node the last one leads into.
             var next = section + 1 < vectors.Length ? null : n.TrPins.Length > 1 ? Node(n.TrPins[1].Link) : null;
             var endY = section + 1 < vectors.Length ? vectors[section + 1].Y : next != null && next.UiD != null ? next.UiD.Y : v.Y;

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Norvelin.Formats.Msts;
+using Norvelin.Simulation;
 using NORVELIN.Common;
 using NORVELIN.TrackViewer.Drawing;
 
@@ -25,35 +26,18 @@ namespace NORVELIN.TrackViewer.Drawing
                 TsectionDat.AddRouteTSectionDatFile(Path.Combine(routePath, "TSECTION.DAT"));
         }
 
-        /// <summary>The point s metres along a vector section and the heading there; the distance of (x, z) off it and how far along it lies.</summary>
+        /// <summary>The world point (metres) s metres along a vector section, and the heading there.</summary>
         internal static void Point(TrVectorSection v, TrackSection ts, double s, out double x, out double z, out double heading)
         {
-            heading = v.AY;
-            if (ts.SectionCurve == null)
-            {
-                x = s * Math.Sin(heading);
-                z = s * Math.Cos(heading);
-            }
-            else
-            {
-                double sign = Math.Sign(ts.SectionCurve.Angle), r = ts.SectionCurve.Radius, b = heading + sign * s / r;
-                x = sign * r * (Math.Cos(heading) - Math.Cos(b));
-                z = sign * r * (Math.Sin(b) - Math.Sin(heading));
-                heading = b;
-            }
+            Traveller.SectionPoint(v, ts, s, out x, out z, out heading);
             x += v.TileX * 2048.0 + v.X;
             z += v.TileZ * 2048.0 + v.Z;
-        }
-
-        internal static double Length(TrackSection ts)
-        {
-            return ts.SectionCurve != null ? ts.SectionCurve.Radius * Math.Abs(ts.SectionCurve.Angle) * Math.PI / 180 : ts.SectionSize.Length;
         }
 
         /// <summary>Distance of the world point (metres) off the section, and how far along it its nearest point lies.</summary>
         internal static double Project(TrVectorSection v, TrackSection ts, double wx, double wz, out double along)
         {
-            double length = Length(ts), best = double.MaxValue;
+            double length = Traveller.Length(ts), best = double.MaxValue;
             along = 0;
             // Coarse steps, then a fine search around the best one.
             for (int pass = 0, steps = 32; pass < 2; pass++)

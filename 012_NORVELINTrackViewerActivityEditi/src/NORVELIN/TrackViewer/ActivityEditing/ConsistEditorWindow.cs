@@ -19,6 +19,9 @@ namespace NORVELIN.TrackViewer.ActivityEditing
     /// </summary>
     internal sealed class ConsistEditorWindow : Window
     {
+        /// <summary>
+        /// The file saved last; null until a save.
+        /// </summary>
         public string SavedFilePath { get; private set; }
 
         private readonly string installPath, trainset;
@@ -77,7 +80,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             Content = root;
 
             UpdateVehicles();
-            if (selectMissing) vehicleList.SelectedIndex = document.Vehicles.FindIndex(v => !File.Exists(VehicleFile(v)));
+            if (selectMissing)
+            {
+                vehicleList.SelectedIndex = document.Vehicles.FindIndex(v => !File.Exists(VehicleFile(v)));
+            }
             Closing += Window_Closing;
             Closed += (sender, e) => cancel.Cancel();
             LoadCatalog();
@@ -98,13 +104,18 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         private static StackPanel Row(params UIElement[] children)
         {
             var row = new StackPanel { Orientation = Orientation.Horizontal };
-            foreach (UIElement child in children) row.Children.Add(child);
+            foreach (UIElement child in children)
+            {
+                row.Children.Add(child);
+            }
             return row;
         }
 
+        /// <summary>
+        /// The last child (the list) fills the rest of the panel.
+        /// </summary>
         private static DockPanel Panel(params UIElement[] children)
         {
-            // The last child (the list) fills the rest of the panel.
             var panel = new DockPanel { Margin = new Thickness(4) };
             foreach (UIElement child in children)
             {
@@ -114,6 +125,9 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             return panel;
         }
 
+        /// <summary>
+        /// The vehicle's .eng or .wag file under TRAINS\TRAINSET.
+        /// </summary>
         private string VehicleFile(EditableConsistVehicle v)
         {
             return Path.Combine(trainset, v.Folder, v.FileName + (v.IsEngine ? ".eng" : ".wag"));
@@ -124,6 +138,9 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             return document.MaxVelocityMpS.HasValue ? (document.MaxVelocityMpS.Value * 3.6).ToString("0.##", CultureInfo.CurrentCulture) : string.Empty;
         }
 
+        /// <summary>
+        /// Reads the vehicle catalogue off the UI thread, then shows it.
+        /// </summary>
         private async void LoadCatalog()
         {
             catalogText.Text = TrackViewer.catalog.GetString("Loading vehicle catalog...");
@@ -143,7 +160,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 catalogText.Text = TrackViewer.catalog.GetString("Vehicle catalog could not be loaded:") + " " + error.Message;
                 return;
             }
-            if (token.IsCancellationRequested) return;
+            if (token.IsCancellationRequested)
+            {
+                return;
+            }
             ShowCatalog();
             UpdateVehicles();
         }
@@ -171,6 +191,9 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             catalogText.Text = string.Format(CultureInfo.CurrentCulture, TrackViewer.catalog.GetString("{0} vehicles available"), catalogList.Items.Count);
         }
 
+        /// <summary>
+        /// Refills the vehicle list and counts the missing vehicles.
+        /// </summary>
         private void UpdateVehicles()
         {
             int selected = vehicleList.SelectedIndex, missing = 0;
@@ -179,9 +202,15 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             {
                 string file = VehicleFile(v);
                 ConsistVehicleMetadata.Summary summary;
-                if (catalog.TryGetValue(file, out summary)) v.SetFriendlyName(summary.Name);
+                if (catalog.TryGetValue(file, out summary))
+                {
+                    v.SetFriendlyName(summary.Name);
+                }
                 v.SetMissing(!File.Exists(file));
-                if (!File.Exists(file)) missing++;
+                if (!File.Exists(file))
+                {
+                    missing++;
+                }
                 // A picture not drawn yet comes with a later call of PictureReady.
                 vehicleList.Items.Add(Row(new Image { Height = 46, Source = ConsistVehiclePictureQueue.Get(file, PictureReady) }, new TextBlock { Text = v.Display, VerticalAlignment = VerticalAlignment.Center }));
             }
@@ -191,9 +220,11 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 : TrackViewer.catalog.GetString("All vehicles in this consist are available."));
         }
 
+        /// <summary>
+        /// Called by the picture queue on its worker thread.
+        /// </summary>
         private void PictureReady()
         {
-            // The picture queue calls back on its worker thread.
             Dispatcher.BeginInvoke(new Action(UpdateVehicles));
         }
 
@@ -207,7 +238,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         private void Move(int step)
         {
             int i = vehicleList.SelectedIndex, j = i + step;
-            if (i < 0 || j < 0 || j >= document.Vehicles.Count) return;
+            if (i < 0 || j < 0 || j >= document.Vehicles.Count)
+            {
+                return;
+            }
             EditableConsistVehicle v = document.Vehicles[i];
             document.Vehicles.RemoveAt(i);
             document.Vehicles.Insert(j, v);
@@ -217,7 +251,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         private void Flip_Click(object sender, RoutedEventArgs e)
         {
             int i = vehicleList.SelectedIndex;
-            if (i < 0) return;
+            if (i < 0)
+            {
+                return;
+            }
             document.Vehicles[i].Flip = !document.Vehicles[i].Flip;
             Changed(i);
         }
@@ -225,7 +262,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         private void Duplicate_Click(object sender, RoutedEventArgs e)
         {
             int i = vehicleList.SelectedIndex;
-            if (i < 0) return;
+            if (i < 0)
+            {
+                return;
+            }
             document.Vehicles.Insert(i + 1, document.Vehicles[i].Copy());
             Changed(i + 1);
         }
@@ -233,7 +273,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         private void Remove_Click(object sender, RoutedEventArgs e)
         {
             int i = vehicleList.SelectedIndex;
-            if (i < 0) return;
+            if (i < 0)
+            {
+                return;
+            }
             document.Vehicles.RemoveAt(i);
             Changed(Math.Min(i, document.Vehicles.Count - 1));
         }
@@ -241,7 +284,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         private void Add_Click(object sender, RoutedEventArgs e)
         {
             var item = catalogList.SelectedItem as ListBoxItem;
-            if (item == null) return;
+            if (item == null)
+            {
+                return;
+            }
             // The new vehicle goes behind the selected one, or to the rear.
             int at = vehicleList.SelectedIndex < 0 ? document.Vehicles.Count : vehicleList.SelectedIndex + 1;
             document.Vehicles.Insert(at, ((EditableConsistVehicle)item.Tag).Copy());
@@ -252,7 +298,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         {
             var item = catalogList.SelectedItem as ListBoxItem;
             int i = vehicleList.SelectedIndex;
-            if (item == null || i < 0) return;
+            if (item == null || i < 0)
+            {
+                return;
+            }
             var v = (EditableConsistVehicle)item.Tag;
             // The UiD, position and Flip stay; an engine is replaced only by an engine.
             try { document.ReplaceVehicle(i, v.FileName, v.Folder, v.IsEngine); }
@@ -269,8 +318,15 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         /// </summary>
         private bool ApplyFields()
         {
-            if (nameBox.Text != document.Name) { document.Name = nameBox.Text; document.IsDirty = true; }
-            if (speedBox.Text == SpeedText()) return true;
+            if (nameBox.Text != document.Name)
+            {
+                document.Name = nameBox.Text;
+                document.IsDirty = true;
+            }
+            if (speedBox.Text == SpeedText())
+            {
+                return true;
+            }
             double kmH;
             if (!double.TryParse(speedBox.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out kmH) || kmH < 0 || kmH > 500)
             {
@@ -281,9 +337,15 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             return true;
         }
 
+        /// <summary>
+        /// False when nothing was saved.
+        /// </summary>
         private bool Save()
         {
-            if (!ApplyFields()) return false;
+            if (!ApplyFields())
+            {
+                return false;
+            }
             string stem = fileBox.Text.Trim();
             string message = document.Vehicles.Count == 0 ? "Add at least one vehicle." : stem.Length == 0 || stem.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 ? "Enter a valid consist file name." : null;
             if (message != null)
@@ -311,7 +373,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             // An empty consist cannot be saved, so it closes without a question.
-            if (document.Vehicles.Count == 0 || !document.IsDirty && nameBox.Text == document.Name && speedBox.Text == SpeedText()) return;
+            if (document.Vehicles.Count == 0 || !document.IsDirty && nameBox.Text == document.Name && speedBox.Text == SpeedText())
+            {
+                return;
+            }
             MessageBoxResult answer = MessageBox.Show(this, TrackViewer.catalog.GetString("Save changes to the consist?"), Title, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
             e.Cancel = answer == MessageBoxResult.Cancel || answer == MessageBoxResult.Yes && !Save();
         }

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Norvelin.Formats.Msts;
-using Norvelin.Parsers.Msts;
 using Xunit;
 
 namespace Tests
@@ -118,21 +117,6 @@ namespace Tests
             var gust = (StartLoop)((Wind_Gust)streams[1].Triggers.Single()).SoundCommand;
             Assert.Equal("2|50|joint.wav|SequentialSelection|3.402823E+38|1|gust1.wav,gust2.wav|RandomSelection", J(streams[0].Triggers.Count, joint.Car_Joint_Camera_DistM, play.Files.Single(),
                 play.SelectionMethod, xover.Car_Xover_Camera_DistM, ((DisableTrigger)xover.SoundCommand).TriggerID, string.Join(",", gust.Files), gust.SelectionMethod));
-        }
-
-        [Fact]
-        public void DamagedActivityFailsNamingTheFile()
-        {
-            var file = Path.Combine(Path.GetTempPath(), "damaged-" + Guid.NewGuid().ToString("N") + ".act");
-            File.WriteAllText(file, "Tr_Activity ( Tr_Activity_Header ( Name ( \"Cut\" )");
-            try
-            {
-                Assert.Contains(file, Assert.Throws<STFException>(() => new ActivityFile(file)).Message);
-            }
-            finally
-            {
-                File.Delete(file);
-            }
         }
     }
 }

@@ -12,12 +12,19 @@ namespace Tests
 {
     /// <summary>The menu's GLOBAL check cache and copy, on copies of the test route, and its borderless option.</summary>
     [Collection("UserDataFolder")]
-    public class MenuTests
+    public class MenuTests : IDisposable
     {
+        readonly string install = RouteFilesTests.CopyInstall();
+
+        public void Dispose()
+        {
+            Directory.Delete(install, true);
+        }
+
         [Fact]
         public void GlobalCheckIsRememberedUntilTdbOrSectionsChange()
         {
-            var route = Path.Combine(RouteFilesTests.CopyInstall(), "ROUTES", "TESTROUTE");
+            var route = Path.Combine(install, "ROUTES", "TESTROUTE");
             var cache = Path.Combine(route, "cache.txt");
             var tdb = Path.Combine(route, "TESTROUTE.tdb");
             var sections = RouteGlobal.GetTrackSectionsPath(route);
@@ -39,7 +46,6 @@ namespace Tests
         [Fact]
         public void InstallIntoRouteCopiesCandidateAndKeepsOldGlobal()
         {
-            var install = RouteFilesTests.CopyInstall();
             var route = Path.Combine(install, "ROUTES", "TESTROUTE");
             var candidate = Path.Combine(install, "GLOBAL2");
             Directory.CreateDirectory(Path.Combine(candidate, "ROUTES"));
@@ -58,7 +64,7 @@ namespace Tests
         public void BorderlessSavedByOptionsReadsBackFromNewSettings()
         {
             var folder = UserSettings.UserDataFolder;
-            UserSettings.UserDataFolder = RouteFilesTests.CopyInstall();
+            UserSettings.UserDataFolder = install;
             try
             {
                 var controller = typeof(NORVELIN.MainForm).Assembly.GetType("NORVELIN.BorderlessMenuController");

@@ -38,9 +38,9 @@ namespace Tests
         public void StfReaderReadsUnitsStringsAndTree()
         {
             var file = Temp("SIMISA@@@@@@@@@@JINX0D0t______\r\n\r\nWagon ( comment ( \"( skipped\" )\n Name ( \"a\\\"b\" + \"c\" )\n Size ( 10ft 2 ) Mass ( 40t ) MaxVelocity ( 72km/h ) B ( ) )");
+            var seen = new List<string>();
             using (var stf = new STFReader(file, true))
             {
-                var seen = new List<string>();
                 while (!stf.Eof)
                 {
                     stf.ReadItem();
@@ -57,8 +57,9 @@ namespace Tests
                     else if (stf.Tree == "wagon(maxvelocity") seen.Add(stf.ReadFloatBlock(STFReader.UNITS.Speed, null).ToString());
                     else if (stf.Tree == "wagon(b") seen.Add(stf.ReadBoolBlock(true).ToString());
                 }
-                Assert.Equal(new[] { "a\"bc", "3.048", "2", "7", "40000", "20", "True" }, seen);
             }
+            File.Delete(file);
+            Assert.Equal(new[] { "a\"bc", "3.048", "2", "7", "40000", "20", "True" }, seen);
         }
 
         [Fact]
@@ -152,9 +153,12 @@ namespace Tests
         {
             var file = Temp(File.ReadAllText(Path.Combine(RouteDir, "TESTROUTE.tdb")).Replace("TrItemRData ( 0 0 50", "TrItemRData ( 0 x 50"));
             var error = Assert.Throws<STFException>(() => new TrackDatabaseFile(file));
+            File.Delete(file);
             Assert.Equal(file + " line 45: not a number: x", error.Message);
             file = Temp("TrackPath ( Name ( \"open )");
-            Assert.Contains(file + " line 1: a string is not closed", Assert.Throws<STFException>(() => new PathFile(file)).Message);
+            error = Assert.Throws<STFException>(() => new PathFile(file));
+            File.Delete(file);
+            Assert.Contains(file + " line 1: a string is not closed", error.Message);
         }
     }
 }

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Norvelin.Simulation;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks;
-using Norvelin.Simulation.TALTAVAN;
 using NORVELIN.Common;
 using NORVELIN.Settings;
 using Xunit;
@@ -39,20 +37,6 @@ namespace Tests.Simulation
             Assert.Equal(0, Gap(player, 21.488f, 265.609f), 1);
             Assert.Equal(0, Gap(ai, 10.907f, 211.596f), 1);
             Assert.Equal(0, player.SpeedMpS + ai.SpeedMpS);
-        }
-
-        [Fact]
-        public void DiagnosticBufferKeepsEntriesOnlyWithBothLoggingSettingsOn()
-        {
-            var settings = new UserSettings(new List<string>()) { Logging = true, ANDiagnosticLogging = false };
-            var train = new Train { Simulator = new Simulator(settings, Activity, false) };
-            AIRuntimeDiagnosticBuffer.Write(train, "AI-WP-EVENT", "off", "x");
-            Assert.Empty(AIRuntimeDiagnosticBuffer.Drain());
-            settings.ANDiagnosticLogging = true;
-            AIRuntimeDiagnosticBuffer.Write(train, "AI-WP-EVENT", "on", "a", "b");
-            var entry = Assert.Single(AIRuntimeDiagnosticBuffer.Drain());
-            Assert.Equal("AI-WP-EVENT|on|a|b", string.Join("|", new[] { entry.Category, entry.Title }.Concat(entry.Details)));
-            Assert.Empty(AIRuntimeDiagnosticBuffer.Drain());
         }
 
         [Fact]

@@ -59,6 +59,7 @@ namespace Tests.Simulation
             var moved = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".tdb");
             File.WriteAllText(moved, File.ReadAllText(Tdb).Replace("24.96 0 285.305", "34.96 0 285.305"));
             fit = RouteGlobal.Measure(Global, RouteFilesTests.RouteDir, trk, new TrackDatabaseFile(moved).TrackDB.TrackNodes);
+            File.Delete(moved);
             Assert.Equal(new object[] { 2, 1, false }, new object[] { fit.Joints, fit.Broken, fit.Fits });
         }
     }

@@ -16,11 +16,17 @@ namespace Tests.TrackViewer
     // Its windows and the menu tests' controls must not meet on two threads, and the simulation
     // reads the user settings: so the menu tests' collection.
     [Collection("UserDataFolder")]
-    public class ActivityEditorTests
+    public class ActivityEditorTests : IDisposable
     {
-        static NORVELIN.TrackViewer.TrackViewer Viewer(out string routePath)
+        readonly string install = RouteFilesTests.CopyInstall();
+
+        public void Dispose()
         {
-            string install = RouteFilesTests.CopyInstall();
+            Directory.Delete(install, true);
+        }
+
+        NORVELIN.TrackViewer.TrackViewer Viewer(out string routePath)
+        {
             routePath = Path.Combine(install, "ROUTES", "TESTROUTE");
             var viewer = new NORVELIN.TrackViewer.TrackViewer(new string[0]);
             viewer.LoadRoute(new Folder(install), new Route(routePath));

@@ -13,13 +13,14 @@ using Xunit;
 namespace Tests.TrackViewer
 {
     /// <summary>The consist editor's back end on the test install folder Data/Route.</summary>
-    public class ConsistEditorTests
+    public class ConsistEditorTests : IDisposable
     {
         static readonly string Car = Path.Combine(RouteFilesTests.Install, "TRAINS", "TRAINSET", "TESTCAR");
+        readonly string temp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "con-" + Guid.NewGuid().ToString("N"))).FullName;
 
-        static string TempDir()
+        public void Dispose()
         {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "con-" + Guid.NewGuid().ToString("N"))).FullName;
+            Directory.Delete(temp, true);
         }
 
         static string Hex(EvolutionTextureImage image)
@@ -35,7 +36,7 @@ namespace Tests.TrackViewer
             document.Vehicles.Add(new EditableConsistVehicle { FileName = "TESTENG", Folder = "TESTCAR", IsEngine = true });
             document.Vehicles.Add(new EditableConsistVehicle { FileName = "TESTWAG", Folder = "TESTCAR", Flip = true });
             document.SetMaxVelocityKmH(100);
-            string path = Path.Combine(TempDir(), "NEWCON.con");
+            string path = Path.Combine(temp, "NEWCON.con");
             document.Save(path);
             document.Save(path);
             var consist = new ConsistFile(path);
@@ -46,7 +47,7 @@ namespace Tests.TrackViewer
         [Fact]
         public void EditingOneVehicleKeepsTheRestOfTheText()
         {
-            string path = Path.Combine(TempDir(), "TESTCON.con");
+            string path = Path.Combine(temp, "TESTCON.con");
             File.Copy(Path.Combine(RouteFilesTests.Install, "TRAINS", "CONSISTS", "TESTCON.con"), path);
             string original = File.ReadAllText(path);
             var document = ConsistEditorDocument.Load(path);
@@ -73,7 +74,7 @@ namespace Tests.TrackViewer
         [Fact]
         public void AceDecodesPlainAndCompressed()
         {
-            string path = Path.Combine(Car, "TESTCAR.ace"), packed = Path.Combine(TempDir(), "PACKED.ace");
+            string path = Path.Combine(Car, "TESTCAR.ace"), packed = Path.Combine(temp, "PACKED.ace");
             byte[] ace = File.ReadAllBytes(path);
             using (var file = File.Create(packed))
             {
@@ -94,7 +95,7 @@ namespace Tests.TrackViewer
             Encoding.ASCII.GetBytes("DXT5").CopyTo(dds, 84);
             // Alphas 255, 0, 6/7 of 255; colours red, blue and two thirds between them.
             new byte[] { 255, 0, 0x88, 0, 0, 0, 0, 0, 0, 0xf8, 0x1f, 0, 0xe4, 0, 0, 0 }.CopyTo(dds, 128);
-            string path = Path.Combine(TempDir(), "T.dds");
+            string path = Path.Combine(temp, "T.dds");
             File.WriteAllBytes(path, dds);
             var image = EvolutionTextureImage.Load(path);
             Assert.Equal("4 4 8 ffff0000 000000ff daaa0055 ff5500aa ffff0000", string.Join(" ", image.Width, image.Height, image.AlphaBits, Hex(image).Substring(0, 44)));
@@ -103,7 +104,7 @@ namespace Tests.TrackViewer
         [Fact]
         public void PictureIsDrawnForTestVehicle()
         {
-            EvolutionVehiclePictures.CacheFolder = TempDir();
+            EvolutionVehiclePictures.CacheFolder = temp;
             // The wagon's shape is one textured triangle, 1 m long and 2 m high, seen from the side.
             using (var picture = EvolutionVehiclePictures.Get(ConsistVehicleMetadata.Read(Path.Combine(Car, "TESTWAG.wag")).ToPictureModel()))
                 Assert.Equal("16 93 ffa45229 0", string.Join(" ", picture.Width, picture.Height, picture.GetPixel(12, 80).ToArgb().ToString("x8"), picture.GetPixel(1, 1).A));

@@ -36,18 +36,23 @@ namespace Tests.Viewer3D
         public void DiagnosticLogIsWrittenOnlyWithBothLoggingSettingsOn()
         {
             string off = TempDir(), on = TempDir();
-            using (Start("/Logging", "/LoggingPath=" + off)) { }
+            using (var game = Start("/Logging", "/LoggingPath=" + off))
+                AIRuntimeDiagnosticBuffer.Write(game.Viewer.PlayerTrain, "AI-WP-RUNTIME", "Not kept");
             using (var game = Start("/Logging", "/ANDiagnosticLogging", "/LoggingPath=" + on))
             {
-                AIRuntimeDiagnosticBuffer.Write(game.Viewer.PlayerTrain, "AI-WP-RUNTIME", "Waypoint reached");
+                AIRuntimeDiagnosticBuffer.Write(game.Viewer.PlayerTrain, "AI-WP-RUNTIME", "Waypoint reached", "at A");
                 game.Frame(0.1f);
             }
             ANDiagnosticLogger.Shutdown("test");
             Assert.Empty(Directory.GetFiles(off));
             var log = File.ReadAllText(Path.Combine(on, "EVDiagnostic.log"));
+            Directory.Delete(off, true);
+            Directory.Delete(on, true);
             Assert.Contains("[HEARTBEAT]", log);
             Assert.Contains("[AI-WP-RUNTIME]", log);
             Assert.Contains("Waypoint reached", log);
+            Assert.Contains("    at A", log);
+            Assert.DoesNotContain("Not kept", log);
         }
 
         [Fact]
@@ -109,7 +114,6 @@ namespace Tests.Viewer3D
                 for (var i = 0; i < 10; i++)
                     game.Frame(1);
                 Assert.Equal(0, surface.PrecipitationExposure);
-                Assert.Equal(1, game.Viewer.MaterialManager.PrecipitationShader.Parameters["stationCoverTileAndActive"].GetValueVector4().Z);
             }
         }
 

@@ -1,5 +1,5 @@
 // Stands in for XNA 4.0 graphics (Microsoft.Xna.Framework.Graphics): plain objects with no GPU or device
-// behind them. Textures keep their size and data, effects their parameter values.
+// behind them. Textures keep their size; effect parameters take values and keep none.
 using System;
 using System.Collections.Generic;
 
@@ -64,12 +64,9 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class Texture2D
     {
-        Array data;
         public Texture2D(GraphicsDevice graphicsDevice, int width, int height) { Width = width; Height = height; }
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public void SetData<T>(T[] data) where T : struct { this.data = (T[])data.Clone(); }
-        public void GetData<T>(T[] data) where T : struct { if (this.data != null) Array.Copy(this.data, data, Math.Min(data.Length, this.data.Length)); }
     }
 
     public class RenderTarget2D : Texture2D
@@ -118,21 +115,13 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class EffectParameter
     {
-        object value;
-        public void SetValue(float value) { this.value = value; }
-        public void SetValue(Vector2 value) { this.value = value; }
-        public void SetValue(Vector3 value) { this.value = value; }
-        public void SetValue(Vector4 value) { this.value = value; }
-        public void SetValue(Vector4[] value) { this.value = value; }
-        public void SetValue(Matrix value) { this.value = value; }
-        public void SetValue(Texture2D value) { this.value = value; }
-        public float GetValueSingle() => (float)value;
-        public Vector2 GetValueVector2() => (Vector2)value;
-        public Vector3 GetValueVector3() => (Vector3)value;
-        public Vector4 GetValueVector4() => (Vector4)value;
-        public Vector4[] GetValueVector4Array() => (Vector4[])value;
-        public Matrix GetValueMatrix() => (Matrix)value;
-        public Texture2D GetValueTexture2D() => (Texture2D)value;
+        public void SetValue(float value) { }
+        public void SetValue(Vector2 value) { }
+        public void SetValue(Vector3 value) { }
+        public void SetValue(Vector4 value) { }
+        public void SetValue(Vector4[] value) { }
+        public void SetValue(Matrix value) { }
+        public void SetValue(Texture2D value) { }
     }
 
     public class EffectTechniqueCollection

@@ -195,12 +195,6 @@ namespace Microsoft.Xna.Framework
             return new Matrix(2 / width, 0, 0, 0, 0, 2 / height, 0, 0, 0, 0, 1 / d, 0, 0, 0, zNearPlane / d, 1);
         }
 
-        public static Matrix CreatePerspectiveFieldOfView(float fieldOfView, float aspectRatio, float nearPlaneDistance, float farPlaneDistance)
-        {
-            float y = 1 / (float)Math.Tan(fieldOfView / 2), d = nearPlaneDistance - farPlaneDistance;
-            return new Matrix(y / aspectRatio, 0, 0, 0, 0, y, 0, 0, 0, 0, farPlaneDistance / d, -1, 0, 0, nearPlaneDistance * farPlaneDistance / d, 0);
-        }
-
         // Gauss-Jordan elimination with partial pivoting.
         public static Matrix Invert(Matrix matrix)
         {

@@ -1,6 +1,6 @@
 // Stands in for the viewer's renderer: the render frame and its items, primitives, materials, the
-// material manager and the shaders. There is no GPU: a frame keeps what was queued in it, drawing
-// hands each item to its material and counts it, and shaders keep the values set into them.
+// material manager and the shaders. There is no GPU: a frame keeps what was queued in it, and drawing
+// hands each item to its material and counts it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -109,9 +109,9 @@ namespace Norvelin.Viewer3D
         }
     }
 
-    public class ShapePrimitiveInstances : ShapePrimitive
+    public class ShapePrimitiveInstances : RenderPrimitive
     {
-        public ShapePrimitiveInstances(Material material, int primitiveCount) : base(material, primitiveCount, null, -1) { }
+        public int HierarchyIndex;
     }
 
     public class TerrainPrimitive : RenderPrimitive

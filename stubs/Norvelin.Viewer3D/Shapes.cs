@@ -150,12 +150,8 @@ namespace Norvelin.Viewer3D
             SharedShape.PrepareFrame(frame, Location, SharedShape.Matrices, Flags, RenderItemData);
         }
 
-        [CallOnThread("Loader")]
-        internal virtual void Mark()
-        {
-            foreach (var lod in SharedShape.LodControls)
-                lod.Mark();
-        }
+        // Kept for DeformedTrackShape to override; nothing calls it.
+        internal virtual void Mark() { }
 
         [CallOnThread("Loader")]
         public virtual void Unload()
@@ -208,26 +204,12 @@ namespace Norvelin.Viewer3D
         }
     }
 
-    /// <summary>A poseable shape that runs through its animation with time.</summary>
+    /// <summary>The shape of a car's load; the stand-in cars carry none, so nothing makes one.</summary>
     public class AnimatedShape : PoseableShape
     {
-        protected float AnimationKey;
-
         public AnimatedShape(Viewer viewer, string path, WorldPosition position, ShapeFlags flags)
             : base(viewer, path, position, flags)
         {
-        }
-
-        public override void PrepareFrame(RenderFrame frame, ElapsedTime elapsedTime)
-        {
-            var animation = SharedShape.Animations != null && SharedShape.Animations.Count > 0 ? SharedShape.Animations[0] : null;
-            if (animation != null && animation.FrameCount > 0)
-            {
-                AnimationKey = (AnimationKey + elapsedTime.ClockSeconds * animation.FrameRate) % animation.FrameCount;
-                for (var i = 0; i < XNAMatrices.Length; i++)
-                    AnimateMatrix(i, AnimationKey);
-            }
-            base.PrepareFrame(frame, elapsedTime);
         }
     }
 }

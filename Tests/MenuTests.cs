@@ -81,5 +81,19 @@ namespace Tests
                 UserSettings.UserDataFolder = folder;
             }
         }
+
+        [Fact]
+        public void AFolderWithoutRoutesLeavesNoActivityToStart()
+        {
+            using (var form = new NORVELIN.MainForm(new List<string>()))
+            {
+                var activities = form.Controls.OfType<ListBox>().Last();
+                var start = form.Controls.OfType<Button>().Last();
+                form.Controls.OfType<TextBox>().Single().Text = RouteFilesTests.Install;
+                Assert.True(start.Enabled && activities.Items.Count > 0);
+                form.Controls.OfType<TextBox>().Single().Text = Path.GetTempPath();
+                Assert.False(start.Enabled || activities.Items.Count > 0);
+            }
+        }
     }
 }

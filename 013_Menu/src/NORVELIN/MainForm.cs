@@ -50,9 +50,12 @@ namespace NORVELIN
                         folderBox.Text = dialog.SelectedPath;
             };
             // Only an existing folder is listed, so typing a path lists its routes once it is whole.
+            // Clearing the routes raises no selection change under Mono, so their activities and Start are cleared here too.
             folderBox.TextChanged += (_, __) =>
             {
                 routeList.Items.Clear();
+                activityList.Items.Clear();
+                startButton.Enabled = false;
                 if (Directory.Exists(folderBox.Text))
                     routeList.Items.AddRange(Route.GetRoutes(new Folder(folderBox.Text)).ToArray());
                 if (routeList.Items.Count > 0)

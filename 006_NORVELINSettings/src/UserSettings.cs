@@ -55,6 +55,7 @@ namespace NORVELIN.Settings
         {
             foreach (var property in Properties)
                 property.SetValue(this, property.GetCustomAttribute<DefaultValueAttribute>().Value);
+            Directory.CreateDirectory(UserDataFolder);
             if (File.Exists(FilePath))
                 foreach (var line in File.ReadAllLines(FilePath))
                 {
@@ -86,7 +87,6 @@ namespace NORVELIN.Settings
             foreach (var property in Properties)
                 if (!Overridden.Contains(property.Name))
                     Saved[property.Name] = Convert.ToString(property.GetValue(this), CultureInfo.InvariantCulture);
-            Directory.CreateDirectory(UserDataFolder);
             File.WriteAllLines(FilePath, Saved.Select(s => s.Key + "=" + s.Value));
         }
     }

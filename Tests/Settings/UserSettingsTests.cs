@@ -16,6 +16,8 @@ namespace Tests.Settings
             try
             {
                 var menu = new UserSettings(new List<string>()) { FullScreen = true, ViewingDistance = 3000 };
+                // The folder is there once the settings are read: the simulator's log goes there, and it never saves.
+                Assert.True(Directory.Exists(UserSettings.UserDataFolder));
                 menu.Save();
                 var run = new UserSettings(new List<string> { "/Logging", "/ViewingDistance=500", "/no/such/file.act" });
                 Assert.True(run.FullScreen && run.Logging);

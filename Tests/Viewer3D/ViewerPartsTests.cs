@@ -175,5 +175,21 @@ namespace Tests.Viewer3D
                 Assert.Equal(Norvelin.Common.Event.PantographSparking, sound.LastEvent);
             }
         }
+
+        [Fact]
+        public void RoofRainSprayLivesForItsSprayDuration()
+        {
+            using (var game = Start())
+            {
+                game.Viewer.Simulator.WeatherType = WeatherType.Rain;
+                game.Viewer.Simulator.Weather.PricipitationIntensityPPSPM2 = 1;
+                game.Viewer.PlayerTrain.SpeedMpS = 40;
+                game.Frame(0.1f);
+                // At most 9.5 drops a second, each gone after 0.085 s: one at a time from each nozzle.
+                var sprays = game.RenderProcess.CurrentFrame.Items[RenderPrimitiveGroup.World].Select(i => i.RenderPrimitive).OfType<ParticlePrimitive>().ToList();
+                Assert.NotEmpty(sprays);
+                Assert.All(sprays, s => Assert.Equal(1, s.ParticleCount));
+            }
+        }
     }
 }

@@ -406,8 +406,8 @@ namespace Norvelin.Viewer3D.RollingStock
             byte alpha = (byte)MathHelper.Clamp(78f + 52f * outputFraction, 0f, 255f);
             Color color = new Color(208, 222, 232, alpha);
 
-            UpdatePair(FrontEmitters, frontRate, initialVelocity, lift, color, sprayDuration, splashDuration, frame, elapsedTime);
-            UpdatePair(RearEmitters, rearRate, initialVelocity, lift, color, sprayDuration, splashDuration, frame, elapsedTime);
+            UpdatePair(FrontEmitters, frontRate, initialVelocity, sprayDuration, color, lift, splashDuration, frame, elapsedTime);
+            UpdatePair(RearEmitters, rearRate, initialVelocity, sprayDuration, color, lift, splashDuration, frame, elapsedTime);
         }
 
         static float SmoothStep01(float value)

@@ -33,6 +33,8 @@ namespace Tests
             Assert.Equal("TESTROUTE|Test activity|To Testville|Stop at platform 1|TESTPATH|8|15|30|02:30|Winter|Snow|4|Hard|5|50|10|90|80|70",
                 J(h.RouteID, h.Name, h.Description, h.Briefing, h.PathID, h.StartTime.Hour, h.StartTime.Minute, h.StartTime.Second, h.Duration.FormattedDurationTime(),
                 h.Season, h.Weather, h.ORTSANWeatherAdv, h.Difficulty, h.StartingSpeed, h.Animals, h.Workers, h.FuelWater, h.FuelCoal, h.FuelDiesel));
+            // Without the token the editor takes the preset from Weather.
+            Assert.Equal(-1, new ActivityFile(Path.Combine(Route, "ACTIVITIES", "FRCACT.act")).Tr_Activity.Tr_Activity_Header.ORTSANWeatherAdv);
             var f = act.Tr_Activity_File;
             var player = f.Player_Service_Definition.Player_Traffic_Definition.Player_Traffic_List.Single();
             Assert.Equal("TESTSVC|08:16:00|08:16:30|265.6|1|32770|1:12", J(f.Player_Service_Definition.Name, player.ArrivalTime.TimeOfDay, player.DepartTime.TimeOfDay,

@@ -53,8 +53,8 @@ namespace Norvelin.Formats.Msts
         public Duration Duration;
         public SeasonType Season = SeasonType.Summer;
         public WeatherType Weather;
-        // The editor's advanced weather preset.
-        public int ORTSANWeatherAdv;
+        // The editor's advanced weather preset; -1 when the header has none.
+        public int ORTSANWeatherAdv = -1;
         public Difficulty Difficulty;
         public int StartingSpeed, Workers, Animals = 100, FuelWater = 100, FuelCoal = 100, FuelDiesel = 100;
 

@@ -12,13 +12,15 @@ namespace NORVELIN.TrackViewer.ActivityEditing
 {
     /// <summary>
     /// Shared look for the activity editor's WPF and Windows Forms dialogs. The brushes are static,
-    /// so every window uses the same instances.
+    /// so every window uses the same instances. They are made when first read and kept as objects,
+    /// so the Windows Forms helpers load no WPF.
     /// </summary>
     internal static class ActivityEditorVisualStyle
     {
-        internal static readonly swm.Brush BorderBrush = new swm.SolidColorBrush(swm.Color.FromRgb(190, 190, 190));
-        internal static readonly swm.Brush WindowBackground = new swm.SolidColorBrush(swm.Color.FromRgb(250, 250, 250));
-        internal static readonly swm.Brush InfoBackground = new swm.SolidColorBrush(swm.Color.FromRgb(255, 253, 245));
+        private static object borderBrush, windowBackground, infoBackground;
+        internal static swm.Brush BorderBrush { get { return (swm.Brush)(borderBrush ?? (borderBrush = new swm.SolidColorBrush(swm.Color.FromRgb(190, 190, 190)))); } }
+        internal static swm.Brush WindowBackground { get { return (swm.Brush)(windowBackground ?? (windowBackground = new swm.SolidColorBrush(swm.Color.FromRgb(250, 250, 250)))); } }
+        internal static swm.Brush InfoBackground { get { return (swm.Brush)(infoBackground ?? (infoBackground = new swm.SolidColorBrush(swm.Color.FromRgb(255, 253, 245)))); } }
 
         internal static void Apply(Window window)
         {

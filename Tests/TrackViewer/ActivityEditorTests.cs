@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using NORVELIN.Menu;
@@ -97,6 +99,57 @@ namespace Tests.TrackViewer
                 Assert.True(simulation.ClockTime > clock);
                 Assert.NotEqual(first, picture());
             }
+        }
+
+        [Fact]
+        public void TheMapTakesTheFocusTheWheelGoesToWhenTheMouseEntersIt()
+        {
+            string route;
+            using (var viewer = Viewer(out route))
+            {
+                viewer.Show();
+                var map = viewer.Controls.OfType<NORVELIN.TrackViewer.Viewport.MapPanel>().Single();
+                typeof(Control).GetMethod("OnMouseEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(map, new object[] { EventArgs.Empty });
+                Application.DoEvents();
+                Assert.True(map.Focused);
+            }
+        }
+
+        [Fact]
+        public void RestrictedSpeedZoneDialogOpensWithoutWpfAndSavesItsValues()
+        {
+            string route;
+            var editor = Viewer(out route).ActivityEditor;
+            editor.EditRestrictedSpeedZones();
+            var window = Application.OpenForms.OfType<ActivityRestrictedSpeedZoneWindow>().Single();
+            Func<Control, IEnumerable<Control>> all = null;
+            all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+            all(window).OfType<ListView>().Single().Items[0].Selected = true;
+            all(window).OfType<NumericUpDown>().First().Value = 60;
+            all(window).OfType<Button>().Single(b => b.Text == "Save values").PerformClick();
+            window.Close();
+            Assert.Equal(60, editor.CurrentActivity.RestrictedSpeedZones[0].SpeedKph);
+        }
+
+        [Fact]
+        public void ASavedPathIsUnmodifiedUntilEditedAgain()
+        {
+            string route;
+            var viewer = Viewer(out route);
+            var path = viewer.PathEditor;
+            viewer.DrawArea.ShiftToLocation(path.CurrentTrainPath.FirstNode.Location);
+            viewer.DrawArea.SetMouse(Point.Empty);
+            Assert.True(path.PlaceWaitPoint(60));
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += delegate { foreach (Form box in Application.OpenForms.OfType<Form>().Where(f => f.Modal).ToList()) box.Close(); };
+                timer.Start();
+                Assert.True(viewer.ActivityEditor.Save());
+                // Nothing is left to save, so closing asks nothing.
+                Assert.True(viewer.ActivityEditor.CanDiscardModifiedActivity());
+            }
+            Assert.True(path.PlaceWaitPoint(120));
+            Assert.True(path.HasModifiedPath);
         }
     }
 }

@@ -76,6 +76,8 @@ namespace NORVELIN.TrackViewer.Editing
         public string PathId, PathName, PathStart, PathEnd, FilePath;
         public PathFlags PathFlags;
         public TrainpathNode FirstNode;
+        /// <summary>Edited since it was read or last written.</summary>
+        internal bool IsModified;
 
         public Trainpath()
         {
@@ -208,7 +210,7 @@ namespace NORVELIN.TrackViewer.Editing
 
         public Trainpath CurrentTrainPath { get; private set; }
         public bool EditingIsActive { get; set; }
-        public bool HasModifiedPath { get; private set; }
+        public bool HasModifiedPath { get { return CurrentTrainPath.IsModified; } }
         public event Action ChangedPath;
 
         public PathEditor(RouteData routeData, DrawTrackDB drawTrackDB, DrawArea drawArea, Trainpath path)
@@ -258,7 +260,7 @@ namespace NORVELIN.TrackViewer.Editing
 
         void Changed()
         {
-            HasModifiedPath = true;
+            CurrentTrainPath.IsModified = true;
             ChangedPath?.Invoke();
         }
 
@@ -402,6 +404,7 @@ namespace NORVELIN.TrackViewer.Editing
             }
             sb.Append("\t)\r\n)\r\n");
             File.WriteAllText(path.FilePath, sb.ToString(), Encoding.Unicode);
+            path.IsModified = false;
         }
     }
 

@@ -109,6 +109,8 @@ namespace NORVELIN.TrackViewer
             map.MouseMove += MapMouseMove;
             map.MouseDown += (s, e) => dragFrom = e.Location;
             map.MouseClick += MapMouseClick;
+            // Mono sends the wheel to the focused control.
+            map.MouseEnter += (s, e) => map.Focus();
             map.MouseWheel += (s, e) =>
             {
                 DrawArea.Zoom(e.Delta > 0 ? 1.25 : 0.8, e.Location);

@@ -62,7 +62,7 @@ namespace Tests.Simulation
             Assert.Equal(new object[] { -1, MstsSignalAspect.STOP }, State(signal));
             simulator.Update(1);
             Assert.Equal(new object[] { player.Number, MstsSignalAspect.CLEAR_2 }, State(signal));
-            while (simulator.ClockTime < 29822)
+            while (simulator.ClockTime < 29830)
                 simulator.Update(1);
             Assert.Equal(new object[] { -1, MstsSignalAspect.STOP }, State(signal));
             Assert.NotEqual(signal.TCReference, player.PresentPosition[0].TCSectionIndex);

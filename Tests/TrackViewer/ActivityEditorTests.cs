@@ -73,7 +73,7 @@ namespace Tests.TrackViewer
         {
             string route;
             var viewer = Viewer(out route);
-            using (var simulation = new ActivitySimulationController(viewer, viewer.ActivityEditor) { SpeedFactor = 10 })
+            using (var simulation = new ActivitySimulationController(viewer, viewer.ActivityEditor) { SpeedFactor = 40 })
             {
                 Assert.True(simulation.Reload(viewer.ActivityEditor.GetSimulationDefaultTimeSeconds(), true));
                 // The trains as the map shows them, once the simulation has some.

@@ -129,9 +129,10 @@ namespace Tests.Viewer3D
             {
                 var viewer = Program.Viewer;
                 ViewerCommands.Run(viewer, Keys.D1);
-                viewer.PlayerLocomotive.AccelerationMpSS = -1.2f;
-                for (var i = 0; i < 16; i++)
+                // The train brakes for platform 1 from 12 s on.
+                for (var i = 0; i < 64; i++)
                     game.Frame(0.25f);
+                Assert.True(viewer.PlayerLocomotive.AccelerationMpSS < -1);
                 var camera = viewer.Camera;
                 var eye = camera.CameraWorldLocation.Location;
                 Assert.InRange(camera.HeadMotion.LongShiftM, 0.04f, 0.05f);

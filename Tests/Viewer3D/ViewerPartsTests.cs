@@ -106,7 +106,7 @@ namespace Tests.Viewer3D
                 game.Frame(0.1f);
                 Assert.Equal(1, surface.PrecipitationExposure);
                 // The train stops with its wagon under the shed.
-                for (var i = 0; i < 10; i++)
+                for (var i = 0; i < 25; i++)
                     game.Frame(1);
                 Assert.Equal(0, surface.PrecipitationExposure);
                 Assert.Equal(1, game.Viewer.MaterialManager.PrecipitationShader.Parameters["stationCoverTileAndActive"].GetValueVector4().Z);

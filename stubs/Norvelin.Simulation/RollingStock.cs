@@ -1,5 +1,5 @@
 // Stands in for the rolling stock of the simulator core (TrainCar, MSTSWagon, MSTSLocomotive,
-// MSTSElectricLocomotive, MSTSControlUnit, lights, pantographs, cruise control): cars have the size,
+// MSTSElectricLocomotive, MSTSControlUnit, lights, pantographs, cruise control): cars have the size, mass,
 // shape and sound their .wag or .eng gives, and a locomotive's traction step runs through Vectron
 // control.
 using System;
@@ -128,12 +128,12 @@ namespace Norvelin.Simulation.RollingStocks
             return TrainBrakeController.EmergencyBraking ? "Emergency" : "Release";
         }
 
-        /// <summary>Traction step: the engine pulls with its MaxForce while its train moves, as far as Vectron control lets it.</summary>
+        /// <summary>Traction step: the engine pulls with its MaxForce while its train is below the speed it may have, as far as Vectron control lets it.</summary>
         public override void Update(float elapsedClockSeconds)
         {
             VectronControl.ReleaseTractionBlock(this);
             VectronControl.ReleaseDynamicBrakeWhileAccelerating(this);
-            MotiveForceN = VectronControl.LimitPositiveTraction(Train.SpeedMpS > 0 ? MaxForceN : 0, TractionBlocked, ControllerVolts);
+            MotiveForceN = VectronControl.LimitPositiveTraction(Train.SpeedMpS < Train.RunSpeedMpS ? MaxForceN : 0, TractionBlocked, ControllerVolts);
             PowerSupply.Update();
         }
     }

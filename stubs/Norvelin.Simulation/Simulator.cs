@@ -1,6 +1,6 @@
 // Stands in for the simulator core: reads the activity and its route, builds the player train and the
 // AI trains of the activity's services from their consists, puts them on their paths and moves each
-// started train along its path at the constant speed its consist allows.
+// started train along its path, up to the speed its consist allows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -118,7 +118,7 @@ namespace Norvelin.Simulation
             train.Simulator = this;
             train.Name = service;
             train.Number = Trains.Count + Waiting.Count;
-            train.SpeedMpS = train.TrainMaxSpeedMpS = train.AllowedMaxSpeedMpS = consist.MaxVelocity.A;
+            train.TrainMaxSpeedMpS = train.AllowedMaxSpeedMpS = consist.MaxVelocity.A;
             train.signalRef = Signals;
             foreach (var wagon in consist.WagonList)
             {
@@ -135,11 +135,11 @@ namespace Norvelin.Simulation
             return train;
         }
 
-        /// <summary>A car of the kind, size, force, shape and sound its .wag or .eng gives.</summary>
+        /// <summary>A car of the kind, size, mass, force, shape and sound its .wag or .eng gives.</summary>
         static TrainCar LoadCar(string path)
         {
             string type = null, wagonType = null, shape = null, sound = null;
-            float width = 0, height = 0, length = 0, force = 0;
+            float width = 0, height = 0, length = 0, mass = 0, force = 0;
             var capacity = 0;
             using (var stf = new STFReader(path, false))
                 stf.ParseFile(new[] {
@@ -155,6 +155,7 @@ namespace Norvelin.Simulation
                             length = stf.ReadFloat(STFReader.UNITS.Distance, null);
                             stf.SkipRestOfBlock();
                         }),
+                        new STFReader.TokenProcessor("mass", () => mass = stf.ReadFloatBlock(STFReader.UNITS.Mass, null)),
                         new STFReader.TokenProcessor("ortspassengercapacity", () => capacity = stf.ReadIntBlock(null)) })),
                     new STFReader.TokenProcessor("engine", () => stf.ParseBlock(new[] {
                         new STFReader.TokenProcessor("type", () => type = stf.ReadStringBlock(null)),
@@ -167,6 +168,7 @@ namespace Norvelin.Simulation
             car.CarWidthM = width;
             car.CarHeightM = height;
             car.CarLengthM = length;
+            car.MassKG = mass;
             car.PassengerCapacity = capacity;
             car.HasPassengerCapacity = capacity > 0;
             car.MainShapeFileName = shape;

@@ -146,10 +146,13 @@ namespace Norvelin.Simulation.Physics
             return signalRef.TrackCircuitList[ValidRoute[0][i].TCSectionIndex];
         }
 
-        /// <summary>The route element at the distance: of the front the one it is in or leaves, of the rear the one it is in or enters.</summary>
+        /// <summary>
+        /// The route element at the distance: of the front the one it is in or leaves, of the rear the one it is in or enters.
+        /// A front that float sums put up to a centimetre past its limit at a section's start still leaves the section before.
+        /// </summary>
         int Index(float distance, bool rear)
         {
-            return Math.Max(0, Starts.FindLastIndex(s => rear ? s <= distance : s < distance));
+            return Math.Max(0, Starts.FindLastIndex(s => rear ? s <= distance : s < distance - 0.01f));
         }
 
         /// <summary>The path as track-circuit sections, from the start of the node the rear stands on to the path's end, and its wait points.</summary>

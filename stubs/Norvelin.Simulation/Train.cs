@@ -1,5 +1,6 @@
 // Stands in for the trains of the simulator core (Physics.Train, AIs.AITrain, AIs.AI): a train keeps
-// its cars on the track behind its front traveller and runs along its path at a constant speed.
+// its cars on the track behind its front traveller and runs along its path, speeding up by its locomotives'
+// traction force over its mass and braking at the same rate to stop where it is held.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,8 +25,10 @@ namespace Norvelin.Simulation.Physics
         public string Name;
         public int Number;
         public float SpeedMpS;
-        /// <summary>The consist's speed, which the stand-in's trains run at.</summary>
+        /// <summary>The consist's speed, which the stand-in's trains run up to.</summary>
         public float TrainMaxSpeedMpS, AllowedMaxSpeedMpS;
+        /// <summary>The speed the train may have now: its allowed speed, or less where it must brake to stop where it is held.</summary>
+        internal float RunSpeedMpS;
         public float DistanceTravelledM;
         public Direction MUDirection = Direction.Forward;
         public string RunMode = "";
@@ -182,18 +185,30 @@ namespace Norvelin.Simulation.Physics
             RearTDBTraveller = new Traveller(traveller, Traveller.TravellerDirection.Backward);
         }
 
-        /// <summary>Runs on at the train's speed, as far as its signals, the track ahead and its stops let it, until its front reaches the end of the path.</summary>
+        /// <summary>
+        /// Runs on as far as its signals, the track ahead and its stops let it, until its front reaches the end of the path:
+        /// its locomotives' traction force over its mass speeds it up to its allowed speed, and it brakes at the rate of
+        /// their full force in time to stop where it is held.
+        /// </summary>
         internal void Update(float elapsedClockSeconds)
         {
-            var distance = Math.Min(SpeedMpS * elapsedClockSeconds, Math.Min(PathLeftM, Authority()));
-            PathLeftM -= distance;
-            DistanceTravelledM += distance;
-            if (PathLeftM <= 0)
-                SpeedMpS = 0;
-            FrontTDBTraveller.Move(distance);
-            PlaceCars();
+            var limit = Math.Min(PathLeftM, Authority());
+            var mass = Cars.OfType<MSTSWagon>().Sum(car => car.MassKG);
+            var locomotives = Cars.OfType<MSTSLocomotive>().ToList();
+            RunSpeedMpS = Math.Min(AllowedMaxSpeedMpS, (float)Math.Sqrt(2 * limit * locomotives.Sum(l => l.MaxForceN) / mass));
             foreach (var car in Cars)
                 car.Update(elapsedClockSeconds);
+            var speed = Math.Min(SpeedMpS + locomotives.Sum(l => l.MotiveForceN) / mass * elapsedClockSeconds, RunSpeedMpS);
+            var distance = Math.Min(speed * elapsedClockSeconds, limit);
+            // Where it reaches its limit, it stands.
+            speed = distance < limit ? speed : 0;
+            foreach (var car in Cars)
+                car.AccelerationMpSS = (speed - SpeedMpS) / elapsedClockSeconds;
+            SpeedMpS = speed;
+            PathLeftM -= distance;
+            DistanceTravelledM += distance;
+            FrontTDBTraveller.Move(distance);
+            PlaceCars();
             Moved(distance);
         }
     }

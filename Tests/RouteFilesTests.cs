@@ -140,8 +140,8 @@ namespace Tests
         {
             var route = NORVELIN.Menu.Route.GetRoutes(new NORVELIN.Menu.Folder(Install)).Single();
             Assert.Equal(new[] { "Test Route", "TESTROUTE" }, new[] { route.Name, route.RouteID });
-            Assert.Equal(new[] { "Blocker", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, false).Select(p => p.Name));
-            Assert.Equal(new[] { "Blocker", "Broken", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, true).Select(p => p.Name));
+            Assert.Equal(new[] { "Ahead", "Blocker", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, false).Select(p => p.Name));
+            Assert.Equal(new[] { "Ahead", "Blocker", "Broken", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, true).Select(p => p.Name));
             Assert.Equal("Testville", NORVELIN.Menu.Path.GetPath(route, "testpath", false).End);
             Assert.Null(NORVELIN.Menu.Path.GetPath(route, "TESTAI", false));
             Assert.False(NORVELIN.Menu.Path.GetPath(route, "TESTAI", true).IsPlayerPath);

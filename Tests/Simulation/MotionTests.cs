@@ -63,5 +63,20 @@ namespace Tests.Simulation
                 Assert.Equal(0, Gap(train, 7.596f, 186.824f), 2);
             }
         }
+
+        [Fact]
+        public void ATrainOccupiesItsSectionsFromItsStart()
+        {
+            // The AI train starts beyond the signal with the player; it runs to the yard, and the player follows to platform 1.
+            using (var game = Start("AHEADACT"))
+            {
+                var player = Program.Simulator.OriginalPlayerTrain;
+                game.Frame(0.25f);
+                Assert.Equal(Train.END_AUTHORITY.SIGNAL, player.EndAuthorityType[0]);
+                RunTo(game, 29800, 0.25f);
+                Assert.Equal(0, Gap(Program.Simulator.AI.AITrains.Single(), 10.907f, 211.596f), 1);
+                Assert.Equal(0, Gap(player, 21.488f, 265.609f), 1);
+            }
+        }
     }
 }

@@ -104,6 +104,7 @@ namespace Norvelin.Simulation
             OriginalPlayerTrain = LoadTrain(file.Player_Service_Definition.Name, new AITrain { TrainType = Train.TRAINTYPE.PLAYER });
             PlayerLocomotive = OriginalPlayerTrain.Cars.OfType<MSTSLocomotive>().FirstOrDefault();
             Trains.Add(OriginalPlayerTrain);
+            OriginalPlayerTrain.Locate(true);
             if (file.Traffic_Definition != null)
                 foreach (var service in file.Traffic_Definition.ServiceDefinitionList)
                     Waiting.Add((AITrain)LoadTrain(service.Name, new AITrain { TrainType = Train.TRAINTYPE.AI, StartTime = service.Time }));
@@ -186,6 +187,8 @@ namespace Norvelin.Simulation
             foreach (var train in Waiting.Where(t => t.StartTime <= ClockTime).ToList())
             {
                 Waiting.Remove(train);
+                // It occupies its sections before any train moves.
+                train.Locate(true);
                 Trains.Add(train);
                 AI.AITrains.Add(train);
             }

@@ -1,8 +1,8 @@
 // Stands in for the track-circuit routing, station stops and passengers of the simulator core's trains
 // (Physics.Train): a train's path as track-circuit sections with its wait points, its front and rear on them; each
 // update it asks the signals ahead, reserves the free sections and runs no further than they and its next station
-// stop allow, occupies the sections under it, frees those behind, exchanges passengers at its stops and calls the
-// waypoint controllers where the simulator core calls them.
+// stop allow, occupies the sections under it (from when it enters the track), frees those behind, exchanges
+// passengers at its stops and calls the waypoint controllers where the simulator core calls them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -218,8 +218,8 @@ namespace Norvelin.Simulation.Physics
             StationsBoardingRestOfPaxes = new int[StationStops.Count];
         }
 
-        /// <summary>Front and rear on the route; a running train occupies the sections between them and gives up its reservations behind.</summary>
-        void Locate(bool running)
+        /// <summary>Front and rear on the route; a train on the track occupies the sections between them and gives up its reservations behind.</summary>
+        internal void Locate(bool running)
         {
             var front = PresentPosition[0];
             var back = PresentPosition[1];

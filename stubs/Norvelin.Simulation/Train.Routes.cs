@@ -1,8 +1,8 @@
 // Stands in for the track-circuit routing, station stops and passengers of the simulator core's trains
 // (Physics.Train): a train's path as track-circuit sections with its wait points, its front and rear on them; each
 // update it asks the signals ahead, reserves the free sections and runs no further than they and its next station
-// stop allow, occupies the sections under it, frees those behind, exchanges passengers at its stops and calls the
-// waypoint controllers where the simulator core calls them.
+// stop allow, occupies the sections under it (from when it enters the track), frees those behind, exchanges
+// passengers at its stops and calls the waypoint controllers where the simulator core calls them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -146,10 +146,13 @@ namespace Norvelin.Simulation.Physics
             return signalRef.TrackCircuitList[ValidRoute[0][i].TCSectionIndex];
         }
 
-        /// <summary>The route element at the distance: of the front the one it is in or leaves, of the rear the one it is in or enters.</summary>
+        /// <summary>
+        /// The route element at the distance: of the front the one it is in or leaves, of the rear the one it is in or enters.
+        /// A front that float sums put up to a centimetre past its limit at a section's start still leaves the section before.
+        /// </summary>
         int Index(float distance, bool rear)
         {
-            return Math.Max(0, Starts.FindLastIndex(s => rear ? s <= distance : s < distance));
+            return Math.Max(0, Starts.FindLastIndex(s => rear ? s <= distance : s < distance - 0.01f));
         }
 
         /// <summary>The path as track-circuit sections, from the start of the node the rear stands on to the path's end, and its wait points.</summary>
@@ -215,8 +218,8 @@ namespace Norvelin.Simulation.Physics
             StationsBoardingRestOfPaxes = new int[StationStops.Count];
         }
 
-        /// <summary>Front and rear on the route; a running train occupies the sections between them and gives up its reservations behind.</summary>
-        void Locate(bool running)
+        /// <summary>Front and rear on the route; a train on the track occupies the sections between them and gives up its reservations behind.</summary>
+        internal void Locate(bool running)
         {
             var front = PresentPosition[0];
             var back = PresentPosition[1];

@@ -1,11 +1,12 @@
 // Stands in for the rolling stock of the simulator core (TrainCar, MSTSWagon, MSTSLocomotive,
 // MSTSElectricLocomotive, MSTSControlUnit, lights, pantographs, cruise control): cars have the size,
-// shape and sound their .wag or .eng gives, and a locomotive's traction step runs through Vectron
-// control.
+// shape, sound and lights their .wag or .eng gives and the tunnel lengths around them, and a
+// locomotive's traction step runs through Vectron control.
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Norvelin.Common;
+using Norvelin.Parsers.Msts;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks.SubSystems;
 using Norvelin.Simulation.RollingStocks.SubSystems.PowerSupplies;
@@ -38,6 +39,7 @@ namespace Norvelin.Simulation.RollingStocks
         public float TrackSwitchSoundTriggered;
         internal int FrontNode = -1, FrontSection = -1;
         public CarTunnelInfo CarTunnelData = new CarTunnelInfo();
+        public List<Light> Lights = new List<Light>();
         public Matrix VibrationInverseMatrix = Matrix.Identity;
         public Vector3 VibrationHeadRotRad;
         public Vector2 VibrationHeadTransM;
@@ -77,6 +79,34 @@ namespace Norvelin.Simulation.RollingStocks
         public float? FrontPositionBeyondStartOfTunnel;
         public float? LengthMOfTunnelAheadFront;
         public float? LengthMOfTunnelBehindRear;
+
+        public CarTunnelInfo() { }
+
+        /// <summary>Of a car whose front the traveller stands at, facing its rear: the tunnel behind and ahead of the front and behind the rear.</summary>
+        internal CarTunnelInfo(Simulator simulator, Traveller front, float lengthM)
+        {
+            var rear = new Traveller(front);
+            rear.Move(lengthM);
+            FrontPositionBeyondStartOfTunnel = Tunnel(simulator, front);
+            LengthMOfTunnelAheadFront = Tunnel(simulator, new Traveller(front, Traveller.TravellerDirection.Backward));
+            LengthMOfTunnelBehindRear = Tunnel(simulator, rear);
+        }
+
+        /// <summary>How far the track sections of tunnel shapes run on the way the traveller faces; null where it stands on none.</summary>
+        static float? Tunnel(Simulator simulator, Traveller traveller)
+        {
+            float? length = null;
+            var t = new Traveller(traveller);
+            Norvelin.Formats.Msts.TrackShape shape;
+            while (t.TrackVectorSectionIndex >= 0 && simulator.TSectionDat.TrackShapes.TryGetValue(simulator.TDB.TrackDB.TrackNodes[t.TrackNodeIndex].TrVectorNode.TrVectorSections[t.TrackVectorSectionIndex].ShapeIndex, out shape) && shape.TunnelShape)
+            {
+                var section = Traveller.Length(t.GetCurrentSection());
+                length = (length ?? 0) + section - t.MoveInSection(section);
+                if (!t.NextSection())
+                    break;
+            }
+            return length;
+        }
     }
 
     public class MSTSWagon : TrainCar
@@ -197,6 +227,29 @@ namespace Norvelin.Simulation.RollingStocks
             UnitSide = unitSide;
             States = states;
         }
+
+        /// <summary>
+        /// The lights of a .wag/.eng Lights ( n Light ( Type ( 0 glow, 1 cone ) Conditions ( Headlight ( n ) Unit ( n ) ) States ( n State (…) … ) ) … ):
+        /// a light with a headlight condition is a headlight, one with only a unit condition a lamp, one with neither always lit.
+        /// </summary>
+        internal static List<Light> Read(STFReader stf)
+        {
+            var lights = new List<Light>();
+            stf.ParseBlock(new[] { new STFReader.TokenProcessor("light", () =>
+            {
+                int type = 0, headlight = 0, unit = 0;
+                var states = new List<LightState>();
+                stf.ParseBlock(new[] {
+                    new STFReader.TokenProcessor("type", () => type = stf.ReadIntBlock(null)),
+                    new STFReader.TokenProcessor("conditions", () => stf.ParseBlock(new[] {
+                        new STFReader.TokenProcessor("headlight", () => headlight = stf.ReadIntBlock(null)),
+                        new STFReader.TokenProcessor("unit", () => unit = stf.ReadIntBlock(null)) })),
+                    new STFReader.TokenProcessor("states", () => stf.ParseBlock(new[] { new STFReader.TokenProcessor("state", () => states.Add(LightState.Read(stf))) })) });
+                lights.Add(new Light(lights.Count, (LightType)type, headlight != 0 ? LightHandleCondition.Headlight : unit != 0 ? LightHandleCondition.Lamps : LightHandleCondition.Always,
+                    LightControlCondition.None, states));
+            }) });
+            return lights;
+        }
     }
 
     public class LightState
@@ -211,6 +264,33 @@ namespace Norvelin.Simulation.RollingStocks
             Color = color;
             Position = position;
             Azimuth = azimuth;
+        }
+
+        /// <summary>State ( LightColour ( aarrggbb ) Position ( x y z ) Azimuth ( a b c ) Radius ( m ) ), its colour packed as the viewer's (aabbggrr).</summary>
+        internal static LightState Read(STFReader stf)
+        {
+            uint color = 0;
+            float radius = 0;
+            Vector3 position = Vector3.Zero, azimuth = Vector3.Zero;
+            Func<Vector3> vector = () =>
+            {
+                stf.MustMatch("(");
+                var v = new Vector3(stf.ReadFloat(STFReader.UNITS.None, null), stf.ReadFloat(STFReader.UNITS.None, null), stf.ReadFloat(STFReader.UNITS.None, null));
+                stf.SkipRestOfBlock();
+                return v;
+            };
+            stf.ParseBlock(new[] {
+                new STFReader.TokenProcessor("lightcolour", () =>
+                {
+                    stf.MustMatch("(");
+                    var argb = stf.ReadHex(null);
+                    stf.SkipRestOfBlock();
+                    color = argb & 0xff00ff00 | (argb & 0xff) << 16 | argb >> 16 & 0xff;
+                }),
+                new STFReader.TokenProcessor("position", () => position = vector()),
+                new STFReader.TokenProcessor("azimuth", () => azimuth = vector()),
+                new STFReader.TokenProcessor("radius", () => radius = stf.ReadFloatBlock(STFReader.UNITS.Distance, null)) });
+            return new LightState(color, position, azimuth, 0, radius);
         }
     }
 }

@@ -49,6 +49,7 @@ namespace Norvelin.Simulation
                     : traffic == null ? Enumerable.Empty<int>() : traffic.TrafficDetails.Where(i => i.PlatformStartID == item.PlatformStartID).Select(i => i.DepartTime);
                 train.AddStop(new Train.StationStop { PlatformItem = platform, PlatformReference = item.PlatformStartID, DepartTime = booked.FirstOrDefault() });
             }
+            train.AwaitPassengers();
         }
 
         internal void AddTrain(Train train)

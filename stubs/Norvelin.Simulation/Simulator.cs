@@ -1,4 +1,4 @@
-// Stands in for the simulator core: reads the activity and its route, builds the player train and the
+// Stands in for the simulator core: reads the activity (and its weather) and its route, builds the player train and the
 // AI trains of the activity's services from their consists, puts them on their paths and moves each
 // started train along its path at the constant speed its consist allows.
 using System;
@@ -11,6 +11,7 @@ using Norvelin.Simulation.AIs;
 using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks;
 using NORVELIN.Common;
+using NORVELIN.Scripting.Api;
 using NORVELIN.Settings;
 
 namespace Norvelin.Simulation
@@ -73,6 +74,8 @@ namespace Norvelin.Simulation
         readonly List<AITrain> Waiting = new List<AITrain>();
         // Every electric locomotive draws from this one station.
         readonly PowerSupplyStation PowerSupply = new PowerSupplyStation { IsDefault = true };
+        // Per advanced weather (Clear, Cloudy, Overcast, Foggy day, Rain/snowing day, Heavy rain/snow, Storm): precipitation, fog distance (m), wind (m/s).
+        static readonly float[] Precipitation = { 0, 0, 0, 0, 0.5f, 0.8f, 1 }, Fog = { 100000, 50000, 20000, 300, 5000, 2000, 1000 }, Wind = { 1, 3, 5, 1, 5, 9, 15 };
 
         /// <param name="option">Not read by the stand-in.</param>
         public Simulator(UserSettings settings, string activityPath, bool option)
@@ -84,6 +87,11 @@ namespace Norvelin.Simulation
             RoutePathName = Path.GetFileName(RoutePath);
             TDB = new TrackDatabaseFile(Path.Combine(RoutePath, trk.Tr_RouteFile.FileName + ".tdb"));
             TSectionDat = RouteGlobal.LoadSections(RouteGlobal.GetTrackSectionsPath(RoutePath), RoutePath, trk);
+            // A generated passenger for each shape beside the program, for every season.
+            var passengers = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content", "GeneratedPassengers");
+            if (Directory.Exists(passengers))
+                foreach (var file in Directory.GetFiles(passengers, "*.s"))
+                    GeneratedPlatformPassengerList.Models.Add(new PassengerModel { ShapeName = Path.GetFileName(file) });
         }
 
         public void SetActivity(string activityPath)
@@ -94,6 +102,11 @@ namespace Norvelin.Simulation
             ClockTime = header.StartTime.Hour * 3600 + header.StartTime.Minute * 60 + header.StartTime.Second;
             WeatherType = header.Weather;
             Season = header.Season;
+            // The advanced weather, or where the activity gives none, clear or a rain/snowing day as its weather says.
+            var weather = header.ORTSANWeatherAdv >= 0 ? Math.Min(header.ORTSANWeatherAdv, 6) : WeatherType == WeatherType.Clear ? 0 : 4;
+            Weather.PricipitationIntensityPPSPM2 = Precipitation[weather];
+            Weather.FogDistance = Fog[weather];
+            Weather.WindAverageSpeedMpS = Weather.WindInstantaneousSpeedMpS = Wind[weather];
             ActivityRun = new Activity(Activity, ClockTime);
         }
 
@@ -126,6 +139,7 @@ namespace Norvelin.Simulation
                 car.Train = train;
                 car.Flipped = wagon.Flip;
                 car.CarID = train.Number + " - " + wagon.UiD;
+                car.CarOutsideTempC = Season == SeasonType.Winter && WeatherType == WeatherType.Snow ? -2 : 15;
                 train.Cars.Add(car);
                 if (car is MSTSElectricLocomotive electric)
                     PowerSupply.Consuptors.Add(electric);
@@ -135,12 +149,13 @@ namespace Norvelin.Simulation
             return train;
         }
 
-        /// <summary>A car of the kind, size, force, shape and sound its .wag or .eng gives.</summary>
+        /// <summary>A car of the kind, size, force, shape, sound and lights its .wag or .eng gives; an electric locomotive with the pantographs its shape names, raised.</summary>
         static TrainCar LoadCar(string path)
         {
             string type = null, wagonType = null, shape = null, sound = null;
             float width = 0, height = 0, length = 0, force = 0;
             var capacity = 0;
+            var lights = new List<Light>();
             using (var stf = new STFReader(path, false))
                 stf.ParseFile(new[] {
                     new STFReader.TokenProcessor("wagon", () => stf.ParseBlock(new[] {
@@ -155,7 +170,8 @@ namespace Norvelin.Simulation
                             length = stf.ReadFloat(STFReader.UNITS.Distance, null);
                             stf.SkipRestOfBlock();
                         }),
-                        new STFReader.TokenProcessor("ortspassengercapacity", () => capacity = stf.ReadIntBlock(null)) })),
+                        new STFReader.TokenProcessor("ortspassengercapacity", () => capacity = stf.ReadIntBlock(null)),
+                        new STFReader.TokenProcessor("lights", () => lights = Light.Read(stf)) })),
                     new STFReader.TokenProcessor("engine", () => stf.ParseBlock(new[] {
                         new STFReader.TokenProcessor("type", () => type = stf.ReadStringBlock(null)),
                         new STFReader.TokenProcessor("maxforce", () => force = stf.ReadFloatBlock(STFReader.UNITS.Force, null)) })) });
@@ -171,6 +187,16 @@ namespace Norvelin.Simulation
             car.HasPassengerCapacity = capacity > 0;
             car.MainShapeFileName = shape;
             car.MainSoundFileName = sound;
+            car.Lights = lights;
+            // Pantographs 1 to the highest number (1 where none) its shape's PANTO… matrices name, raised.
+            var shapePath = Path.Combine(Path.GetDirectoryName(path), shape ?? "");
+            if (car is MSTSElectricLocomotive && File.Exists(shapePath))
+            {
+                var pantographs = new ShapeFile(shapePath, false).shape.matrices.Select(m => (m.Name ?? "").ToUpperInvariant()).Where(n => n.StartsWith("PANTO"))
+                    .Select(n => Math.Max(1, n.FirstOrDefault(c => c >= '1' && c <= '9') - '0')).DefaultIfEmpty().Max();
+                for (var i = 0; i < pantographs; i++)
+                    car.Pantographs.List.Add(new Pantograph { State = PantographState.Up });
+            }
             TrainCar.WagonTypes kind;
             if (Enum.TryParse(wagonType, true, out kind))
                 car.WagonType = kind;
@@ -190,6 +216,10 @@ namespace Norvelin.Simulation
             foreach (var train in Trains)
                 train.Update(elapsedClockSeconds);
             UpdateWaypoints();
+            // The cab is in a tunnel while the player locomotive's front is, a car while either end of one of its train is.
+            var player = PlayerLocomotive;
+            PlayerCarIsInTunnel = CabInDarkTunnel = player != null && player.CarTunnelData.FrontPositionBeyondStartOfTunnel.HasValue;
+            CarInDarkTunnel = player != null && player.Train.Cars.Any(c => c.CarTunnelData.FrontPositionBeyondStartOfTunnel.HasValue || c.CarTunnelData.LengthMOfTunnelBehindRear.HasValue);
             PowerSupply.Update();
             // Two trains meet while their fronts are within 200 m; a leading locomotive greets with its horn or not, once a meeting.
             foreach (var train in Trains)
@@ -232,7 +262,7 @@ namespace Norvelin.Simulation
         public void Warning(string message) { Message(ConfirmLevel.Warning, message); }
     }
 
-    /// <summary>The weather now: the stand-in's stays as it starts, calm and clear.</summary>
+    /// <summary>The weather now: the stand-in's stays as the activity starts it.</summary>
     public class Weather
     {
         public float FogDistance = 100000;
@@ -240,21 +270,20 @@ namespace Norvelin.Simulation
         public float WindAverageSpeedMpS, WindInstantaneousSpeedMpS;
     }
 
-    /// <summary>The passenger models to show on platforms; the stand-in's activities name none.</summary>
+    /// <summary>The passenger models to show on platforms.</summary>
     public class PassengerDataFile
     {
         public readonly List<PassengerModel> Models = new List<PassengerModel>();
 
+        /// <summary>Every model serves every season.</summary>
         public string GetRandomShape(Random random, bool winter)
         {
-            var models = Models.Where(m => m.Winter == winter).ToList();
-            return models.Count > 0 ? models[random.Next(models.Count)].ShapeName : null;
+            return Models.Count > 0 ? Models[random.Next(Models.Count)].ShapeName : null;
         }
     }
 
     public class PassengerModel
     {
         public string ShapeName;
-        public bool Winter;
     }
 }

@@ -345,20 +345,26 @@ namespace Norvelin.Simulation.Physics
                 Arrive();
         }
 
-        /// <summary>At the station: the platform's passengers are made up for the stops after it, and a player train's platform rule set.</summary>
-        void Arrive()
+        /// <summary>The passengers waiting on the next stop's platform, made up for the stops after it before the train comes.</summary>
+        internal void AwaitPassengers()
         {
-            var stop = StationStops[0];
-            var platform = stop.PlatformItem;
-            AtStation = true;
-            stop.ActualArrival = (int)Simulator.ClockTime;
-            if (platform.PassengerList.Count == 0 && StationStops.Count > 1)
+            var platform = StationStops.Count > 1 ? StationStops[0].PlatformItem : null;
+            if (platform != null && platform.PassengerList.Count == 0)
                 for (var i = 0; i < platform.NumPassengersWaiting; i++)
                 {
                     var to = Simulator.Random.Next(1, StationStops.Count);
                     platform.PassengerList.Add(new Passenger { DepartureStation = ActualStationNumber, DepartureStationName = platform.Name, ArrivalStation = ActualStationNumber + to,
                         StationOrderIndex = ActualStationNumber + to, ArrivalStationName = StationStops[to].PlatformItem.Name });
                 }
+        }
+
+        /// <summary>At the station: its passengers counted, and a player train's platform rule set.</summary>
+        void Arrive()
+        {
+            var stop = StationStops[0];
+            var platform = stop.PlatformItem;
+            AtStation = true;
+            stop.ActualArrival = (int)Simulator.ClockTime;
             ActualPassengerCountAtStation = StationsBoardingRestOfPaxes[ActualStationNumber] = platform.PassengerList.OfType<Passenger>().Count(p => p.DepartureStation == ActualStationNumber);
             if (IsActualPlayerTrain)
             {
@@ -414,6 +420,7 @@ namespace Norvelin.Simulation.Physics
             StationStops.RemoveAt(0);
             ActualStationNumber++;
             AtStation = false;
+            AwaitPassengers();
         }
 
         /// <summary>

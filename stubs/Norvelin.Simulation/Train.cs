@@ -154,7 +154,7 @@ namespace Norvelin.Simulation.Physics
                 Simulator.TDB.TrackDB.TrackNodes[junction.Key].TrJunctionNode.SelectedRoute = junction.Value;
         }
 
-        /// <summary>Lines the cars up behind the front, each facing the way the train runs.</summary>
+        /// <summary>Lines the cars up behind the front, each facing the way the train runs, and notes the tunnel around each.</summary>
         void PlaceCars()
         {
             var traveller = new Traveller(FrontTDBTraveller);
@@ -167,11 +167,12 @@ namespace Norvelin.Simulation.Physics
                 car.FrontNode = traveller.TrackNodeIndex;
                 car.FrontSection = traveller.TrackVectorSectionIndex;
                 var front = traveller.WorldLocation;
+                car.CarTunnelData = new CarTunnelInfo(Simulator, traveller, car.CarLengthM);
                 traveller.Move(car.CarLengthM);
                 var rear = traveller.WorldLocation;
                 var d = WorldLocation.GetDistance2D(rear, front);
-                // XNA axes: Z is negated, and the car's front lies along its own -Z axis (Vector3.Forward).
-                var matrix = Matrix.CreateRotationY((float)Math.Atan2(-d.X, d.Y));
+                // XNA axes: Z is negated, and the car's front lies along its own -Z axis (Vector3.Forward); a flipped car faces back.
+                var matrix = Matrix.CreateRotationY((float)(Math.Atan2(-d.X, d.Y) + (car.Flipped ? Math.PI : 0)));
                 matrix.Translation = new Vector3(rear.Location.X + d.X / 2, (rear.Location.Y + front.Location.Y) / 2, -rear.Location.Z - d.Y / 2);
                 // The car keeps its position object: viewer parts hold on to it.
                 var position = car.WorldPosition ?? (car.WorldPosition = new WorldPosition());

@@ -216,8 +216,8 @@ namespace Norvelin.Viewer3D.RollingStock
     }
 
     /// <summary>
-    /// The car's light state, set from the headlight control and the car's place in its train. The stand-in's cars
-    /// define no lights: the lit marker lamps shine as light cones from the car's ends, where the cone plan puts them.
+    /// The car's light state, set from the headlight control and the car's place in its train. The lit marker lamps
+    /// shine as light cones from the car's ends, where the cone plan puts them from the car's lights.
     /// </summary>
     public class LightDrawer
     {
@@ -234,7 +234,7 @@ namespace Norvelin.Viewer3D.RollingStock
         {
             Viewer = viewer;
             Car = car;
-            Plan = PositionalLightConeController.BuildPlan(car, new Light[0], 0xffffffff, 0xff0000ff);
+            Plan = PositionalLightConeController.BuildPlan(car, car.Lights, 0xffffffff, 0xff0000ff);
             car.NoUnitSideCar |= Plan.MarkNoUnitSideCar;
             car.ConeUnitSideCar |= Plan.MarkConeUnitSideCar;
         }

@@ -74,7 +74,7 @@ namespace Tests
             var curve = db.TrackNodes[2].TrVectorNode.TrVectorSections[1];
             Assert.Equal(new object[] { 2u, 2u, -1, 2, 100f }, new object[] { curve.SectionIndex, curve.ShapeIndex, curve.TileX, curve.TileZ, curve.Z });
             Assert.Equal(0.174533f, db.TrackNodes[4].TrVectorNode.TrVectorSections[0].AY);
-            Assert.Equal(new[] { 0, 1 }, db.TrackNodes[4].TrVectorNode.TrItemRefs);
+            Assert.Equal(new[] { 0, 1, 10, 11 }, db.TrackNodes[4].TrVectorNode.TrItemRefs);
             var platform = (PlatformItem)db.TrItemTable[0];
             Assert.Equal(new object[] { "Platform 1", "Testville", 12u, 1u, 11.069f, 206.52f, -1 }, new object[] { platform.ItemName, platform.Station, platform.PlatformNumPassengersWaiting, platform.LinkedPlatformItemId, platform.X, platform.Z, platform.TileX });
             var siding = (SidingItem)db.TrItemTable[3];
@@ -140,8 +140,8 @@ namespace Tests
         {
             var route = NORVELIN.Menu.Route.GetRoutes(new NORVELIN.Menu.Folder(Install)).Single();
             Assert.Equal(new[] { "Test Route", "TESTROUTE" }, new[] { route.Name, route.RouteID });
-            Assert.Equal(new[] { "Blocker", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, false).Select(p => p.Name));
-            Assert.Equal(new[] { "Blocker", "Broken", "Forced route", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, true).Select(p => p.Name));
+            Assert.Equal(new[] { "Blocker", "Forced route", "Into the tunnel", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, false).Select(p => p.Name));
+            Assert.Equal(new[] { "Blocker", "Broken", "Forced route", "Into the tunnel", "Main line", "To the yard", "Waypoints" }, NORVELIN.Menu.Path.GetPaths(route, true).Select(p => p.Name));
             Assert.Equal("Testville", NORVELIN.Menu.Path.GetPath(route, "testpath", false).End);
             Assert.Null(NORVELIN.Menu.Path.GetPath(route, "TESTAI", false));
             Assert.False(NORVELIN.Menu.Path.GetPath(route, "TESTAI", true).IsPlayerPath);

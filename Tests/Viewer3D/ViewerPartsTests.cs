@@ -1,11 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Norvelin.Formats.Msts;
 using Norvelin.Simulation;
-using Norvelin.Simulation.Physics;
 using Norvelin.Simulation.RollingStocks;
-using Norvelin.Simulation.Signalling;
 using Norvelin.Simulation.TALTAVAN;
 using Norvelin.Viewer3D;
 using Norvelin.Viewer3D.FENLELIX;
@@ -17,15 +16,28 @@ using Xunit;
 
 namespace Tests.Viewer3D
 {
-    /// <summary>The 014 parts the running viewer calls, on the test activity: the train runs past the platform under the shed.</summary>
+    /// <summary>
+    /// The 014 parts the running viewer calls, on the test activity (a winter's snowing day: the train runs to the platform under the
+    /// shed) and the rain activity (heavy rain: on from the platform into the tunnel, to Platform 2 there).
+    /// </summary>
     [Collection("Viewer")]
     public class ViewerPartsTests
     {
-        static Game Start(params string[] options)
+        static Game Start(params string[] options) { return Run("TESTACT", options); }
+
+        static Game Run(string activity, params string[] options)
         {
-            var game = Program.Start(new[] { Path.Combine(RouteFilesTests.RouteDir, "ACTIVITIES", "TESTACT.act") }.Concat(options).ToArray());
+            var game = Program.Start(new[] { Path.Combine(RouteFilesTests.RouteDir, "ACTIVITIES", activity + ".act") }.Concat(options).ToArray());
             game.Frame(0.1f);
             return game;
+        }
+
+        /// <summary>Runs whole seconds until the condition holds, for 5 minutes at most.</summary>
+        static void Until(Game game, Func<bool> condition)
+        {
+            for (var i = 0; i < 300 && !condition(); i++)
+                game.Frame(1);
+            Assert.True(condition());
         }
 
         static MSTSWagonViewer CarViewer(Game game, TrainCar car) { return (MSTSWagonViewer)game.Viewer.World.Trains.Cars[car]; }
@@ -71,45 +83,62 @@ namespace Tests.Viewer3D
         [Fact]
         public void PassengersWaitOnThePlatformOfTheNextStopAndGoWhenTheTrainLeaves()
         {
-            var models = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content", "GeneratedPassengers");
-            Directory.CreateDirectory(models);
-            File.Copy(Path.Combine(RouteFilesTests.Install, "TRAINS", "TRAINSET", "TESTCAR", "TESTCAR.s"), Path.Combine(models, "PAX.s"), true);
-            using (var game = Start())
+            using (var game = Run("RAINACT"))
             {
                 var viewer = game.Viewer;
-                viewer.Simulator.GeneratedPlatformPassengerList.Models.Add(new PassengerModel { ShapeName = "PAX.s", Winter = true });
-                viewer.PlayerTrain.ActualPassengerCountAtStation = 4;
-                viewer.PlayerTrain.StationStops.Add(new Train.StationStop { PlatformReference = 0, PlatformItem = new PlatformDetails() });
-                game.Frame(0.1f);
+                var train = viewer.PlayerTrain;
                 var passengers = viewer.World.Scenery.WorldFiles.Single().sceneryObjects.OfType<PlatformPassengerShape>().ToList();
                 var primitives = passengers.SelectMany(p => p.SharedShape.LodControls[0].DistanceLevels[0].Primitives).ToList();
                 Func<int> drawn = () => game.RenderProcess.CurrentFrame.Items[RenderPrimitiveGroup.World].Count(i => primitives.Contains(i.RenderPrimitive));
-                // On the platform's surface, 0.8 m above the rails.
-                Assert.Equal(4, passengers.Count);
+                // The activity's 6 passengers at Platform 1, as the placeholder beside the program, on the platform's surface 0.8 m above
+                // the rails; they stay while the train stands there.
+                Assert.Equal(6, passengers.Count);
                 Assert.All(passengers, p => Assert.Equal(0.8f, p.Location.XNAMatrix.M42, 3));
-                Assert.Equal(4, drawn());
-                viewer.PlayerTrain.StationStops.Clear();
+                Assert.Equal(6, drawn());
+                Until(game, () => train.AtStation);
+                Assert.Equal(6, drawn());
+                Until(game, () => !train.AtStation);
                 game.Frame(0.1f);
                 Assert.Equal(0, drawn());
             }
         }
 
         [Fact]
-        public void ACarUnderTheStationRoofGetsLessRain()
+        public void RainFromTheActivityWetsTheCarsAndSpraysOffTheirRoofsButNotUnderTheShed()
         {
-            using (var game = Start())
+            using (var game = Run("RAINACT"))
+            {
+                var train = game.Viewer.PlayerTrain;
+                var surface = CarViewer(game, train.Cars[1]).WeatherSurface.State;
+                // Before the shed the heavy rain reaches the wagon whole, wets it and sprays off the roofs at speed.
+                game.Frame(1);
+                Assert.Equal(1, surface.PrecipitationExposure);
+                var sprayed = false;
+                for (var i = 0; i < 300 && !train.AtStation; i++)
+                {
+                    game.Frame(1);
+                    sprayed |= game.RenderProcess.CurrentFrame.Items[RenderPrimitiveGroup.World].Any(item => item.RenderPrimitive is ParticlePrimitive);
+                }
+                Assert.True(sprayed && surface.Wetness > 0);
+                // The train stands at Platform 1 with its wagon under the shed.
+                game.Frame(1);
+                Assert.Equal(0, surface.PrecipitationExposure);
+            }
+        }
+
+        [Fact]
+        public void ACarInTheTunnelHasItsTunnelData()
+        {
+            using (var game = Run("RAINACT"))
             {
                 var simulator = game.Viewer.Simulator;
-                simulator.WeatherType = WeatherType.Rain;
-                simulator.Weather.PricipitationIntensityPPSPM2 = 0.5f;
-                var surface = CarViewer(game, simulator.PlayerLocomotive.Train.Cars[1]).WeatherSurface.State;
-                game.Frame(0.1f);
-                Assert.Equal(1, surface.PrecipitationExposure);
-                // The train stops with its wagon under the shed.
-                for (var i = 0; i < 10; i++)
-                    game.Frame(1);
-                Assert.Equal(0, surface.PrecipitationExposure);
-                Assert.Equal(1, game.Viewer.MaterialManager.PrecipitationShader.Parameters["stationCoverTileAndActive"].GetValueVector4().Z);
+                var cars = simulator.PlayerLocomotive.Train.Cars;
+                Assert.False(simulator.PlayerCarIsInTunnel);
+                // At Platform 2, whose far end lies 90 m into the 100 m tunnel: the 18 m locomotive, then the 20 m wagon.
+                Until(game, () => simulator.PlayerLocomotive.Train.StationStops.Count == 1 && simulator.PlayerLocomotive.Train.AtStation);
+                Assert.Equal(new double?[] { 90, 10, 72, 72, 28, 52 }, cars.SelectMany(c => new[] { c.CarTunnelData.FrontPositionBeyondStartOfTunnel,
+                    c.CarTunnelData.LengthMOfTunnelAheadFront, c.CarTunnelData.LengthMOfTunnelBehindRear }).Select(m => (double?)Math.Round(m.Value, 1)));
+                Assert.True(simulator.PlayerCarIsInTunnel && simulator.CabInDarkTunnel && simulator.CarInDarkTunnel);
             }
         }
 
@@ -119,11 +148,8 @@ namespace Tests.Viewer3D
             using (var game = Start())
             {
                 var simulator = game.Viewer.Simulator;
-                var car = simulator.PlayerLocomotive.Train.Cars[1];
-                var surface = CarViewer(game, car).WeatherSurface.State;
-                car.CarOutsideTempC = 0;
-                simulator.WeatherType = WeatherType.Snow;
-                simulator.Weather.PricipitationIntensityPPSPM2 = 1;
+                var surface = CarViewer(game, simulator.PlayerLocomotive.Train.Cars[1]).WeatherSurface.State;
+                // The activity's snow, at -2 °C: it settles and wets a little; the weather then clears.
                 for (var i = 0; i < 4; i++)
                     game.Frame(0.25f);
                 var wetness = surface.Wetness;
@@ -136,16 +162,29 @@ namespace Tests.Viewer3D
         }
 
         [Fact]
-        public void TheLightStateFollowsTheHeadlightControl()
+        public void MarkerLightsShineFromTheTrainsEndsWhereItsCarsLightsAre()
         {
             using (var game = Start())
             {
                 var locomotive = game.Viewer.PlayerLocomotive;
                 var lights = CarViewer(game, locomotive).lightDrawer;
+                // The middle of the white (or red) cones.
+                Func<bool, Vector3> cones = white =>
+                {
+                    var at = game.Viewer.ActiveLightCones.Where(c => c[2].Y > 0 == white).Select(c => new Vector3(c[0].X, c[0].Y, c[0].Z)).ToList();
+                    Assert.Equal(2, at.Count);
+                    return (at[0] + at[1]) / 2;
+                };
+                // With the headlight off only the wagon's red lamps shine, 1.2 m high; switched on, the engine's white ones 1.5 m high,
+                // 9.2 m ahead of its middle, 38.5 m from the red ones 10.3 m behind the wagon's.
                 Assert.Equal(0, lights.TrainHeadlight);
+                Assert.Equal(1.2f, cones(false).Y, 3);
+                Assert.DoesNotContain(game.Viewer.ActiveLightCones, c => c[2].Y > 0);
                 locomotive.Headlight[locomotive.LocoStation] = 2;
                 game.Frame(0.1f);
                 Assert.Equal(2, lights.TrainHeadlight);
+                Assert.Equal(1.5f, cones(true).Y, 3);
+                Assert.Equal(38.5f, Vector3.Distance(cones(true), cones(false)), 1);
             }
         }
 
@@ -164,7 +203,8 @@ namespace Tests.Viewer3D
             using (var game = Start())
             {
                 var locomotive = game.Viewer.PlayerLocomotive;
-                locomotive.Pantographs.List.Add(new Pantograph { State = PantographState.Up });
+                // TESTENG.s names pantograph 1.
+                Assert.Equal(PantographState.Up, Assert.Single(locomotive.Pantographs.List).State);
                 var sound = CarViewer(game, locomotive).SoundSource;
                 game.Frame(0.1f);
                 Assert.Null(sound.LastEvent);

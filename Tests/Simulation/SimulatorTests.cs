@@ -28,8 +28,8 @@ namespace Tests.Simulation
             var player = simulator.OriginalPlayerTrain;
             Assert.Equal(8 * 3600 + 15 * 60 + 30, simulator.ClockTime);
             simulator.Update(1);
-            // The front starts a train's length (38 m) down the path and speeds up at 200 kN over 120 t.
-            Assert.Equal(0, Gap(player, 0, 39.67f), 1);
+            // The front starts a train's length (38 m) down the path at the service's 5 m/s and speeds up at 200 kN over 120 t.
+            Assert.Equal(0, Gap(player, 0, 44.67f), 1);
             Assert.Empty(simulator.AI.AITrains);
             // The AI train enters at 30000 s, 270 s in; both trains stop with their fronts at the ends of their paths.
             simulator.Update(300);

@@ -129,8 +129,10 @@ namespace Tests.Viewer3D
             {
                 var viewer = Program.Viewer;
                 ViewerCommands.Run(viewer, Keys.D1);
-                // The train brakes for platform 1 from 12 s on.
-                for (var i = 0; i < 64; i++)
+                // The train brakes for platform 1; 4 s on.
+                for (var i = 0; i < 200 && viewer.PlayerLocomotive.AccelerationMpSS >= 0; i++)
+                    game.Frame(0.25f);
+                for (var i = 0; i < 16; i++)
                     game.Frame(0.25f);
                 Assert.True(viewer.PlayerLocomotive.AccelerationMpSS < -1);
                 var camera = viewer.Camera;

@@ -133,6 +133,7 @@ namespace Norvelin.Simulation
             train.Name = service;
             train.Number = Trains.Count + Waiting.Count;
             train.TrainMaxSpeedMpS = train.AllowedMaxSpeedMpS = consist.MaxVelocity.A;
+            train.SpeedMpS = srv.TimeTable == null ? 0 : srv.TimeTable.InitialSpeed;
             train.signalRef = Signals;
             foreach (var wagon in consist.WagonList)
             {

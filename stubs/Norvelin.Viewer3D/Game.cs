@@ -1,6 +1,7 @@
 // Stands in for the 3D game window and its processes: a plain Windows Forms window whose timer runs
 // the frame loop (simulator update, then the viewer's update, frame preparation and drawing through the
-// render process). It shows the simulator's messages and a status line, and passes keys to the viewer.
+// render process). It shows the simulator's messages and a status line (with what the frame holds of the
+// player train's weather and lights), and passes keys to the viewer.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -33,7 +34,7 @@ namespace Norvelin.Viewer3D.Processes
         readonly Timer Timer = new Timer { Interval = FrameMs };
         readonly Stopwatch Clock = Stopwatch.StartNew();
         readonly Label Messages = new Label { Dock = DockStyle.Fill, ForeColor = Color.White, Font = new Font(FontFamily.GenericSansSerif, 12) };
-        readonly Label Status = new Label { Dock = DockStyle.Bottom, Height = 24, ForeColor = Color.White, Font = new Font(FontFamily.GenericMonospace, 11) };
+        readonly Label Status = new Label { Dock = DockStyle.Bottom, Height = 44, ForeColor = Color.White, Font = new Font(FontFamily.GenericMonospace, 11) };
         double LastFrame;
 
         public Game(UserSettings settings)
@@ -86,6 +87,12 @@ namespace Norvelin.Viewer3D.Processes
             Messages.Text = string.Join(Environment.NewLine, Simulator.Confirmer.Messages);
             Status.Text = string.Format("{0:00}:{1:00}:{2:00}  {3:0.0} km/h  {4:0} FPS", (int)time.TotalHours % 24, time.Minutes, time.Seconds,
                 speed * 3.6f, RenderProcess.FrameRate.SmoothedValue);
+            // Each player car's wetness and share of the rain (0 under a roof); the frame's roof spray, pantograph arc glows and lamps.
+            var surfaces = Viewer.PlayerTrain == null ? new string[0] : Viewer.PlayerTrain.Cars.Select(car => Viewer.World.Trains.Cars[car]).OfType<RollingStock.MSTSWagonViewer>()
+                .Select(car => string.Format("{0:0.00}/{1:0.00}", car.WeatherSurface.State.Wetness, car.WeatherSurface.State.PrecipitationExposure)).ToArray();
+            var items = RenderProcess.CurrentFrame.Items.Values.SelectMany(item => item).ToList();
+            Status.Text += string.Format("{0}rain {1:0.00}  wet/rain {2}  spray {3}  arc {4}  lamps {5}", Environment.NewLine, Simulator.Weather.PricipitationIntensityPPSPM2,
+                string.Join(" ", surfaces), items.Count(item => item.RenderPrimitive is ParticlePrimitive), items.Count(item => item.RenderPrimitive is LightGlowPrimitive), Viewer.ActiveLightCones.Count);
         }
     }
 

@@ -5,7 +5,6 @@ using Norvelin.Simulation.AIs;
 using Norvelin.Simulation.Physics;
 using Norvelin.Viewer3D;
 using Norvelin.Viewer3D.Processes;
-using NORVELIN.Common;
 using Xunit;
 
 namespace Tests.Simulation
@@ -26,11 +25,6 @@ namespace Tests.Simulation
         {
             while (Program.Simulator.ClockTime < clock)
                 game.Frame(step);
-        }
-
-        static float Gap(Train train, float x, float z)
-        {
-            return WorldLocation.GetDistance2D(train.FrontTDBTraveller.WorldLocation, new WorldLocation(-1, 2, x, 0, z)).Length();
         }
 
         [Fact]
@@ -60,7 +54,7 @@ namespace Tests.Simulation
                 RunTo(game, 29970);
                 // The end of node 2, before the junction.
                 Assert.Equal(new object[] { 0f, 2, Train.END_AUTHORITY.TRAIN_AHEAD }, new object[] { train.SpeedMpS, train.PresentPosition[0].TCSectionIndex, train.EndAuthorityType[0] });
-                Assert.Equal(0, Gap(train, 7.596f, 186.824f), 2);
+                Assert.Equal(0, SimulatorTests.Gap(train, 7.596f, 186.824f), 2);
             }
         }
 
@@ -74,8 +68,8 @@ namespace Tests.Simulation
                 game.Frame(0.25f);
                 Assert.Equal(Train.END_AUTHORITY.SIGNAL, player.EndAuthorityType[0]);
                 RunTo(game, 29800, 0.25f);
-                Assert.Equal(0, Gap(Program.Simulator.AI.AITrains.Single(), 10.907f, 211.596f), 1);
-                Assert.Equal(0, Gap(player, 21.488f, 265.609f), 1);
+                Assert.Equal(0, SimulatorTests.Gap(Program.Simulator.AI.AITrains.Single(), 10.907f, 211.596f), 1);
+                Assert.Equal(0, SimulatorTests.Gap(player, 21.488f, 265.609f), 1);
             }
         }
     }

@@ -14,7 +14,7 @@ namespace Tests.Simulation
     {
         static readonly string Activity = Path.Combine(RouteFilesTests.RouteDir, "ACTIVITIES", "TESTACT.act");
 
-        static float Gap(Train train, float x, float z)
+        internal static float Gap(Train train, float x, float z)
         {
             return WorldLocation.GetDistance2D(train.FrontTDBTraveller.WorldLocation, new WorldLocation(-1, 2, x, 0, z)).Length();
         }

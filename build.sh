@@ -16,8 +16,9 @@ f=$(echo "$out" | sed -n 's/.*Failed: *\([0-9]*\).*/\1/p' | tail -1)
 [ -n "$p$f" ] || f=1
 passed=$((passed + ${p:-0})); failed=$((failed + ${f:-0}))
 
-runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-out=$(xvfb-run -a mono "$runner" Tests/bin/Debug/Tests.dll -noappdomain 2>&1)
+# The runner starts from Tests/bin/Debug, so the tests' base directory is theirs, as bin/Debug is the programs'.
+cp "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/* Tests/bin/Debug/
+out=$(xvfb-run -a mono Tests/bin/Debug/xunit.console.exe Tests/bin/Debug/Tests.dll -noappdomain 2>&1)
 echo "$out"
 line=$(echo "$out" | grep -E 'Total: *[0-9]+' | tail -1)
 t=$(echo "$line" | sed -n 's/.*Total: *\([0-9]*\).*/\1/p')

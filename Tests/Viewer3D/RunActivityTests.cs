@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Norvelin.Viewer3D;
 using NORVELIN.Common;
@@ -26,7 +27,7 @@ namespace Tests.Viewer3D
                 Assert.Equal(30 * 30 + 10 * 10, WorldLocation.GetDistanceSquared(locomotive, viewer.Camera.CameraWorldLocation), 0);
                 Assert.Equal(2, Assert.Single(viewer.World.Scenery.WorldFiles).TileZ);
                 Assert.True(game.RenderProcess.DrawnItems > 0);
-                Assert.Equal(game.RenderProcess.DrawnItems, game.RenderProcess.CurrentFrame.Items[RenderPrimitiveGroup.World].Count);
+                Assert.Equal(game.RenderProcess.DrawnItems, game.RenderProcess.CurrentFrame.Items.Values.Sum(items => items.Count));
             }
         }
     }

@@ -211,6 +211,9 @@ namespace Tests.Viewer3D
                 // TESTENG.s names pantograph 1.
                 Assert.Equal(PantographState.Up, Assert.Single(locomotive.Pantographs.List).State);
                 var sound = CarViewer(game, locomotive).SoundSource;
+                // The locomotive starts powered; its breaker opened, it sparks no more.
+                Key(game, UserCommand.ControlCircuitBreakerOpeningOrderToggle);
+                sound.LastEvent = null;
                 game.Frame(0.1f);
                 Assert.Null(sound.LastEvent);
                 // Most closings arc: the breaker, its closing order kept, is opened again until one does.
@@ -218,6 +221,19 @@ namespace Tests.Viewer3D
                 for (var i = 0; i < 20 && sound.LastEvent == null; i++)
                     Key(game, UserCommand.ControlCircuitBreakerOpeningOrderToggle);
                 Assert.Equal(Norvelin.Common.Event.PantographSparking, sound.LastEvent);
+            }
+        }
+
+        [Fact]
+        public void ARunningArcIsDrawnWhileTheTrainPullsAwayInTheRain()
+        {
+            using (var game = Run("RAINACT"))
+            {
+                // A thousand times as heavy, the train pulls away for minutes at the locomotive's full current; in the heavy rain a
+                // running arc comes every few seconds, with no key pressed.
+                foreach (var car in game.Viewer.PlayerTrain.Cars.OfType<MSTSWagon>())
+                    car.MassKG *= 1000;
+                Until(game, () => game.RenderProcess.CurrentFrame.Items.Values.Any(items => items.Any(i => i.RenderPrimitive is LightGlowPrimitive)));
             }
         }
 

@@ -19,7 +19,8 @@ namespace Norvelin.Simulation.RollingStocks.SubSystems.PowerSupplies
 
     public class CircuitBreaker
     {
-        public CircuitBreakerState State = CircuitBreakerState.Open;
+        /// <summary>A locomotive starts powered, its breaker closed.</summary>
+        public CircuitBreakerState State = CircuitBreakerState.Closed;
         public bool DriverClosingOrder;
         public bool DriverClosingButton;
         public bool DriverOpeningOrder;

@@ -158,12 +158,17 @@ namespace Norvelin.Simulation.RollingStocks
             return TrainBrakeController.EmergencyBraking ? "Emergency" : "Release";
         }
 
-        /// <summary>Traction step: the engine pulls with its MaxForce while its train is below the speed it may have, as far as Vectron control lets it.</summary>
+        /// <summary>
+        /// Traction step: the engine pulls with its MaxForce while its train is below the speed it may have, as far as Vectron control lets it;
+        /// an electric one draws the share of its MaxCurrent that it pulls with.
+        /// </summary>
         public override void Update(float elapsedClockSeconds)
         {
             VectronControl.ReleaseTractionBlock(this);
             VectronControl.ReleaseDynamicBrakeWhileAccelerating(this);
             MotiveForceN = VectronControl.LimitPositiveTraction(Train.SpeedMpS < Train.RunSpeedMpS ? MaxForceN : 0, TractionBlocked, ControllerVolts);
+            if (this is MSTSElectricLocomotive electric)
+                electric.Amps = MotiveForceN > 0 ? electric.MaxCurrentA * MotiveForceN / MaxForceN : 0;
             PowerSupply.Update();
         }
     }

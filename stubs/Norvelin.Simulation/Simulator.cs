@@ -3,6 +3,7 @@
 // started train along its path, up to the speed its consist allows.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Norvelin.Formats.Msts;
@@ -151,11 +152,11 @@ namespace Norvelin.Simulation
             return train;
         }
 
-        /// <summary>A car of the kind, size, mass, force, shape, sound and lights its .wag or .eng gives; an electric locomotive with the pantographs its shape names, raised.</summary>
+        /// <summary>A car of the kind, size, mass, force, current, shape, sound and lights its .wag or .eng gives; an electric locomotive with the pantographs its shape names, raised.</summary>
         static TrainCar LoadCar(string path)
         {
             string type = null, wagonType = null, shape = null, sound = null;
-            float width = 0, height = 0, length = 0, mass = 0, force = 0;
+            float width = 0, height = 0, length = 0, mass = 0, force = 0, current = 0;
             var capacity = 0;
             var lights = new List<Light>();
             using (var stf = new STFReader(path, false))
@@ -177,9 +178,11 @@ namespace Norvelin.Simulation
                         new STFReader.TokenProcessor("lights", () => lights = Light.Read(stf)) })),
                     new STFReader.TokenProcessor("engine", () => stf.ParseBlock(new[] {
                         new STFReader.TokenProcessor("type", () => type = stf.ReadStringBlock(null)),
-                        new STFReader.TokenProcessor("maxforce", () => force = stf.ReadFloatBlock(STFReader.UNITS.Force, null)) })) });
+                        new STFReader.TokenProcessor("maxforce", () => force = stf.ReadFloatBlock(STFReader.UNITS.Force, null)),
+                        // MaxCurrent ( 700A ): the number before its unit.
+                        new STFReader.TokenProcessor("maxcurrent", () => current = float.Parse(stf.ReadStringBlock("0").TrimEnd('A', 'a'), CultureInfo.InvariantCulture)) })) });
             var car = type == null ? new MSTSWagon()
-                : type.Equals("Electric", StringComparison.OrdinalIgnoreCase) ? new MSTSElectricLocomotive { MaxForceN = force }
+                : type.Equals("Electric", StringComparison.OrdinalIgnoreCase) ? new MSTSElectricLocomotive { MaxForceN = force, MaxCurrentA = current }
                 : type.Equals("ControlUnit", StringComparison.OrdinalIgnoreCase) ? new MSTSControlUnit { MaxForceN = force }
                 : new MSTSLocomotive { MaxForceN = force };
             car.WagFilePath = path;

@@ -277,8 +277,8 @@ namespace NORVELIN.Common
 						table.Add ("Control_CZSK Selected Speed Decrease", "Control_CZSK Zmniejsz zadaną prędkość");
 						table.Add ("Control_CZSK Speed Regulator Max Acceleration Increase", "Control_CZSK Regulator prędkości maksymalne przyspieszenie zwiększ");
 						table.Add ("Control_CZSK Speed Regulator Max Acceleration Decrease", "Control_CZSK Regulator prędkości maksymalne przyspieszenie zmniejsz");
-						table.Add ("Control_CZSK Number Of Axles Increase", "Control_CZSK Ilość osi zmniejsz");
-						table.Add ("Control_CZSK Number Of Axles Decrease", "Control_CZSK Ilość osi zwiększ");
+						table.Add ("Control_CZSK Number Of Axles Increase", "Control_CZSK Ilość osi zwiększ");
+						table.Add ("Control_CZSK Number Of Axles Decrease", "Control_CZSK Ilość osi zmniejsz");
 						table.Add ("Control_CZSK Restricted Speed Zone Active", "Control_CZSK Strefa ograniczenia prędkości aktywna");
 						table.Add ("Control_CZSK Cruise Control Mode Increase", "Control_CZSK Tempomat zwiększ");
 						table.Add ("Control_CZSK Cruise Control Mode Decrease", "Control_CZSK Tempomat zmniejsz");

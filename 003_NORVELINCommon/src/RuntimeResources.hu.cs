@@ -308,8 +308,8 @@ namespace NORVELIN.Common {
                         _table.Add("Control_CZSK Selected Speed Decrease", "Menet/fék üzem kiválasztott sebesség csökkentése");
                         _table.Add("Control_CZSK Speed Regulator Max Acceleration Increase", "");
                         _table.Add("Control_CZSK Speed Regulator Max Acceleration Decrease", "");
-                        _table.Add("Control_CZSK Number Of Axles Increase", "Tengelyszám csökkentése");
-                        _table.Add("Control_CZSK Number Of Axles Decrease", "Tengelyszám növelése");
+                        _table.Add("Control_CZSK Number Of Axles Increase", "Tengelyszám növelése");
+                        _table.Add("Control_CZSK Number Of Axles Decrease", "Tengelyszám csökkentése");
                         _table.Add("Control_CZSK Restricted Speed Zone Active", "Automata menet/fék üzem csökkentett sebesség aktiválása");
                         _table.Add("Control_CZSK Cruise Control Mode Increase", "Automata menet/fék üzem kiválaszott sebesség növelése");
                         _table.Add("Control_CZSK Cruise Control Mode Decrease", "Automata menet/fék üzem kiválaszott sebesség csökkentése");
@@ -340,8 +340,8 @@ namespace NORVELIN.Common {
                         _table.Add("Control_CZSK Select Speed 200 kph/mph", "Automata menet/fék üzem sebesség kiválasztása 200km/h");
                         // The \" escapes put literal quote characters into the stored Hungarian
                         // text. They are part of the value, not delimiters.
-                        _table.Add("Control_CZSK Mirel Key Plus", "Mirel \"mínusz\" gomb");
-                        _table.Add("Control_CZSK Mirel Key Minus", "Mirel \"plussz\" gomb");
+                        _table.Add("Control_CZSK Mirel Key Plus", "Mirel \"plussz\" gomb");
+                        _table.Add("Control_CZSK Mirel Key Minus", "Mirel \"mínusz\" gomb");
                         _table.Add("Control_CZSK Mirel Key Enter", "Mirel \"enter\" gomb");
                         _table.Add("Control_CZSK Cab Select Increase", "Irányítás Gőzfűtés növelése");
                         _table.Add("Control_CZSK Cab Select Decrease", "Irányítás Gőzfűtés csökkentése");
@@ -364,7 +364,7 @@ namespace NORVELIN.Common {
                         _table.Add("Control_CZSK Compressor I Combined +", "Légsűrítő kapcsoló fel");
                         _table.Add("Control_CZSK Compressor I Combined -", "Légsűrítő kapcsoló le");
                         _table.Add("Control_CZSK Compressor II Combined +", "Légsűrítő 2 kapcsoló fel");
-                        _table.Add("Control_CZSK Compressor II Combined -", "Légsűrítő 2 kapcsoló fel");
+                        _table.Add("Control_CZSK Compressor II Combined -", "Légsűrítő 2 kapcsoló le");
                         _table.Add("Control_CZSK AuxCompressor Off/On", "Segédlégsűrítő bekapcsolása");
                         _table.Add("Control_CZSK Compressor I Mode Off/Auto", "1-es légsűrítő bekapcsolás/kikapcsolás/Automata");
                         _table.Add("Control_CZSK Compressor II Mode Off/Auto", "2-es légsűrítő bekapcsolás/kikapcsolás/Automata");

@@ -202,8 +202,8 @@ namespace Contrib {
                         temp.Add("Train Name (Opt.)", "Название поезда (необязательно)");
                         // The values here are stored exactly as written, so the text each wizard
                         // button shows comes straight from these two entries.
-                        temp.Add("< &Back", "< &Далее");
-                        temp.Add("&Next >", "&Назад >");
+                        temp.Add("< &Back", "< &Назад");
+                        temp.Add("&Next >", "&Далее >");
                         temp.Add("Cancel", "Отмена");
                         temp.Add("&Finish", "&Готово");
                         temp.Add("Welcome to the Sample Setup Wizard", "Добро пожаловать в Мастер настройки образца");

@@ -998,6 +998,8 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 rows[i].Departure.Text = FormatDisplayTime(shiftedDepartures[shiftedRowIndex]);
                 rows[i].LastResolvedArrival = shiftedArrivals[shiftedRowIndex];
                 rows[i].LastResolvedDeparture = shiftedDepartures[shiftedRowIndex];
+                rows[i].ArrivalEdited = false;
+                rows[i].DepartureEdited = false;
                 UpdateDayBadge(rows[i].ArrivalDay, shiftedArrivals[shiftedRowIndex]);
                 UpdateDayBadge(rows[i].DepartureDay, shiftedDepartures[shiftedRowIndex]);
             }

@@ -349,6 +349,9 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             // enabled state, so AcceptSelection repeats the dimension check.
             consistGrid.MouseDoubleClick += (object s, System.Windows.Input.MouseButtonEventArgs e) =>
             {
+                var source = e.OriginalSource as DependencyObject;
+                if (source == null || !(ItemsControl.ContainerFromElement(consistGrid, source) is DataGridRow))
+                    return;
                 if (consistGrid.SelectedItem != null)
                     AcceptSelection();
             };
@@ -413,7 +416,8 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         {
             // Unsubscribing makes the initial load run once, even if the event is raised again.
             ContentRendered -= ConsistSelectionWindow_ContentRendered;
-            await ReloadConsistsAsync(initialSelectedId, false);
+            // With a cached list shown, the row selected when the load finishes is kept.
+            await ReloadConsistsAsync(allConsists.Count > 0 ? null : initialSelectedId, false);
         }
 
         /// <summary>

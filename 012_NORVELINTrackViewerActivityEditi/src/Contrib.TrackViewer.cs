@@ -645,6 +645,8 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 return;
             if (eventWorkOrderWindow != null)
                 CloseEventWorkOrderWindow();
+            if (eventSoundWeatherWindow != null && eventSoundWeatherWindow.EventIndex >= index)
+                CloseEventSoundWeatherWindow();
             if (eventWagonSelectionIndex >= 0)
                 FinishEventWagonSelection(false);
             if (eventSidingSelectionIndex >= 0)

@@ -44,7 +44,10 @@ namespace Tests.TrackViewer
             var editor = viewer.ActivityEditor;
             string original = editor.CurrentActivity.EditableFingerprint();
             editor.UpdateRestrictedSpeedZone(0, 60, 300, "Bend");
+            // The sound and weather window of the deleted event closes, so it cannot write into the next one.
+            editor.ShowEventSoundWeather(1);
             editor.DeleteEvent(1);
+            Assert.Empty(Application.OpenForms.OfType<ActivityEventSoundWeatherWindow>());
             editor.ToggleStaticConsistDirection(0);
             // The editor reports the save in a message box; a timer closes it as a user would.
             using (var timer = new System.Windows.Forms.Timer { Interval = 100 })

@@ -104,6 +104,13 @@ namespace NORVELIN
             // Measuring waits until the form is shown, so the window appears before the slow work
             // starts.
             Shown += async (_, __) => await MeasureCandidates();
+            // While a GLOBAL copy is running the window stays open until the copy finishes, so
+            // the caller always learns whether the route's GLOBAL changed.
+            FormClosing += (s, e) =>
+            {
+                if (busy && progressBar.Visible && e.CloseReason == CloseReason.UserClosing && DialogResult != DialogResult.OK)
+                    e.Cancel = true;
+            };
         }
 
         private ListViewItem AddCandidate(string path)

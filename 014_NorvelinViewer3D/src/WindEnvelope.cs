@@ -37,9 +37,10 @@ namespace Norvelin.Viewer3D
             {
                 // Gusts: smooth the volume with separate attack and release times.
                 float target = Envelope(Math.Max(windSpeed, 0f), left, peak, right, peakVolume);
-                // The smoothed value is shared by every caller through a static field. The
-                // returned volume below is computed separately from the raw envelope.
+                // The smoothed value is shared by every caller through a static field. It is
+                // returned here as the gust volume.
                 _smoothedGustVolume = SmoothVolume(_smoothedGustVolume, target);
+                return Clamp(_smoothedGustVolume, 0f, peakVolume);
             }
 
             // Negative wind speed is treated as zero. With left at 0 or above, that yields

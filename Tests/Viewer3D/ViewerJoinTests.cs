@@ -54,7 +54,12 @@ namespace Tests.Viewer3D
                 foreach (var wind in new[] { new[] { 15, 0.4f }, new[] { 7.5f, 0.2f }, new[] { 40f, 0 } })
                 {
                     Program.Viewer.Simulator.Weather.WindInstantaneousSpeedMpS = wind[0];
+                    float before = gust.Volume;
                     game.Frame(0.1f);
+                    // Smoothed: a frame moves the volume only part of the way, and it settles on the envelope.
+                    Assert.InRange(gust.Volume, Math.Min(before, wind[1]) + 0.001f, Math.Max(before, wind[1]) - 0.001f);
+                    for (var i = 0; i < 100; i++)
+                        game.Frame(0.1f);
                     Assert.Equal(wind[1], gust.Volume, 3);
                 }
             }

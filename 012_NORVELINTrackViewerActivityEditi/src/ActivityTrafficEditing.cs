@@ -561,7 +561,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
 
         private void ServiceGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // Double-clicking with no row selected does nothing, with no message.
+            // Double-clicking with no row selected, or outside the rows, does nothing, with no message.
+            var source = e.OriginalSource as DependencyObject;
+            if (source == null || !(ItemsControl.ContainerFromElement(serviceGrid, source) is DataGridRow))
+                return;
             if (serviceGrid.SelectedItem != null) AcceptSelection();
         }
 

@@ -9,7 +9,7 @@ dotnet build Norvelin.sln -nologo -clp:ErrorsOnly || exit 1
 export MONO_IOMAP=all
 passed=0; failed=0
 
-out=$(dotnet test 015_TestsNorvelinFormatsMsts/Tests.Norvelin.Formats.Msts.csproj --no-build -nologo 2>&1)
+out=$(dotnet test Tests.Norvelin.Formats.Msts/Tests.Norvelin.Formats.Msts.csproj --no-build -nologo 2>&1)
 echo "$out"
 p=$(echo "$out" | sed -n 's/.*Passed: *\([0-9]*\).*/\1/p' | tail -1)
 f=$(echo "$out" | sed -n 's/.*Failed: *\([0-9]*\).*/\1/p' | tail -1)

@@ -661,10 +661,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 if (travelDistance < 0.01f)
                     return polyline;
 
-                const float maximumStep = 200f;
+                const float targetStepCount = 200f;
                 // The step is a two-hundredth of the distance, kept between 3 and 20. For example,
                 // 1000 gives 5, 100 gives 3 and 10000 gives 20.
-                float step = Math.Max(3.0f, Math.Min(20f, travelDistance / maximumStep));
+                float step = Math.Max(3.0f, Math.Min(20f, travelDistance / targetStepCount));
                 float remaining = travelDistance;
                 int guard = 0;
                 // The guard caps the walk at 10000 steps.
@@ -673,8 +673,8 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                     float move = Math.Min(step, remaining);
                     // The value from Move is treated as the part of the step that was not covered.
                     // delta is the distance actually moved.
-                    float travelled = Math.Abs(traveller.Move(move));
-                    float delta = move - travelled;
+                    float uncovered = Math.Abs(traveller.Move(move));
+                    float delta = move - uncovered;
                     // If no progress was made, the walk stops without adding a point.
                     if (delta <= 0.001f)
                         break;
@@ -682,7 +682,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                     remaining -= delta;
                     // A point is added before this check, so the last reachable position on the
                     // track is still part of the line.
-                    if (travelled > 0.001f)
+                    if (uncovered > 0.001f)
                         break; // end of constructed track reached
                 }
                 return polyline;

@@ -724,7 +724,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             trafficWindow = new ActivityTrafficWindow(this);
             // The reference is cleared when the form closes, so the next call builds a new window
             // instead of activating a closed one.
-            trafficWindow.FormClosed += delegate (object writer, FormClosedEventArgs eventInfo) { trafficWindow = null; };
+            trafficWindow.FormClosed += delegate (object sender, FormClosedEventArgs e) { trafficWindow = null; };
             trafficWindow.Show();
             trafficWindow.Activate();
         }

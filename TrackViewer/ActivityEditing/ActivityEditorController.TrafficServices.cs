@@ -477,12 +477,12 @@ bool activityFileUpdated = false;
 
                 // Read before ClearTrafficEditingState sets editingTrafficService to null.
                 string savedServiceId = editingTrafficService.ServiceId;
-                int stops = editingTrafficService.Stops.Count;
+                int stopCount = editingTrafficService.Stops.Count;
                 ClearTrafficEditingState();
                 LoadPlayerPath();
                 RefreshUi();
                 MessageBox.Show(
-                    (activityFileUpdated ? TrackViewer.catalog.GetString("The AI train was saved to the activity.\n\nService: ") : TrackViewer.catalog.GetString("The AI train was added to Traffic.\n\nService: ")) + savedServiceId + TrackViewer.catalog.GetString("\nStops: ") + stops.ToString(CultureInfo.InvariantCulture)
+                    (activityFileUpdated ? TrackViewer.catalog.GetString("The AI train was saved to the activity.\n\nService: ") : TrackViewer.catalog.GetString("The AI train was added to Traffic.\n\nService: ")) + savedServiceId + TrackViewer.catalog.GetString("\nStops: ") + stopCount.ToString(CultureInfo.InvariantCulture)
                     + (activityFileUpdated ? TrackViewer.catalog.GetString("\n\nThe editor has returned to the player path. The .act activity was updated automatically.") : TrackViewer.catalog.GetString("\n\nThe editor has returned to the player path. Save the .act activity to write these changes, including passenger counts.")),
                     TrackViewer.catalog.GetString("Activity Editor - Traffic"),
                     MessageBoxButtons.OK,

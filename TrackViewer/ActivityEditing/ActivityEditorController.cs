@@ -792,14 +792,14 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             }
 
             // This is the path ID of the AI service being edited, not its service ID.
-            string editedServiceId = (IsEditingTrafficPath && editingTrafficService != null) ?
+            string editingTrafficPathId = (IsEditingTrafficPath && editingTrafficService != null) ?
                 editingTrafficService.PathId : null;
             string playerPathId = trackViewer.PathEditor != null && trackViewer.PathEditor.CurrentTrainPath != null ?
                 trackViewer.PathEditor.CurrentTrainPath.PathId : null;
 
             // The last argument is false while the simulation has its own visual state.
             trafficOverlayRenderer.Draw(drawArea, trackViewer.CurrentRoute.Path, trackViewer.InstallFolder, CurrentActivity,
-                editedServiceId, playerPathId, !simulationController.HasVisualState);
+                editingTrafficPathId, playerPathId, !simulationController.HasVisualState);
         }
 
         /// <summary>

@@ -84,24 +84,24 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         {
             byte[] b = File.ReadAllBytes(path);
             ConsistEditorDocument d = new ConsistEditorDocument();
-            int o = 0;
+            int bomLength = 0;
             if (b.Length >= 2 && b[0] == 0xff && b[1] == 0xfe)
             {
                 d.encoding = new UnicodeEncoding(false, false);
                 d.withBom = true;
-                o = 2;
+                bomLength = 2;
             }
             else if (b.Length >= 2 && b[0] == 0xfe && b[1] == 0xff)
             {
                 d.encoding = new UnicodeEncoding(true, false);
                 d.withBom = true;
-                o = 2;
+                bomLength = 2;
             }
             else if (b.Length >= 3 && b[0] == 0xef && b[1] == 0xbb && b[2] == 0xbf)
             {
                 d.encoding = new UTF8Encoding(false);
                 d.withBom = true;
-                o = 3;
+                bomLength = 3;
             }
             else if (b.Length >= 4 && b[1] == 0 && b[3] == 0)
             {
@@ -113,11 +113,11 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 d.encoding = new UTF8Encoding(false, true);
                 d.withBom = false;
             }
-            try { d.original = d.encoding.GetString(b, o, b.Length-o); }
+            try { d.original = d.encoding.GetString(b, bomLength, b.Length-bomLength); }
             catch (DecoderFallbackException) {
                 // Only the strict UTF-8 decoder can throw here, so this fallback to code page 1250
                 // covers text that has no BOM and is not valid UTF-8.
-                if (o != 0) throw;
+                if (bomLength != 0) throw;
                 d.encoding = Encoding.GetEncoding(1250);
                 d.withBom = false;
                 d.original = d.encoding.GetString(b);

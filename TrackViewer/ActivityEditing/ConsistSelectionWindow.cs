@@ -79,7 +79,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 Margin = new Thickness(0, 8, 0, 0)
             };
 
-            var externalEditorButton = new Button
+            var createConsistButton = new Button
             {
                 Content = TrackViewer.catalog.GetString("Create consist..."),
                 MinWidth = 145,
@@ -87,7 +87,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 Margin = new Thickness(0, 0, 8, 0),
                 ToolTip = TrackViewer.catalog.GetString("Create a consist directly in the Activity Editor.")
             };
-            externalEditorButton.Click += ExternalEditor_Click;
+            createConsistButton.Click += CreateConsist_Click;
 
             editConsistButton = new Button
             {
@@ -123,7 +123,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             };
             selectButton.Click += Ok_Click;
 
-            buttons.Children.Add(externalEditorButton);
+            buttons.Children.Add(createConsistButton);
             buttons.Children.Add(editConsistButton);
             buttons.Children.Add(cancelButton);
             buttons.Children.Add(selectButton);
@@ -482,9 +482,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 return;
 
             allConsists = consists ?? new List<ActivityConsistInfo>();
-            string preferredSelectedId = preferredId;
-
-            ApplyFilter(preferredSelectedId);
+            ApplyFilter(preferredId);
             SetLoadingState(false);
         }
 
@@ -501,7 +499,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             UpdateActionButtons();
         }
 
-        private async void ExternalEditor_Click(object sender, RoutedEventArgs e)
+        private async void CreateConsist_Click(object sender, RoutedEventArgs e)
         {
             var editor = new ConsistEditorWindow(installFolder, null, false) { Owner = this };
             editor.ShowDialog();

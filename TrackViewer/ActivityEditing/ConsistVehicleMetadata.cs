@@ -144,7 +144,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             var vehicle = new Vehicle { VehicleFile = vehicleFile, RootFolder = vehicleFolder };
             string mainShape = null;
             string freightShape = null;
-            string freightWagonName = null;
+            string wagonName = null;
             string engineName = null;
             float freightHeadClearanceM = 0f;
 
@@ -190,7 +190,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                     else if (string.Equals(tree, "wagon(name", StringComparison.OrdinalIgnoreCase))
                     {
                         stf.MustMatch("(");
-                        freightWagonName = stf.ReadString();
+                        wagonName = stf.ReadString();
                     }
                     else if (string.Equals(tree, "engine(name", StringComparison.OrdinalIgnoreCase)) engineName = stf.ReadStringBlock(null);
                     else if (string.Equals(tree, "wagon(size", StringComparison.OrdinalIgnoreCase))
@@ -289,7 +289,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             // positional, for example "Coach L9 47273 PLM 8 556, 91-07 129-0", which is
             // not a classification.
             vehicle.Name = !string.IsNullOrWhiteSpace(engineName) ? engineName
-                : !string.IsNullOrWhiteSpace(freightWagonName) ? freightWagonName
+                : !string.IsNullOrWhiteSpace(wagonName) ? wagonName
                 : Path.GetFileNameWithoutExtension(vehicleFile);
             vehicle.TypeId = Classify(wagonTypeString, engineTypeString);
 
@@ -303,14 +303,14 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 // the file does not matter.
                 if (mstsFreightEnabled && !string.IsNullOrWhiteSpace(freightShape))
                 {
-                    var wagonType = new FreightPart
+                    var freightPart = new FreightPart
                     {
                         Shape = freightShape,
                     };
                     // Only tenders lift the freight shape, by the head clearance.
                     if (string.Equals(wagonTypeString, "Tender", StringComparison.OrdinalIgnoreCase))
-                        wagonType.Y = freightHeadClearanceM;
-                    AddPart(vehicle, wagonType, 0);
+                        freightPart.Y = freightHeadClearanceM;
+                    AddPart(vehicle, freightPart, 0);
                 }
 
                 foreach (var part in staticParts)

@@ -210,13 +210,13 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                         }
                         // Moving every vertex by -2·Z carries a shape placed at +Z to -Z. For Z =
                         // 10, a span of 9.5..10.5 becomes -10.5..-9.5.
-                        float mirrored = minZ - 2 * additional.Z, mirroredMax = maxZ - 2 * additional.Z;
+                        float mirroredMin = minZ - 2 * additional.Z, mirroredMax = maxZ - 2 * additional.Z;
                         // A mirrored coupler adapter lying beyond the body is relocated to the
                         // opposite end, not added as a second floating pair.
                         bool additionalOccupiesOtherEnd = minZ > mainMaxZ + 1f || maxZ < mainMinZ - 1f;
                         // The .5 m tolerance lets the relocated shape overhang the body ends
                         // slightly.
-                        bool mirroredWithinBody = mirrored >= mainMinZ - .5f && mirroredMax <= mainMaxZ + .5f;
+                        bool mirroredWithinBody = mirroredMin >= mainMinZ - .5f && mirroredMax <= mainMaxZ + .5f;
                         if (additionalOccupiesOtherEnd && mirroredWithinBody)
                             for (int t = triangleStart; t < triangles.Count; t++)
                             {
@@ -332,7 +332,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             if (list.Count == 0) return null;
             float minZ = list.Min(t => Math.Min(t.A.Z, Math.Min(t.B.Z, t.C.Z)));
             float maxZ = list.Max(t => Math.Max(t.A.Z, Math.Max(t.B.Z, t.C.Z)));
-            int scale = 16 * Supersampling;
+            int scale = PixelsPerMeter * Supersampling;
             if (quality > 1)
             {
                 double lengthM = Math.Max(.01, maxZ - minZ);
@@ -448,12 +448,12 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             int minX = Math.Max(0, (int)Math.Floor(Math.Min(x0, Math.Min(x1,x2)))), maxX = Math.Min(width-1, (int)Math.Ceiling(Math.Max(x0, Math.Max(x1,x2))));
             int minY = Math.Max(0, (int)Math.Floor(Math.Min(y0, Math.Min(y1,y2)))), maxY = Math.Min(height-1, (int)Math.Ceiling(Math.Max(y0, Math.Max(y1,y2))));
             if (minX > maxX || minY > maxY) return;
-            float faceG = (t.A.NX+t.B.NX+t.C.NX)/3, faceS = (t.A.NY+t.B.NY+t.C.NY)/3, faceL = (t.A.NZ+t.B.NZ+t.C.NZ)/3;
-            float normalLength = (float)Math.Sqrt(faceG*faceG + faceS*faceS + faceL*faceL);
+            float faceNormalX = (t.A.NX+t.B.NX+t.C.NX)/3, faceNormalY = (t.A.NY+t.B.NY+t.C.NY)/3, faceNormalZ = (t.A.NZ+t.B.NZ+t.C.NZ)/3;
+            float normalLength = (float)Math.Sqrt(faceNormalX*faceNormalX + faceNormalY*faceNormalY + faceNormalZ*faceNormalZ);
             // The light direction (.75, .6, -.28) is close to unit length, so shade runs from .55
             // to about 1. The absolute value lights both faces alike. The face normal is averaged
             // and divided by its length because Place does not renormalize.
-            float shade = normalLength < .000001f ? 1 : .55f + .45f * Math.Abs((faceG*.75f + faceS*.6f + faceL*-.28f) / normalLength);
+            float shade = normalLength < .000001f ? 1 : .55f + .45f * Math.Abs((faceNormalX*.75f + faceNormalY*.6f + faceNormalZ*-.28f) / normalLength);
             var image = t.Texture;
             for (int y = minY; y <= maxY; y++) for (int x = minX; x <= maxX; x++)
             {
@@ -496,10 +496,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                     else if (da == 255) { dr = (lr * alpha + dr * (255 - alpha)) / 255; dg = (lg * alpha + dg * (255 - alpha)) / 255; db = (lb * alpha + db * (255 - alpha)) / 255; }
                     else if (outAlpha != 0)
                     {
-                        int sourceWeight = da * (255 - alpha), totalWeight = outAlpha * 255;
-                        dr = (lr * alpha * 255 + dr * sourceWeight) / totalWeight;
-                        dg = (lg * alpha * 255 + dg * sourceWeight) / totalWeight;
-                        db = (lb * alpha * 255 + db * sourceWeight) / totalWeight;
+                        int destinationWeight = da * (255 - alpha), totalWeight = outAlpha * 255;
+                        dr = (lr * alpha * 255 + dr * destinationWeight) / totalWeight;
+                        dg = (lg * alpha * 255 + dg * destinationWeight) / totalWeight;
+                        db = (lb * alpha * 255 + db * destinationWeight) / totalWeight;
                     }
                     color[pos] = outAlpha << 24 | dr << 16 | dg << 8 | db;
                     continue;

@@ -92,22 +92,22 @@ namespace Norvelin.Simulation
         /// </summary>
         public static List<string> FindCandidates(string routePath)
         {
-            var stepsFolder = Path.GetDirectoryName(Path.GetDirectoryName(routePath));
-            var folders = new List<string>
+            var installFolder = Path.GetDirectoryName(Path.GetDirectoryName(routePath));
+            var candidates = new List<string>
             {
                 Path.Combine(GetFolder(routePath), "TSECTION.DAT"),
-                Path.Combine(stepsFolder, "GLOBAL", "TSECTION.DAT"),
+                Path.Combine(installFolder, "GLOBAL", "TSECTION.DAT"),
             };
-            if (Directory.Exists(stepsFolder))
-                foreach (var folder in Directory.EnumerateDirectories(stepsFolder, "GLOBAL*"))
+            if (Directory.Exists(installFolder))
+                foreach (var folder in Directory.EnumerateDirectories(installFolder, "GLOBAL*"))
                 {
-                    folders.Add(Path.Combine(folder, "TSECTION.DAT"));
-                    folders.Add(Path.Combine(folder, "GLOBAL", "TSECTION.DAT"));
+                    candidates.Add(Path.Combine(folder, "TSECTION.DAT"));
+                    candidates.Add(Path.Combine(folder, "GLOBAL", "TSECTION.DAT"));
                 }
             // Only existing files are kept, normalised and deduplicated ignoring case, so the
             // shared GLOBAL folder, also matched by GLOBAL*, appears once. The first occurrence
             // keeps its place, so the route's own file stays first.
-            return folders.Where(File.Exists).Select(Path.GetFullPath).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+            return candidates.Where(File.Exists).Select(Path.GetFullPath).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
         }
 
         /// <summary>
@@ -151,19 +151,19 @@ namespace Norvelin.Simulation
         public static TrackSectionsFit Check(TrackSectionsFile sections, TrackNode[] nodes, int sampleNodes = int.MaxValue)
         {
             // The missing section warning count is put back when the walk ends.
-            var savedCap = TrackSections.MissingTrackSectionWarnings;
+            var savedWarningCount = TrackSections.MissingTrackSectionWarnings;
             try
             {
                 // Null entries and nodes without vector sections have nothing to line up.
                 var vectorNodes = nodes.Where(n => n != null && n.TrVectorNode != null && n.TrVectorNode.TrVectorSections != null && n.TrVectorNode.TrVectorSections.Length > 0).ToList();
 
-                int sections_linked = 0, missing = 0;
+                int sectionCount = 0, missing = 0;
                 foreach (var node in vectorNodes)
                     foreach (var vector in node.TrVectorNode.TrVectorSections)
                     {
                         // Every vector section is counted, so a section index used by several
                         // nodes counts once per use.
-                        sections_linked += 1;
+                        sectionCount += 1;
                         if (!sections.TrackSections.ContainsKey(vector.SectionIndex))
                             missing += 1;
                     }
@@ -180,11 +180,11 @@ namespace Norvelin.Simulation
                     FollowTrackNode(sections, nodes, multi[i], ref joints, ref broken);
 
                 // The result counts as the whole route exactly when no node was skipped.
-                return new TrackSectionsFit(joints, broken, sections_linked, missing, step == 1);
+                return new TrackSectionsFit(joints, broken, sectionCount, missing, step == 1);
             }
             finally
             {
-                TrackSections.MissingTrackSectionWarnings = savedCap;
+                TrackSections.MissingTrackSectionWarnings = savedWarningCount;
             }
         }
 

@@ -945,8 +945,8 @@ namespace Norvelin.Simulation.TALTAVAN
             // A passenger still counts as waiting only if it is synthetic to this session or still
             // on the platform list. Otherwise true is returned, so the caller drops it from the
             // schedule without boarding or counting it.
-            bool playerList = session.SyntheticPassengers.Contains(passenger) || (platformList != null && platformList.Contains(passenger));
-            if (!playerList)
+            bool stillWaiting = session.SyntheticPassengers.Contains(passenger) || (platformList != null && platformList.Contains(passenger));
+            if (!stillWaiting)
             {
                 // The passenger is no longer waiting here.
                 return true;

@@ -117,8 +117,8 @@ namespace Norvelin.Viewer3D
                 source.ANTunnelWasChecked = true;
             }
             // Stopped sources, and sources at volume 0.03 or less, do not count as audible.
-            bool effectVisible = source.Active && source.isPlaying && source.Volume > 0.03f;
-            bool tunnelEffectActive = source.ANTunnelInside && effectVisible;
+            bool audible = source.Active && source.isPlaying && source.Volume > 0.03f;
+            bool tunnelEffectActive = source.ANTunnelInside && audible;
 
             if (tunnelEffectActive && source.ANTunnelSendFilterID == 0)
             {

@@ -240,8 +240,8 @@ namespace Norvelin.Viewer3D
             float roll = rollS * MaxRollRad2D * HeadRollDirection * fade;
             // Roll is bounded by the spare zoom margin; at 1920×1080 and zoom 1.055 that is 0.6 ×
             // 0.055 × 0.5625 ≈ 0.0186 rad, above MaxRollRad2D.
-            float heaveEx = HeavePerMeter * (zoom - 1f) * baseH / baseW;
-            roll = MathHelper.Clamp(roll, -heaveEx, heaveEx);
+            float maxRoll = HeavePerMeter * (zoom - 1f) * baseH / baseW;
+            roll = MathHelper.Clamp(roll, -maxRoll, maxRoll);
             float cc = (float)System.Math.Cos(roll), ss = System.Math.Abs((float)System.Math.Sin(roll));
             // Spare half-extent: half the zoomed screen minus half the rotated screen's bounding
             // box, minus 1 px. At 1920×1080, zoom 1.055, no roll: radX ≈ 51.8 px, radY ≈ 28.7 px.
@@ -335,18 +335,18 @@ namespace Norvelin.Viewer3D
 
             // Roll target = the world-frame LATERAL accel (signed along true right of travel):
             // speed × yaw rate, perpendicular to the direction of travel.
-            Vector3 venV = Vector3.TransformNormal(Vector3.Forward, car.WorldPosition.XNAMatrix);
+            Vector3 heading = Vector3.TransformNormal(Vector3.Forward, car.WorldPosition.XNAMatrix);
             // Heading flattened to the horizontal; a near-vertical heading leaves the lateral
             // target at zero.
-            venV.Y = 0f; Vector3 fwdHat = Vector3.Zero;
-            if (venV.LengthSquared() > 1e-6f)
+            heading.Y = 0f; Vector3 latTarget = Vector3.Zero;
+            if (heading.LengthSquared() > 1e-6f)
             {
-                venV.Normalize();
+                heading.Normalize();
                 float trainSp = car.SpeedMpS * (rearCab ? -1f : 1f);
-                Vector3 signedFwd = trainSp >= 0 ? venV : -venV;
+                Vector3 signedFwd = trainSp >= 0 ? heading : -heading;
                 // Up × direction of travel is horizontal and perpendicular to it; scaling by
                 // |speed|·ω makes its length the lateral acceleration in m/s².
-                fwdHat = Vector3.Cross(Vector3.Up, signedFwd) * (System.Math.Abs(trainSp) * omega);
+                latTarget = Vector3.Cross(Vector3.Up, signedFwd) * (System.Math.Abs(trainSp) * omega);
             }
 
             float accel = CleanAccel(car.AccelerationMpSS, car.SpeedMpS);
@@ -366,7 +366,6 @@ namespace Norvelin.Viewer3D
 
                 // World-frame LATERAL (perpendicular to travel = signed true-right).
                 float K_roll = MathHelper.TwoPi * RollFrequencyHz;
-                Vector3 latTarget = fwdHat;
 
                 Vector3 apr = K_roll * K_roll * (latTarget - latW) - 2f * RollDamping * K_roll * latWV;
                 latWV += apr * h; latW += latWV * h;
@@ -423,10 +422,10 @@ namespace Norvelin.Viewer3D
             Vector3 wLean = LongShiftM * fwdAxis + Vector3.TransformNormal(EyeShiftLocal, carWorld);
             // The world-space shift is turned into view space so it can be applied after the view
             // transform.
-            Vector3 wWorld = Vector3.TransformNormal(wLean, view);
+            Vector3 viewSpaceShift = Vector3.TransformNormal(wLean, view);
 
             // World-space eye shift projected into view space.
-            Matrix v = view * Matrix.CreateTranslation(-wWorld);
+            Matrix v = view * Matrix.CreateTranslation(-viewSpaceShift);
 
             // Nod: pitch scaled by how much the view faces along the car's axis.
             // Skipped when the view front has no usable component.

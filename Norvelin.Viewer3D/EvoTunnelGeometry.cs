@@ -142,11 +142,11 @@ namespace Norvelin.Viewer3D
         /// </summary>
         public static float CenterHeightM = 3, RadiusM = 6.5f, RadialFadeM = 4, PortalLightM = 24, SelectRadiusM = 3000;
         static readonly List<KeyValuePair<double, Segment>> SelectionBuffer = new List<KeyValuePair<double, Segment>>(128);
-        static readonly KeyValuePair<double, Segment>[] BestClusterOrder = new KeyValuePair<double, Segment>[128];
+        static readonly KeyValuePair<double, Segment>[] BestClusterOrder = new KeyValuePair<double, Segment>[MaxShaderSegments];
         static readonly Comparison<KeyValuePair<double, Segment>> CompareClusterX = (KeyValuePair<double, Segment> a, KeyValuePair<double, Segment> b) => CompareClusterAxis(a.Value, b.Value, 0);
         static readonly Comparison<KeyValuePair<double, Segment>> CompareClusterY = (KeyValuePair<double, Segment> a, KeyValuePair<double, Segment> b) => CompareClusterAxis(a.Value, b.Value, 1);
         static readonly Comparison<KeyValuePair<double, Segment>> CompareClusterZ = (KeyValuePair<double, Segment> a, KeyValuePair<double, Segment> b) => CompareClusterAxis(a.Value, b.Value, 2);
-        static Vector4[] segA = new Vector4[128], segB = new Vector4[128], segH = new Vector4[128], segC = new Vector4[16];
+        static Vector4[] segA = new Vector4[MaxShaderSegments], segB = new Vector4[MaxShaderSegments], segH = new Vector4[MaxShaderSegments], segC = new Vector4[16];
         static int segCount, lastTileX = int.MinValue, lastTileZ = int.MinValue, dataVersion = 1;
         static readonly Dictionary<object, int> appliedVersion = new Dictionary<object, int>();
         public static float CameraLight { get; private set; } = 1;
@@ -274,10 +274,10 @@ namespace Norvelin.Viewer3D
             // tested twice in one selection.
             var gridRef = Grid; int stamp = ++selectStamp;
             // With the defaults, span is ceil(3000 / 256) = 12, so 25 × 25 cells are scanned.
-            int span = (int)Math.Ceiling(SelectRadiusM / GridCellM), cx = (int)Math.Floor(px / GridCellM), gz = (int)Math.Floor(pz / GridCellM);
-            for (int gx = cx - span; gx <= cx + span; gx++) for (int gg = gz - span; gg <= gz + span; gg++)
+            int span = (int)Math.Ceiling(SelectRadiusM / GridCellM), cellX = (int)Math.Floor(px / GridCellM), cellZ = (int)Math.Floor(pz / GridCellM);
+            for (int gx = cellX - span; gx <= cellX + span; gx++) for (int gz = cellZ - span; gz <= cellZ + span; gz++)
             {
-                if (gridRef == null || !gridRef.TryGetValue(CellKey(gx, gg), out var cell)) continue;
+                if (gridRef == null || !gridRef.TryGetValue(CellKey(gx, gz), out var cell)) continue;
                 foreach (var s in cell)
                 {
                     if (s.Stamp == stamp) continue; s.Stamp = stamp;
@@ -286,12 +286,12 @@ namespace Norvelin.Viewer3D
                     double distSq = DistanceSquaredToSegment(s, px, py - CenterHeightM, pz, out double _);
                     if (distSq > cutoffSq) continue;
                     // Segments entirely behind the camera beyond the radius+fade band are not uploaded.
-                    double fw = (s.AX - px) * forwardXna.X + (s.AY + CenterHeightM - py) * forwardXna.Y + (s.AZ - pz) * forwardXna.Z;
-                    double faw = (s.BX - px) * forwardXna.X + (s.BY + CenterHeightM - py) * forwardXna.Y + (s.BZ - pz) * forwardXna.Z;
+                    double forwardA = (s.AX - px) * forwardXna.X + (s.AY + CenterHeightM - py) * forwardXna.Y + (s.AZ - pz) * forwardXna.Z;
+                    double forwardB = (s.BX - px) * forwardXna.X + (s.BY + CenterHeightM - py) * forwardXna.Y + (s.BZ - pz) * forwardXna.Z;
                     // A segment is dropped only when both ends lie more than cutoff behind the
                     // camera, which is 20.5 m by default. Camera light below still counts every
                     // segment within SelectRadiusM.
-                    if (fw > -cutoff || faw > -cutoff) candidates.Add(new KeyValuePair<double, Segment>(distSq, s));
+                    if (forwardA > -cutoff || forwardB > -cutoff) candidates.Add(new KeyValuePair<double, Segment>(distSq, s));
                     camLight = Math.Min(camLight, SegmentLight(s, px, py - CenterHeightM, pz));
                 }
             }
@@ -611,8 +611,8 @@ namespace Norvelin.Viewer3D
                     foreach (float offsetM in TopSideOffsetsM) foreach (int side in new[] { -1, 1 })
                             if (terrain.TryGetElevation(s.TileX, s.TileZ, s.LX + s.PX * side * offsetM, s.LZ + s.PZ * side * offsetM, out float gs, out bool sh))
                             {
-                                float c2 = (float)(gs - s.Y);
-                                if (c2 > TerrainClearanceM) camberTop = Math.Min(camberTop, c2);
+                                float sideClearance = (float)(gs - s.Y);
+                                if (sideClearance > TerrainClearanceM) camberTop = Math.Min(camberTop, sideClearance);
                             }
                     // No ridge above the clearance means no top is invented from nearby surface.
                     s.Top = clearance > TerrainClearanceM ? camberTop : -1;
@@ -729,10 +729,10 @@ namespace Norvelin.Viewer3D
                     if (points[i].Length > 3)
                     {
                         double length = Dist(points[start], points[end]);
-                        double time = length > 1e-6 ? Dist(points[start], points[i]) / length : 0;
+                        double fraction = length > 1e-6 ? Dist(points[start], points[i]) / length : 0;
                         // The expected top is interpolated by straight-line distance from start,
                         // clamped at 1.
-                        double expectedTop = points[start][3] + (points[end][3] - points[start][3]) * Math.Min(1, time);
+                        double expectedTop = points[start][3] + (points[end][3] - points[start][3]) * Math.Min(1, fraction);
                         err = Math.Max(err, Math.Abs(points[i][3] - expectedTop) / TopToleranceM);
                     }
                     if (err > bestError) { bestError = err; best = i; }
@@ -786,7 +786,7 @@ namespace Norvelin.Viewer3D
                     // Ends closer than 3 m are candidates. o points out of this run and c points
                     // into the other, so straight continuation gives a dot near +1; above 0.5
                     // means within 60°.
-                    if (Dist(end, otherEnd) >= 3) continue;
+                    if (Dist(end, otherEnd) >= PortalMatchM) continue;
                     double[] otherInside = otherAtStart ? other[1] : other[other.Count - 2];
                     double cx = otherInside[0] - otherEnd[0], cy = otherInside[1] - otherEnd[1], cz = otherInside[2] - otherEnd[2];
                     double otherLen = Math.Sqrt(cx * cx + cy * cy + cz * cz);
@@ -804,7 +804,7 @@ namespace Norvelin.Viewer3D
         {
             // 10000 means no portal. Only portal ends count. For example, with a total of 100, s =
             // 30 and portals at both ends, the result is 30. With only the end a portal, it is 70.
-            double d = 10000;
+            double d = NoPortalDistanceM;
             if (portalStart) d = Math.Min(d, s);
             if (portalEnd) d = Math.Min(d, total - s);
             return (float)d;

@@ -667,7 +667,7 @@ namespace Norvelin.Viewer3D.RollingStock
 
                 List<string> names = freightShape.SharedShape.MatrixNames;
                 int topIndex = -1, midIndex = -1;
-                int pieceCount = 0;
+                int bottomCount = 0;
                 for (int i = 0; i < names.Count && i < freightShape.XNAMatrices.Length; i++)
                 {
                     string upper = names[i] != null ? names[i].ToUpperInvariant() : string.Empty;
@@ -682,10 +682,10 @@ namespace Norvelin.Viewer3D.RollingStock
                     else if (upper.Contains("MIDDLE") || upper.Contains("MID"))
                         midIndex = i;
                     else if (upper.Contains("BOTTOM") || upper.Contains("BOT"))
-                        pieceCount++;
+                        bottomCount++;
                 }
 
-                if (topIndex >= 0 && midIndex >= 0 && pieceCount > 0)
+                if (topIndex >= 0 && midIndex >= 0 && bottomCount > 0)
                 {
                     if (TryGetTopGeometryContact(freightShape, topIndex, out contact))
                         return true;
@@ -729,10 +729,10 @@ namespace Norvelin.Viewer3D.RollingStock
                 if (!IsPantographName(name))
                     continue;
 
-                Vector3 product = GetShapeProduct(shape, index).Translation;
-                if (!hasHighest || product.Y > highestFallback.Y)
+                Vector3 origin = GetShapeProduct(shape, index).Translation;
+                if (!hasHighest || origin.Y > highestFallback.Y)
                 {
-                    highestFallback = product;
+                    highestFallback = origin;
                     hasHighest = true;
                 }
             }

@@ -396,8 +396,6 @@ namespace Norvelin.Viewer3D.RollingStock
                 ? 1.5f + 8.0f * outputFraction
                 : 0f;
 
-            float frontRate = rate;
-            float rearRate = rate;
             float lift = 0.30f + 0.24f * speedScale + 0.06f * rainScale;
             float initialVelocity = 3.0f + speed * 0.18f;
             float sprayDuration = 0.025f + 0.06f * speedScale;
@@ -406,8 +404,8 @@ namespace Norvelin.Viewer3D.RollingStock
             byte alpha = (byte)MathHelper.Clamp(78f + 52f * outputFraction, 0f, 255f);
             Color color = new Color(208, 222, 232, alpha);
 
-            UpdatePair(FrontEmitters, frontRate, initialVelocity, sprayDuration, color, lift, splashDuration, frame, elapsedTime);
-            UpdatePair(RearEmitters, rearRate, initialVelocity, sprayDuration, color, lift, splashDuration, frame, elapsedTime);
+            UpdatePair(FrontEmitters, rate, initialVelocity, sprayDuration, color, lift, splashDuration, frame, elapsedTime);
+            UpdatePair(RearEmitters, rate, initialVelocity, sprayDuration, color, lift, splashDuration, frame, elapsedTime);
         }
 
         static float SmoothStep01(float value)

@@ -20,7 +20,7 @@ namespace Norvelin.Viewer3D.RollingStock
             Car = car;
             // Gangway starts are kept only for passenger cars or cars with passenger capacity.
             // Other cars get 0.
-            bool passengerOrNarrowPlatform = car != null && (car.WagonType == TrainCar.WagonTypes.Passenger || car.HasPassengerCapacity);
+            bool isPassengerCar = car != null && (car.WagonType == TrainCar.WagonTypes.Passenger || car.HasPassengerCapacity);
             // Without cached geometry, neither the roof fields nor RoofGeometryValid are written.
             if (VehicleSurfaceGeometryCache.TryGet(mainShape, car, out VehicleSurfaceGeometry surfaceGeometry))
             {
@@ -32,8 +32,8 @@ namespace Norvelin.Viewer3D.RollingStock
                 StateValue.RoofMaxZ = surfaceGeometry.RoofMaxZ;
                 StateValue.BodyMinZ = surfaceGeometry.BodyMinZ;
                 StateValue.BodyMaxZ = surfaceGeometry.BodyMaxZ;
-                StateValue.GangwayRearStart01 = passengerOrNarrowPlatform ? surfaceGeometry.GangwayRearStart01 : 0f;
-                StateValue.GangwayFrontStart01 = passengerOrNarrowPlatform ? surfaceGeometry.GangwayFrontStart01 : 0f;
+                StateValue.GangwayRearStart01 = isPassengerCar ? surfaceGeometry.GangwayRearStart01 : 0f;
+                StateValue.GangwayFrontStart01 = isPassengerCar ? surfaceGeometry.GangwayFrontStart01 : 0f;
                 StateValue.RoofGeometryValid = 1f;
             }
         }
@@ -111,7 +111,7 @@ namespace Norvelin.Viewer3D.RollingStock
             if (elapsedTime == null || Car == null || Car.Simulator == null)
                 return;
 
-            float dt = (float)elapsedTime.ClockSeconds;
+            float dt = elapsedTime.ClockSeconds;
             if (dt <= 0f)
                 return;
             // Zero or negative frame time changes nothing. Longer frames are capped at 0.25 s, so
@@ -226,7 +226,7 @@ namespace Norvelin.Viewer3D.RollingStock
             bool coldSeason = !tunnel &&
                 (Car.Simulator.Season == SeasonType.Winter || Car.Simulator.WeatherType == WeatherType.Snow);
             float microactivity = Smooth01((speed - 2.5f) / 22f);
-            float rainExposure = snowing ? worldPrecipitation : 0f;
+            float snowExposure = snowing ? worldPrecipitation : 0f;
 
             float targetSideSnow;
             float targetEndSnow;
@@ -241,11 +241,11 @@ namespace Norvelin.Viewer3D.RollingStock
             if (coldSeason && microactivity > 0f)
             {
                 float sideVariation = 0.9f + 0.2f * Frac(StateValue.SnowSeed * 11.71f + 0.43f);
-                float sideIdleBase = 0.1f + 0.22f * coldness + 0.24f * dryColdness + 0.16f * rainExposure;
+                float sideIdleBase = 0.1f + 0.22f * coldness + 0.24f * dryColdness + 0.16f * snowExposure;
                 targetSideSnow = microactivity * precipitationExposure *
                     MathHelper.Clamp(sideIdleBase * sideVariation, 0f, 0.72f);
                 float endActivity = Smooth01((speed - 4.5f) / 25f);
-                float endIdleBase = 0.08f + 0.28f * coldness + 0.2f * dryColdness + 0.2f * rainExposure;
+                float endIdleBase = 0.08f + 0.28f * coldness + 0.2f * dryColdness + 0.2f * snowExposure;
                 float endVariation = 0.9f + 0.2f * Frac(StateValue.SnowSeed * 17.29f + 0.61f);
                 targetEndSnow = endActivity * precipitationExposure *
                     MathHelper.Clamp(endIdleBase * endVariation, 0f, 0.68f);

@@ -82,7 +82,7 @@ namespace Norvelin.Viewer3D.RollingStock
                         // Pantograph parts count toward body length (geometryPoints) but never
                         // toward roof points or roof triangles, so a raised pantograph cannot be
                         // taken as the roof.
-                        bool isSpecialComponent = matrixName.StartsWith("PANTO", StringComparison.Ordinal) ||
+                        bool isPantographPart = matrixName.StartsWith("PANTO", StringComparison.Ordinal) ||
                             matrixName.Contains("PANTOGRAPH");
                         Matrix shapeProduct = GetShapeProduct(runtimeShape, imatrix);
 
@@ -141,11 +141,11 @@ namespace Norvelin.Viewer3D.RollingStock
                             for (int i = 0; i < worldPoints.Length; i++)
                             {
                                 geometryPoints.Add(worldPoints[i]);
-                                if (!isSpecialComponent)
+                                if (!isPantographPart)
                                     roofPoints.Add(worldPoints[i]);
                             }
 
-                            if (isSpecialComponent)
+                            if (isPantographPart)
                                 continue;
 
                             Vector3 crossNormal = Vector3.Cross(worldPoints[1] - worldPoints[0], worldPoints[2] - worldPoints[0]);

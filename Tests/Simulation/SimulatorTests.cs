@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Simulation
 {
-    /// <summary>The simulator stand-in on the test activity, and the 010 parts it runs.</summary>
+    /// <summary>The simulator stand-in on the test activity, and the Norvelin.Simulation parts it runs.</summary>
     public class SimulatorTests
     {
         static readonly string Activity = Path.Combine(RouteFilesTests.RouteDir, "ACTIVITIES", "TESTACT.act");

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests.Simulation
 {
     /// <summary>
-    /// The waypoint controllers of 010 on the stand-in: FRCACT's AI train has 60004 22 m ahead of its start and 60005 on the
+    /// The waypoint controllers of Norvelin.Simulation on the stand-in: FRCACT's AI train has 60004 22 m ahead of its start and 60005 on the
     /// siding; in WPACT the player has 32896 (08:16) before the signal and 60250 at platform B, and a train stands on node 4.
     /// </summary>
     public class WaypointTests

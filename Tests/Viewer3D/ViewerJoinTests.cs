@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests.Viewer3D
 {
-    /// <summary>014's sound, tunnel, wire, cab and autopilot parts, run through the viewer stand-in.</summary>
+    /// <summary>The Norvelin.Viewer3D sound, tunnel, wire, cab and autopilot parts, run through the viewer stand-in.</summary>
     [Collection("Viewer")]
     public class ViewerJoinTests
     {

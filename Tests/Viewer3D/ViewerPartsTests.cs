@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests.Viewer3D
 {
     /// <summary>
-    /// The 014 parts the running viewer calls, on the test activity (a winter's snowing day: the train runs to the platform under the
+    /// The Norvelin.Viewer3D parts the running viewer calls, on the test activity (a winter's snowing day: the train runs to the platform under the
     /// shed) and the rain activity (heavy rain: on from the platform into the tunnel, to Platform 2 there).
     /// </summary>
     [Collection("Viewer")]

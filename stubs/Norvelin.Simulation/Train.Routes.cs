@@ -401,14 +401,14 @@ namespace Norvelin.Simulation.Physics
             if (!locked && (IsActualPlayerTrain || !pax.ShouldSuppressAiEntryDemand(this)))
                 foreach (var passenger in platform.PassengerList.OfType<Passenger>().Where(p => p.DepartureStation == ActualStationNumber).ToList())
                 {
-                    var car = Cars.FindIndex(c => c.PassengerList.Count < ((MSTSWagon)c).PassengerCapacity);
-                    if (car < 0)
+                    var carIndex = Cars.FindIndex(c => c.PassengerList.Count < ((MSTSWagon)c).PassengerCapacity);
+                    if (carIndex < 0)
                         break;
                     platform.PassengerList.Remove(passenger);
-                    Cars[car].PassengerList.Add(passenger);
+                    Cars[carIndex].PassengerList.Add(passenger);
                     passenger.Boarded = true;
-                    passenger.WagonIndex = car;
-                    passenger.WagonName = Cars[car].CarID;
+                    passenger.WagonIndex = carIndex;
+                    passenger.WagonName = Cars[carIndex].CarID;
                     TotalOnBoard++;
                     StationsBoardingRestOfPaxes[ActualStationNumber]--;
                     pax.CompleteForcedPlayerReboarding(this, passenger);

@@ -117,7 +117,7 @@ namespace Norvelin.Viewer3D
 
         public void Update()
         {
-            var car = (TrainCar)Viewer.PlayerLocomotive ?? Viewer.PlayerTrain?.Cars.FirstOrDefault();
+            var car = Viewer.PlayerLocomotive ?? Viewer.PlayerTrain?.Cars.FirstOrDefault();
             if (car == null || car.WorldPosition == null)
                 return;
             var elapsed = (float)(Viewer.RealTime - LastRealTime);

@@ -657,14 +657,14 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             string[] split = duration.FormattedDurationTime().Split(':');
             if (split.Length >= 2)
             {
-                int parsedHours;
-                if (int.TryParse(split[0], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out parsedHours))
+                int parsed;
+                if (int.TryParse(split[0], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out parsed))
                 {
-                    hours = parsedHours;
+                    hours = parsed;
                 }
-                if (int.TryParse(split[1], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out parsedHours))
+                if (int.TryParse(split[1], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out parsed))
                 {
-                    minutes = parsedHours;
+                    minutes = parsed;
                 }
             }
         }

@@ -15,7 +15,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             if (form == null || form.IsDisposed)
                 return;
             Form manager = Application.OpenForms.OfType<ActivityEventWindow>().FirstOrDefault();
-            System.Drawing.Rectangle area = Screen.FromControl(manager ?? (Control)form).WorkingArea;
+            System.Drawing.Rectangle area = Screen.FromControl(manager ?? form).WorkingArea;
             form.Location = new System.Drawing.Point(
                 area.Left + Math.Max(0, (area.Width - form.Width) / 2),
                 area.Top + Math.Max(0, (area.Height - form.Height) / 2));

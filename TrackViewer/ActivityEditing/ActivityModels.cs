@@ -620,10 +620,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                     }
                     // Example: two activate links and one restore link give "Links: 3". The four
                     // lists are counted together, not one by one.
-                    var lists = Outcomes.ActivateList.Count + Outcomes.RestoreActLevelList.Count + Outcomes.DecActLevelList.Count + Outcomes.IncActLevelList.Count;
-                    if (lists > 0)
+                    var linkCount = Outcomes.ActivateList.Count + Outcomes.RestoreActLevelList.Count + Outcomes.DecActLevelList.Count + Outcomes.IncActLevelList.Count;
+                    if (linkCount > 0)
                     {
-                        list.Add(TrackViewer.catalog.GetString("Links") + ": " + lists.ToString(System.Globalization.CultureInfo.CurrentCulture));
+                        list.Add(TrackViewer.catalog.GetString("Links") + ": " + linkCount.ToString(System.Globalization.CultureInfo.CurrentCulture));
                     }
                     if (Outcomes.Sound != null)
                     {

@@ -236,10 +236,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
 
             // Force the client height to the measured content height.
             if (closeButton == null || !closeButton.IsHandleCreated) return;
-            Rectangle closeBottom = closeButton.RectangleToScreen(closeButton.ClientRectangle);
+            Rectangle closeBounds = closeButton.RectangleToScreen(closeButton.ClientRectangle);
             // The client height is the bottom of the Close button in client coordinates, plus a
             // 10-pixel margin.
-            int requiredClientHeight = PointToClient(new Point(closeBottom.Left, closeBottom.Bottom)).Y + 10;
+            int requiredClientHeight = PointToClient(new Point(closeBounds.Left, closeBounds.Bottom)).Y + 10;
             if (requiredClientHeight < 1) return;
             // A difference of one pixel is ignored, so rounding alone never triggers a resize.
             if (Math.Abs(ClientSize.Height - requiredClientHeight) > 1)

@@ -325,7 +325,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         void FitWindowHeightToContent(TableLayoutPanel root)
         {
             root.PerformLayout();
-            int verticalChrome = root.Padding.Vertical;
+            int contentHeight = root.Padding.Vertical;
             for (int r = 0; r < root.RowCount; r++)
             {
                 Control c = root.GetControlFromPosition(0, r);
@@ -334,10 +334,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 // negative width on a very narrow client area.
                 int availableWidth = Math.Max(80, ClientSize.Width - root.Padding.Horizontal - c.Margin.Horizontal);
                 Size pref = c.GetPreferredSize(new Size(availableWidth, 0));
-                verticalChrome += pref.Height + c.Margin.Vertical;
+                contentHeight += pref.Height + c.Margin.Vertical;
             }
-            verticalChrome += 4;
-            ClientSize = new Size(ClientSize.Width, verticalChrome);
+            contentHeight += 4;
+            ClientSize = new Size(ClientSize.Width, contentHeight);
             MinimumSize = new Size(MinimumSize.Width, Height);
         }
 

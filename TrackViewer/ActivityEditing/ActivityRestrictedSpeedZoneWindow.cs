@@ -282,10 +282,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             warningBox.Value = Math.Max(warningBox.Minimum, Math.Min(warningBox.Maximum, (decimal)zone.WarningDistanceM));
             // A blank location shows as "default", like the list column. An unrecognised code also
             // falls back to index 2, "default".
-            int location = locationBox.Items.IndexOf(string.IsNullOrWhiteSpace(zone.Location) ? "default" : zone.Location);
-            if (location < 0)
-                location = 2;
-            locationBox.SelectedIndex = location;
+            int locationIndex = locationBox.Items.IndexOf(string.IsNullOrWhiteSpace(zone.Location) ? "default" : zone.Location);
+            if (locationIndex < 0)
+                locationIndex = 2;
+            locationBox.SelectedIndex = locationIndex;
         }
 
         internal void RefreshZones()

@@ -248,11 +248,11 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             Stop();
             // The reference is taken and cleared before Close. The FormClosed handler then calls
             // Stop again, which has no worker left to stop.
-            ActivitySimulationWindow wantedClose = window;
+            ActivitySimulationWindow windowToClose = window;
             window = null;
-            if (wantedClose != null)
+            if (windowToClose != null)
             {
-                try { wantedClose.Close(); } catch { }
+                try { windowToClose.Close(); } catch { }
             }
         }
 
@@ -338,7 +338,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 }
 
                 // Advance at a fixed simulation resolution, without real-time throttling.
-                int gcCounter = 0;
+                int stepsSincePublish = 0;
                 // The small tolerance ends the loop when float steps leave the clock a hair short
                 // of the target, instead of running a near-zero final update.
                 while (localSimulator.ClockTime + 0.0001 < fastForwardTarget)
@@ -352,9 +352,9 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                     // Every 250 steps, 50 simulated seconds, only the clock is published so the
                     // window shows progress. Train positions are not captured until fast-forward
                     // ends.
-                    if (++gcCounter >= 250)
+                    if (++stepsSincePublish >= 250)
                     {
-                        gcCounter = 0;
+                        stepsSincePublish = 0;
                         PublishClockOnly(localSimulator.ClockTime, myGeneration);
                     }
                 }

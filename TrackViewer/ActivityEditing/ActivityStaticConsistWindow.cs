@@ -174,11 +174,11 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         {
             // Covers only the selection-dependent buttons; Add is enabled or disabled by
             // SetPlacementStatus alone.
-            bool has = list.SelectedIndex >= 0;
-            changeButton.Enabled = has;
-            moveButton.Enabled = has;
-            reverseButton.Enabled = has;
-            deleteButton.Enabled = has;
+            bool hasSelection = list.SelectedIndex >= 0;
+            changeButton.Enabled = hasSelection;
+            moveButton.Enabled = hasSelection;
+            reverseButton.Enabled = hasSelection;
+            deleteButton.Enabled = hasSelection;
         }
 
         /// <summary>

@@ -95,8 +95,8 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             // The hit radius is fixed in screen pixels and converted to world distance. At Scale
             // 2, 14 px is 7 units, so best starts at 49 and only nodes closer than that can win.
             double radiusPixels = 14.0;
-            double radiusScreen = radiusPixels / drawArea.Scale;
-            float best = (float)(radiusScreen * radiusScreen);
+            double radiusWorld = radiusPixels / drawArea.Scale;
+            float best = (float)(radiusWorld * radiusWorld);
             string bestText = null;
 
             Action<string, string> scan = (pathId, label) =>
@@ -270,7 +270,7 @@ namespace NORVELIN.TrackViewer.ActivityEditing
 
         private ActivityConsistInfo GetOrLoadConsist(Folder folder, string consistId)
         {
-            if ((object)folder == null || string.IsNullOrWhiteSpace(folder.Path) || string.IsNullOrWhiteSpace(consistId)) return null;
+            if (folder == null || string.IsNullOrWhiteSpace(folder.Path) || string.IsNullOrWhiteSpace(consistId)) return null;
             // Consists are read from the install folder's TRAINS/CONSISTS by id, and the cache is
             // keyed on this full path, case-insensitively.
             string path = System.IO.Path.Combine(folder.Path, "TRAINS", "CONSISTS", consistId + ".con");
@@ -340,10 +340,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 // A file that has disappeared, or whose write time cannot be read, keeps its last
                 // cached geometry. Only a differing write time causes a reload.
                 if (!File.Exists(file)) return cached;
-                DateTime cachedWriteTime;
-                try { cachedWriteTime = File.GetLastWriteTimeUtc(file); }
+                DateTime currentWriteTime;
+                try { currentWriteTime = File.GetLastWriteTimeUtc(file); }
                 catch { return cached; }
-                if (cached.LastWriteUtc == cachedWriteTime) return cached;
+                if (cached.LastWriteUtc == currentWriteTime) return cached;
             }
             else if (!File.Exists(file)) return null;
 
@@ -390,16 +390,16 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                     // sidingNode walks the siding one step per main-line step so siding nodes are
                     // listed alongside the main nodes. When the main line reaches SidingEnd,
                     // int.MaxValue drains whatever remains of the siding in one go.
-                    int multiplier = n.NodeType == TrainpathNodeType.SidingEnd ? int.MaxValue : 1;
+                    int sidingStepsLeft = n.NodeType == TrainpathNodeType.SidingEnd ? int.MaxValue : 1;
                     int sidingGuard = 0;
-                    while (multiplier >= 1 && sidingNode != null && sidingGuard++ < 100000)
+                    while (sidingStepsLeft >= 1 && sidingNode != null && sidingGuard++ < 100000)
                     {
                         TrainpathNode next = sidingNode.NextSidingNode;
                         if (next == null) { sidingNode = null; break; }
                         AddPathOnVectorNode(result.Primitives, PathColorRole.Siding, sidingNode, next, sidingNode.NextSidingTvnIndex);
                         nodes.Add(next);
                         sidingNode = next;
-                        multiplier--;
+                        sidingStepsLeft--;
                     }
                 }
 

@@ -1013,10 +1013,10 @@ namespace NORVELIN.TrackViewer.ActivityEditing
         private static string FormatDisplayTime(int seconds)
         {
             if (seconds < 0) seconds = 0;
-            int pos = PositiveDaySeconds(seconds);
-            int h = pos / 3600;
-            int m = (pos % 3600) / 60;
-            int s = pos % 60;
+            int secondOfDay = PositiveDaySeconds(seconds);
+            int h = secondOfDay / 3600;
+            int m = (secondOfDay % 3600) / 60;
+            int s = secondOfDay % 60;
             return string.Format(CultureInfo.InvariantCulture, "{0:00}:{1:00}:{2:00}", h, m, s);
         }
 

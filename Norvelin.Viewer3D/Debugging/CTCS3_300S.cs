@@ -358,9 +358,9 @@ namespace Norvelin.Viewer3D.Debugging
             try
             {
                     currentSpeed = Math.Abs(viewer.PlayerLocomotive.SpeedMpS) * 3.6f;
-                    TrainInfo train1Info = viewer.PlayerLocomotive.Train.GetTrainInfo();
-                    if (train1Info == null) return;
-                    float newLimit = train1Info.allowedSpeedMpS * 3.6f;
+                    TrainInfo playerTrainInfo = viewer.PlayerLocomotive.Train.GetTrainInfo();
+                    if (playerTrainInfo == null) return;
+                    float newLimit = playerTrainInfo.allowedSpeedMpS * 3.6f;
                     // The 0.1 km/h tolerance keeps float noise in the allowed speed from replaying
                     // the target-speed sound every 200 ms tick.
                     if (Math.Abs(limitSpeed - newLimit) > 0.1f)
@@ -630,22 +630,22 @@ namespace Norvelin.Viewer3D.Debugging
                         {
                             MSTSElectricLocomotive loco = (MSTSElectricLocomotive)viewer.PlayerLocomotive;
 
-                            // Despite its name, this flag ends up true when both of the first two
+                            // This flag is true when both of the first two
                             // pantographs are up, when the circuit breaker is closed, or when
                             // throttle is non-zero; any one of these triggers the penalty.
-                            bool firstAndSecondPantoDown =
+                            bool triggerPenalty =
                                 loco.Pantographs?.List != null &&
                                 loco.Pantographs.List.Count > 1 &&
                                 loco.Pantographs.List[0].State == NORVELIN.Scripting.Api.PantographState.Up &&
                                 loco.Pantographs.List[1].State == NORVELIN.Scripting.Api.PantographState.Up;
 
                             if (loco.ElectricPowerSupply.CircuitBreaker.State == NORVELIN.Scripting.Api.CircuitBreakerState.Closed)
-                                firstAndSecondPantoDown = true;
+                                triggerPenalty = true;
 
                             if (viewer.PlayerLocomotive.ThrottlePercent != 0)
-                                firstAndSecondPantoDown = true;
+                                triggerPenalty = true;
 
-                            if (firstAndSecondPantoDown)
+                            if (triggerPenalty)
                             {
                                 // The request is only raised here on the display timer thread; the
                                 // penalty itself is applied later by ApplyPendingSafetyAction, so
@@ -723,7 +723,7 @@ namespace Norvelin.Viewer3D.Debugging
                 g.DrawString(distance.ToString(), font, Brushes.White, x, 0, alignmentFormat);
                 SizeF textSize = g.MeasureString(distance.ToString(), font);
 
-                float areaHQ = A2.Height - textSize.Height;
+                float barAreaHeight = A2.Height - textSize.Height;
 
                 // 绘制从 0 到 1000 以1g为间隔的横轴
                 for (int i = 0; i <= 1000; i += 100)
@@ -734,15 +734,15 @@ namespace Norvelin.Viewer3D.Debugging
                     }
                     else if (i == 500)
                     {
-                        g.DrawLine(thickWhitePen, 3, A2.Height - areaHQ * (float)Math.Log(i) / (float)Math.Log(1000), A2.Width * 0.5f, A2.Height - areaHQ * (float)Math.Log(i) / (float)Math.Log(1000));
+                        g.DrawLine(thickWhitePen, 3, A2.Height - barAreaHeight * (float)Math.Log(i) / (float)Math.Log(1000), A2.Width * 0.5f, A2.Height - barAreaHeight * (float)Math.Log(i) / (float)Math.Log(1000));
                     }
                     else if (i == 1000)
                     {
-                        g.DrawLine(thickWhitePen, 3, A2.Height - areaHQ * (float)Math.Log(i) / (float)Math.Log(1000), A2.Width * 0.5f, A2.Height - areaHQ * (float)Math.Log(i) / (float)Math.Log(1000));
+                        g.DrawLine(thickWhitePen, 3, A2.Height - barAreaHeight * (float)Math.Log(i) / (float)Math.Log(1000), A2.Width * 0.5f, A2.Height - barAreaHeight * (float)Math.Log(i) / (float)Math.Log(1000));
                     }
                     else
                     {
-                        g.DrawLine(whitePen, A2.Width * 0.3f, A2.Height - areaHQ * (float)Math.Log(i) / (float)Math.Log(1000), A2.Width * 0.5f - 1, A2.Height - areaHQ * (float)Math.Log(i) / (float)Math.Log(1000));
+                        g.DrawLine(whitePen, A2.Width * 0.3f, A2.Height - barAreaHeight * (float)Math.Log(i) / (float)Math.Log(1000), A2.Width * 0.5f - 1, A2.Height - barAreaHeight * (float)Math.Log(i) / (float)Math.Log(1000));
                     }
                 }
 
@@ -753,15 +753,15 @@ namespace Norvelin.Viewer3D.Debugging
                 // height.
                 if (distance > 1000)
                 {
-                    whiteHeight = areaHQ;
+                    whiteHeight = barAreaHeight;
                 }
                 else if (distance > 100)
                 {
-                    whiteHeight = (float)Math.Log(distance) / (float)Math.Log(1000) * areaHQ;
+                    whiteHeight = (float)Math.Log(distance) / (float)Math.Log(1000) * barAreaHeight;
                 }
                 else
                 {
-                    whiteHeight = distance / 100f * areaHQ * (float)Math.Log(100) / (float)Math.Log(1000);
+                    whiteHeight = distance / 100f * barAreaHeight * (float)Math.Log(100) / (float)Math.Log(1000);
                 }
 
                 // 绘制一个白色宽度为13, 底部位置固定的标尺

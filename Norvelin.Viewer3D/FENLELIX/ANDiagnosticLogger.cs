@@ -739,10 +739,10 @@ namespace Norvelin.Viewer3D.FENLELIX
                 }
             }
 
-            // state2 is the part that decides whether a change is logged. The distance-dependent
+            // changeState is the part that decides whether a change is logged. The distance-dependent
             // detail (radius, view distance, split delta, texel) is only printed, so camera
             // movement alone does not produce events.
-            string state2 = string.Format(CultureInfo.InvariantCulture,
+            string changeState = string.Format(CultureInfo.InvariantCulture,
                 "visualLod={0}/{1};shadowLod={2};mask=0x{3:X};offscreenMask=0x{4:X};caster={5};cameraVisible={6};inRange={7};inFov={8};lodFov={9};sharper={10};visualPrim={11};shadowPrim={12};approxReceiverCascade={13};reason={14}",
                 visualLod, Math.Max(0, lodCount - 1), shadowLod,
                 shadowMapMask, offscreenShadowMapMask, isShadowCaster, cameraVisible, inRange, inFov,
@@ -751,7 +751,7 @@ namespace Norvelin.Viewer3D.FENLELIX
 
             string detail = string.Format(CultureInfo.InvariantCulture,
                 "{0};radius={1:0.0};viewDist={2:0.0};splitDelta={3:0.0}m;receiverTexel={4:0.000}m;receiverBlur={5:0.000}m;farBlend={6:0.0}m;casterOverlap={7:0.0}m",
-                state2, objectRadius, objectViewingDistance, splitDelta, receiverTexel, receiverBlur,
+                changeState, objectRadius, objectViewingDistance, splitDelta, receiverTexel, receiverBlur,
                 ShadowDiagnosticFarBlendRange, ShadowDiagnosticCascade2CasterOverlap);
             string key = "shadow-object|" + info.ObjectKey;
             lock (Sync)
@@ -759,11 +759,11 @@ namespace Norvelin.Viewer3D.FENLELIX
                 string previous;
                 if (!ShadowDiagnosticLastObjectState.TryGetValue(key, out previous))
                 {
-                    ShadowDiagnosticLastObjectState[key] = state2;
+                    ShadowDiagnosticLastObjectState[key] = changeState;
                     ShadowDiagnosticLastObjectDetail[key] = detail;
                     return;
                 }
-                if (string.Equals(previous, state2, StringComparison.Ordinal))
+                if (string.Equals(previous, changeState, StringComparison.Ordinal))
                 {
                     return;
                 }
@@ -774,7 +774,7 @@ namespace Norvelin.Viewer3D.FENLELIX
                 {
                     previousDetail = previous;
                 }
-                ShadowDiagnosticLastObjectState[key] = state2;
+                ShadowDiagnosticLastObjectState[key] = changeState;
                 ShadowDiagnosticLastObjectDetail[key] = detail;
                 WriteEventLocked("EV-SHADOW-OBJECT", string.Format(CultureInfo.InvariantCulture,
                     "CHANGE d={0:0.0}m uid={1} world={2} shape={3}\nfrom: {4}\nto:   {5}",

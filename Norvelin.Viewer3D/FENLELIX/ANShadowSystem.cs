@@ -85,7 +85,7 @@ namespace Norvelin.Viewer3D.FENLELIX
             ShadowMapHalfDiameter = new float[RenderProcess.ShadowMapCount];
             ShadowMapAlignmentGrid = new float[RenderProcess.ShadowMapCount];
             ShadowMapCenter = new Vector3[RenderProcess.ShadowMapCount];
-            var i2 = Game.Settings.ShadowMapResolution;
+            var shadowMapResolution = Game.Settings.ShadowMapResolution;
             // Maps light clip space [-1, 1] to texture space [0, 1]. Y is flipped because texture
             // rows run downward, and the result is shifted by half a texel. Example: at resolution
             // 2048 the offset is 0.5 + 0.5/2048 ≈ 0.500244.
@@ -93,7 +93,7 @@ namespace Norvelin.Viewer3D.FENLELIX
                 0.5f, 0.0f, 0.0f, 0.0f,
                 0.0f, -0.5f, 0.0f, 0.0f,
                 0.0f, 0.0f, 1.0f, 0.0f,
-                0.5f + 0.5f / i2, 0.5f + 0.5f / i2, 0.0f, 1.0f
+                0.5f + 0.5f / shadowMapResolution, 0.5f + 0.5f / shadowMapResolution, 0.0f, 1.0f
             );
 
             RenderShadowSceneryItems = new RenderItemCollection[RenderProcess.ShadowMapCount];
@@ -213,11 +213,8 @@ namespace Norvelin.Viewer3D.FENLELIX
                 var expSplit = lastDepth * (float)Math.Pow(viewingDist / lastDepth, (double)iStep / RenderProcess.ShadowMapCount);
                 var linSplit = lastDepth + (viewingDist - lastDepth) * (float)iStep / RenderProcess.ShadowMapCount;
                 var depth0 = (3 * expSplit + linSplit) / 4;
-                float tanfov2 = (float)Math.Tan(fovs / 2) * lastDepth;
-                float tanfov3 = (float)Math.Tan(fovs / 2) * depth0;
-
-                float h1 = tanfov2;
-                float h2 = tanfov3;
+                float h1 = (float)Math.Tan(fovs / 2) * lastDepth;
+                float h2 = (float)Math.Tan(fovs / 2) * depth0;
                 float w1 = h1 * aspect;
                 float w2 = h2 * aspect;
 
@@ -440,13 +437,13 @@ namespace Norvelin.Viewer3D.FENLELIX
             // and therefore in every dot product below.
             var deltaZ = -mstsLocation.Z - center.Z;
 
-            var posVec = deltaX * SteppedSolarDirection.X +
+            var sunwardDistance = deltaX * SteppedSolarDirection.X +
                 deltaY * SteppedSolarDirection.Y +
                 deltaZ * SteppedSolarDirection.Z;
 
-            // posVec is the distance toward the sun. Casters beyond the light eye, plus their
+            // sunwardDistance is the distance toward the sun. Casters beyond the light eye, plus their
             // radius and half a metre, fall outside the light's view.
-            if (posVec > Game.Settings.ViewingDistance + effectiveObjectRadius + 0.5f)
+            if (sunwardDistance > Game.Settings.ViewingDistance + effectiveObjectRadius + 0.5f)
                 return false; //Simple rejection, if it is too far behind
 
             // Yes, the negative does appear to be necessary. Should be examined in future something fishy somewhere ...
@@ -486,7 +483,7 @@ namespace Norvelin.Viewer3D.FENLELIX
                 yPos = deltaX * ShadowMapY.X + deltaY * ShadowMapY.Y + deltaZ * ShadowMapY.Z;
             if (yPos > shadowMapLimit || yPos < -shadowMapLimit) return false;
 
-            if (posVec < -shadowMapLimit) return false;
+            if (sunwardDistance < -shadowMapLimit) return false;
 
             return true;
         }

@@ -1070,7 +1070,6 @@ namespace Norvelin.Viewer3D.FENLELIX
                 PlatformSurfaceHit edgeProbeHit = null;
                 for (int attempt = 0; attempt < PlacementAttempts; attempt++)
                 {
-                    float attemptSpacingSq = minimumPassengerSpacingSq;
                     // The along-track spread is 16% of the span and widens by 6% per attempt, so
                     // the 25th attempt spreads 2.44 times as wide as the first.
                     float attemptSpread = platformSpan * 0.16f * (1f + attempt * 0.06f);
@@ -1134,7 +1133,7 @@ namespace Norvelin.Viewer3D.FENLELIX
                     {
                         // Spacing is checked in the horizontal plane only. Neighbours must be at
                         // least 0.75 m apart.
-                        if (Vector2.DistanceSquared(acceptedPassengerXZ[acceptedIndex], candidateXZ) < attemptSpacingSq)
+                        if (Vector2.DistanceSquared(acceptedPassengerXZ[acceptedIndex], candidateXZ) < minimumPassengerSpacingSq)
                         {
                             tooCloseToAccepted = true;
                             break;
@@ -1184,9 +1183,9 @@ namespace Norvelin.Viewer3D.FENLELIX
                     // The value is used as an angle in radians because the yaw feeds
                     // CreateRotationY, so the scatter is within ±0.25 of the facing towards
                     // passengerTangent times sideSign.
-                    float lateralOffsetMaxDegrees = 0.5f;
+                    float headingScatterRangeRadians = 0.5f;
                     double headingOffsetSample = random.NextDouble();
-                    float headingOffset = ((float)headingOffsetSample - 0.5f) * lateralOffsetMaxDegrees;
+                    float headingOffset = ((float)headingOffsetSample - 0.5f) * headingScatterRangeRadians;
                     passengerFinalYaw = passengerYaw + headingOffset;
                 }
                 else
@@ -1420,7 +1419,7 @@ namespace Norvelin.Viewer3D.FENLELIX
             if (sceneryObjects == null)
                 return assignedObjects;
 
-            const float ExplicitPlatformRadiusM = 16.0f;
+            const float ExplicitPlatformRadiusSq = 16.0f;
             float usableLength = Math.Max(1f, placementEnd - placementStart);
             // One sample about every 2 m, and at least 2. Example: a 108 m window gives 55
             // samples.
@@ -1495,12 +1494,12 @@ namespace Norvelin.Viewer3D.FENLELIX
                         nearestForeignPlatformDistanceSq = foreignDistanceSq;
                 }
 
-                // ExplicitPlatformRadiusM is compared with a squared distance here, so the cut-off
+                // ExplicitPlatformRadiusSq is compared with a squared distance here, so the cut-off
                 // is 4 m from the band centre line and not 16 m. A passenger is taken only if it
                 // is nearer this side's centre line than the mirrored line on the other side of
                 // the track, and nearer than any side line of another loaded platform object. This
                 // keeps one static figure from being claimed by two overlapping platform groups.
-                if (nearestDistanceSq <= ExplicitPlatformRadiusM &&
+                if (nearestDistanceSq <= ExplicitPlatformRadiusSq &&
                     nearestDistanceSq < nearestOppositeDistanceSq &&
                     nearestDistanceSq < nearestForeignPlatformDistanceSq)
                     assignedObjects.Add(candidate);

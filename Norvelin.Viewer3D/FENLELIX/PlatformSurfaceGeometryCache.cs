@@ -217,7 +217,7 @@ namespace Norvelin.Viewer3D.FENLELIX
                 return false;
             localDirection.Normalize();
 
-            var bestDistance = float.MinValue;
+            var bestHeightAboveTrack = float.MinValue;
             for (int triangleIndex = 0; triangleIndex < template.SurfaceTriangles.Count; triangleIndex++)
             {
                 var triangle = template.SurfaceTriangles[triangleIndex];
@@ -230,14 +230,14 @@ namespace Norvelin.Viewer3D.FENLELIX
                 var worldHeightAboveTrack = worldHitPoint.Y - trackY;
                 if (worldHeightAboveTrack < MinimumPlatformHeightAboveTrackM ||
                     worldHeightAboveTrack > MaximumPlatformHeightAboveTrackM ||
-                    worldHeightAboveTrack <= bestDistance)
+                    worldHeightAboveTrack <= bestHeightAboveTrack)
                 {
                     continue;
                 }
 
-                // Despite its name, bestDistance holds height above the track, so the highest
+                // bestHeightAboveTrack holds the height above the track, so the highest
                 // in-band hit wins.
-                bestDistance = worldHeightAboveTrack;
+                bestHeightAboveTrack = worldHeightAboveTrack;
                 bestHit = MakeHit(shape, triangle, triangleIndex, worldMatrix, worldHitPoint.Y, worldHeightAboveTrack);
             }
 

@@ -261,8 +261,8 @@ namespace Norvelin.Viewer3D.FENLELIX
             {
                 foreach (var item in renderItems)
                 {
-                    Matrix viewProjection = item.XNAMatrix * PreparedViewProjection;
-                    shader.SetData(ref viewProjection, item.Material.GetShadowTexture());
+                    Matrix worldViewProjection = item.XNAMatrix * PreparedViewProjection;
+                    shader.SetData(ref worldViewProjection, item.Material.GetShadowTexture());
                     graphicsDevice.SamplerStates[0] = item.Material.GetShadowTextureAddressMode();
                     ShaderPass.Apply();
 
@@ -318,7 +318,7 @@ namespace Norvelin.Viewer3D.FENLELIX
 
                     // XNA uses row vectors, so the world matrix comes first and the cascade
                     // view-projection second.
-                    Matrix viewProjection = item.XNAMatrix * PreparedViewProjection;
+                    Matrix worldViewProjection = item.XNAMatrix * PreparedViewProjection;
                     bool instanced = item.RenderPrimitive is ShapePrimitiveInstances;
 
                     // Opacity and instancing together pick one of four techniques. The pass
@@ -337,12 +337,12 @@ namespace Norvelin.Viewer3D.FENLELIX
                     {
                         // Opaque techniques take only the transform. The texture parameter keeps
                         // whatever was last set, and the opaque techniques do not read it.
-                        shader.SetWorldViewProjection(ref viewProjection);
+                        shader.SetWorldViewProjection(ref worldViewProjection);
                         (instanced ? ShaderPassShadowMapOpaque : ShaderPassShadowMapOpaqueStatic).Apply();
                     }
                     else
                     {
-                        shader.SetData(ref viewProjection, lastTexture);
+                        shader.SetData(ref worldViewProjection, lastTexture);
                         // The sampler is written to the device only when its reference changes.
                         // Consecutive items with the same material reuse the state already bound.
                         if (!ReferenceEquals(lastSamplerState, lastSampler))
@@ -381,8 +381,8 @@ namespace Norvelin.Viewer3D.FENLELIX
                         lastTechnique = technique;
                     }
 
-                    Matrix viewProjection = item.XNAMatrix * PreparedViewProjection;
-                    shader.SetWorldViewProjection(ref viewProjection);
+                    Matrix worldViewProjection = item.XNAMatrix * PreparedViewProjection;
+                    shader.SetWorldViewProjection(ref worldViewProjection);
                     (instanced ? ShaderPass : ShaderPassShadowMapBlockerStatic).Apply();
                     item.RenderPrimitive.Draw(graphicsDevice);
                 }
@@ -408,8 +408,8 @@ namespace Norvelin.Viewer3D.FENLELIX
                             lastSampler = item.Material.GetShadowTextureAddressMode();
                     }
 
-                    Matrix viewProjection = item.XNAMatrix * PreparedViewProjection;
-                    shader.SetData(ref viewProjection, lastTexture);
+                    Matrix worldViewProjection = item.XNAMatrix * PreparedViewProjection;
+                    shader.SetData(ref worldViewProjection, lastTexture);
                     if (!ReferenceEquals(lastSamplerState, lastSampler))
                     {
                         graphicsDevice.SamplerStates[0] = lastSampler;

@@ -694,8 +694,8 @@ namespace Norvelin.Viewer3D.FENLELIX
         static NORVELIN.Common.WorldPosition WorldPositionFromMSTSLocation(int tileX, int tileZ, STFPositionItem position, STFQDirectionItem quaternion)
         {
             // The Z component is negated for the change from MSTS to XNA handedness.
-            Quaternion q = new Quaternion((float)quaternion.A, (float)quaternion.B, -(float)quaternion.C, (float)quaternion.D);
-            Vector3 p = new Vector3((float)position.X, (float)position.Y, -(float)position.Z);
+            Quaternion q = new Quaternion(quaternion.A, quaternion.B, -quaternion.C, quaternion.D);
+            Vector3 p = new Vector3(position.X, position.Y, -position.Z);
             Matrix matrix = Matrix.CreateFromQuaternion(q);
             matrix *= Matrix.CreateTranslation(p);
             NORVELIN.Common.WorldPosition worldPosition = new NORVELIN.Common.WorldPosition();
@@ -707,7 +707,7 @@ namespace Norvelin.Viewer3D.FENLELIX
 
         static NORVELIN.Common.WorldPosition WorldPositionFromMSTSLocation(int tileX, int tileZ, STFPositionItem position, Matrix3x3 matrix)
         {
-            Vector3 p = new Vector3((float)position.X, (float)position.Y, -(float)position.Z);
+            Vector3 p = new Vector3(position.X, position.Y, -position.Z);
             Matrix retMatrix = Matrix.Identity;
             retMatrix.M11 = matrix.AX;
             retMatrix.M12 = matrix.AY;

@@ -141,6 +141,24 @@ namespace Tests.TrackViewer
         }
 
         [Fact]
+        public void DeletingTheItemBeingMovedLeavesTheNextItemWhereItWas()
+        {
+            string route;
+            var editor = Viewer(out route).ActivityEditor;
+            var activity = editor.CurrentActivity;
+            activity.RestrictedSpeedZones.Add(new ActivityRestrictedSpeedZoneInfo());
+            activity.NoPowerZones.Add(new ActivityNoPowerZoneInfo { Start = new ActivityTrackPosition() });
+            activity.StaticConsists.Add(new ActivityStaticConsistInfo { Consist = activity.StaticConsists[0].Consist });
+            editor.BeginMoveRestrictedSpeedZonePoint(0, true);
+            editor.DeleteRestrictedSpeedZone(0);
+            editor.BeginMoveNoPowerZonePoint(0, true);
+            editor.DeleteNoPowerZone(0);
+            editor.BeginMoveStaticConsistPlacement(0);
+            editor.DeleteStaticConsist(0);
+            Assert.Equal("0 0 0", string.Join(" ", activity.RestrictedSpeedZones[0].Start.Z, activity.NoPowerZones[0].Start.Z, activity.StaticConsists[0].Position.Z));
+        }
+
+        [Fact]
         public void ASavedPathIsUnmodifiedUntilEditedAgain()
         {
             string route;

@@ -158,11 +158,11 @@ namespace NORVELIN.TrackViewer.ActivityEditing
                 return;
             }
 
+            // RemoveAt shifts the indices of later zones. A pending move would then point at a
+            // different zone, so any placement in progress is cancelled first.
+            CancelNoPowerZonePlacement();
             CurrentActivity.NoPowerZones.RemoveAt(index);
             CurrentActivity.IsDirty = true;
-            // RemoveAt shifts the indices of later zones. A pending move could then point at a
-            // different zone, so any placement in progress is cancelled.
-            CancelNoPowerZonePlacement();
             if (noPowerZoneWindow != null)
             {
                 noPowerZoneWindow.RefreshZones();

@@ -547,12 +547,12 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             if (index < 0 || index >= CurrentActivity.RestrictedSpeedZones.Count)
                 return;
 
-            CurrentActivity.RestrictedSpeedZones.RemoveAt(index);
-            CurrentActivity.IsDirty = true;
-            // The list indices have shifted after the removal, so pending placement modes are
-            // ended.
+            // The list indices shift with the removal, so pending placement modes are ended
+            // first, while a move still restores its point onto the zone it started on.
             CancelRestrictedSpeedZonePlacement();
             CancelNoPowerZonePlacement();
+            CurrentActivity.RestrictedSpeedZones.RemoveAt(index);
+            CurrentActivity.IsDirty = true;
             if (restrictedSpeedZoneWindow != null)
                 restrictedSpeedZoneWindow.RefreshZones();
             RefreshUi();

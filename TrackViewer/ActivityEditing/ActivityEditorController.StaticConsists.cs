@@ -373,11 +373,11 @@ namespace NORVELIN.TrackViewer.ActivityEditing
             if (index < 0 || index >= CurrentActivity.StaticConsists.Count)
                 return;
 
+            // Any placement in progress is dropped before a delete, because afterwards
+            // staticPlacementIndex may no longer point at the same consist.
+            CancelStaticConsistPlacement();
             CurrentActivity.StaticConsists.RemoveAt(index);
             CurrentActivity.IsDirty = true;
-            // Any placement in progress is dropped after a delete, because staticPlacementIndex
-            // may no longer point at the same consist.
-            CancelStaticConsistPlacement();
 
             // Keeps the selection on the same consist after the removal. Example: with 3 selected,
             // deleting 1 moves the selection to 2. Deleting the selected one clears it.
